@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class AddGamePercent : UnityEngine.MonoBehaviour
+{
+	public AddGamePercent() {}
+	public virtual void AddGamePercentage() => GameClass.AddGamePercentage(3f);
+}

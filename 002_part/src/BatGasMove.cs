@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class BatGasMove : UnityEngine.MonoBehaviour
+{
+	public BatGasMove() {}
+}

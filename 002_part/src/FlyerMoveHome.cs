@@ -1,0 +1,11 @@
+using UnityEngine;
+using System;
+using Object = UnityEngine.Object;
+using System.Runtime.CompilerServices;
+
+[Serializable]
+public class FlyerMoveHome : MonoBehaviour
+{
+
+
+}

@@ -1,0 +1,38 @@
+using System;
+using Boo.Lang;
+using UnityEngine;
+using UnityScript.Lang;
+
+[Serializable]
+public class SwitchSoundEffects : MonoBehaviour
+{
+    public AudioSource[] audioEffects;
+
+    public bool alsodeactivate;
+
+    public virtual void OnTriggerEnter(Collider trigger)
+    {
+        int j = default(int);
+        for (j = 0; j < audioEffects.Length; j++)
+        {
+            AudioSource sfx = (AudioSource) audioEffects[j];
+            if ((bool) (UnityEngine.Object) sfx) sfx.Play();
+        }
+    }
+
+    public virtual void OnTriggerExit(Collider trigger)
+    {
+        if (alsodeactivate)
+        {
+            int j = default(int);
+            for (j = 0; j < audioEffects.Length; j++)
+            {
+                AudioSource sfx = (AudioSource) audioEffects[j];
+                if ((bool) (UnityEngine.Object) sfx) sfx.Stop();
+            }
+        }
+    }
+
+    public virtual void Main()
+    { }
+}

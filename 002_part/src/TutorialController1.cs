@@ -1,0 +1,27 @@
+using UnityEngine;
+
+[System.Serializable]
+public class TutorialController1 : MonoBehaviour {
+	
+	public GameObject tutorialObj;
+	public Animation tutorialAnimation;
+	public string animationName;
+	
+	public float delay;
+	
+	public void onTriggerEnter()
+	{		
+		if(tutorialAnimation && !tutorialAnimation.isPlaying)
+		{
+			tutorialAnimation.Play(animationName);
+		}
+	}
+	
+	public void onTriggerExit()
+	{
+		if(tutorialAnimation)
+		{
+			tutorialAnimation.Stop();
+		}
+	}
+}

@@ -1,0 +1,527 @@
+using UnityEngine;
+using System.Collections;
+using System;
+
+[Serializable]
+public class LastForma : MonoBehaviour {
+	public bool	awake;
+	public bool	nonoState;
+	public Renderer	formaEyeLeftRenderer;
+	public Renderer	formaEyeRightRenderer;
+	public Renderer	formaAura;
+	public ParticleSystem	sparks;
+	public bool	pingPong;
+	public bool	dirBack;
+	public Transform[]	navPoints;
+	public int	navPointNumber;
+	public Transform	currentNavPointTrans;
+	public float	navPointDistance;
+	public float	playerDistanceFlee;
+	public float	playerDistanceAttack;
+	public float	playerDistanceAttackWait;
+	public LayerMask	layerToTestPlayerOnly;
+	public LayerMask	layerToTestPlayer;
+	public bool	canAttack;
+	public bool	alerted;
+	public bool	followPlayerFriendly;
+	public float	normalSpeed;
+	public float	maxNormalSpeed;
+	public float	followSpeed;
+	public float	maxFollowSpeed;
+	public float	moveSpeed;
+	public float	rotSpeed;
+	public float	lookVal;
+	public float	lookValFollow;
+	public Vector3	v;
+	public float	vMagnitude;
+	public float	maxVelocity;
+	public float	sqrMaxVelocity;
+	public Vector3	relativeForce;
+	Quaternion	targetRot;
+	public EnemyScript	linktoEnemyScript;
+	public RaycastHit2D[ ]	hitsCast;
+	public PlayerController	linktoPlayerController;
+	public GameObject	smoke;
+	public Animation	anim;
+	public Collider2D	coll;
+	
+	public virtual void Start () {
+		linktoPlayerController = ((PlayerController)(GameObject.Find("Player").GetComponent("PlayerController")));
+		linktoEnemyScript.targetTrans = navPoints[0];
+		this.hitsCast = new RaycastHit2D[3];
+		this.setEyeColor(new Color(((float)40) / ((float)255), ((float)40) / ((float)255), ((float)40) / ((float)255)));
+		((Behaviour)(this.coll)).enabled = false;
+		this.formaAura.enabled = false;
+	}
+	
+	public virtual IEnumerator WakeUp () {
+		yield return StartCoroutine_Auto(StartUpSequence());
+		this.setEyeColorRight(new Color(1f, 1f, 1f));
+		this.formaAura.enabled = true;
+		yield return new WaitForSeconds(((float)1));
+		SaveClass.SetInt("LastFormaWokeUp", 1);
+		((Behaviour)(this.coll)).enabled = true;
+		this.awake = true;
+		this.alerted = true;
+		this.smoke.SetActive(true);
+		StartCoroutine_Auto(SpecialEffects());
+	}
+	
+	public virtual IEnumerator StartUpSequence () {
+		this.DoSparks();
+		this.setEyeColorRight(new Color(1f, 1f, 1f));
+		yield return new WaitForSeconds(((float)0.1f));
+		this.setEyeColorRight(new Color(((float)40) / ((float)255), ((float)40) / ((float)255), ((float)40) / ((float)255)));
+		yield return new WaitForSeconds(((float)0.1f));
+		this.setEyeColorLeft(new Color(1f, 1f, 1f));
+		yield return new WaitForSeconds(((float)0.1f));
+		this.setEyeColorRight(new Color(1f, 1f, 1f));
+		yield return new WaitForSeconds(((float)0.5f));
+		this.DoSparks();
+		this.setEyeColorRight(new Color(1f, 1f, 1f));
+		yield return new WaitForSeconds(((float)0.1f));
+		this.setEyeColorRight(new Color(((float)40) / ((float)255), ((float)40) / ((float)255), ((float)40) / ((float)255)));
+		yield return new WaitForSeconds(((float)0.1f));
+		this.setEyeColorLeft(new Color(1f, 1f, 1f));
+		yield return new WaitForSeconds(((float)0.1f));
+		this.setEyeColorRight(new Color(1f, 1f, 1f));
+		StartCoroutine_Auto(EyeOffOneFrame());
+		yield return new WaitForSeconds(((float)0.1f));
+		this.setEyeColorRight(new Color(((float)40) / ((float)255), ((float)40) / ((float)255), ((float)40) / ((float)255)));
+		this.setEyeColorLeft(new Color(((float)40) / ((float)255), ((float)40) / ((float)255), ((float)40) / ((float)255)));
+		yield return new WaitForSeconds(((float)0.1f));
+		this.setEyeColorRight(new Color(1f, 1f, 1f));
+		this.setEyeColorLeft(new Color(1f, 1f, 1f));
+		yield return new WaitForSeconds(((float)0.1f));
+		this.setEyeColorRight(new Color(((float)40) / ((float)255), ((float)40) / ((float)255), ((float)40) / ((float)255)));
+		yield return new WaitForSeconds(((float)0.1f));
+		this.setEyeColorRight(new Color(1f, 1f, 1f));
+		this.setEyeColorLeft(new Color(((float)80) / ((float)255), ((float)80) / ((float)255), ((float)80) / ((float)255)));
+		StartCoroutine_Auto(EyeOffOneFrame());
+		yield return new WaitForSeconds(((float)0.1f));
+		this.formaAura.enabled = true;
+	}
+	
+	public virtual IEnumerator SpecialEffects () {
+		yield return new WaitForSeconds(UnityEngine.Random.Range(((float)1), ((float)4)));
+		int	rnd = UnityEngine.Random.Range(1, 6);
+		if (rnd==0) StartCoroutine_Auto(EyeOffOneFrame());
+		if (rnd==1) StartCoroutine_Auto(DoMoreSparks());
+		if (rnd==2)
+		{
+			this.DoSparks();
+			StartCoroutine_Auto(EyeOffOneFrame());
+		}
+		if (rnd==3)
+		{
+			StartCoroutine_Auto(DoMoreSparks());
+			StartCoroutine_Auto(EyeOffOneTime());
+		}
+		if (rnd==4) this.DoSparks();
+		if (rnd==5) StartCoroutine_Auto(EyeOffTwoFrames());
+		this.NewSpecialEffect();
+	}
+	
+	public virtual void NewSpecialEffect () {
+		StartCoroutine_Auto(SpecialEffects());
+	}
+	
+	public virtual IEnumerator EyeOffOneFrame () {
+		this.formaAura.enabled = false;
+		yield return new WaitForSeconds(((float)0.1f));
+		this.formaAura.enabled = true;
+	}
+	
+	public virtual IEnumerator EyeOffTwoFrames () {
+		this.formaAura.enabled = false;
+		yield return new WaitForSeconds(((float)0.1f));
+		this.formaAura.enabled = true;
+		yield return new WaitForSeconds(((float)0.1f));
+		this.formaAura.enabled = false;
+		yield return new WaitForSeconds(((float)0.1f));
+		this.formaAura.enabled = true;
+	}
+	
+	public virtual IEnumerator EyeOffOneTime () {
+		this.formaAura.enabled = false;
+		yield return new WaitForSeconds(UnityEngine.Random.Range(((float)1), ((float)3)));
+		this.formaAura.enabled = true;
+	}
+	
+	public virtual void DoSparks () {
+		this.sparks.Play();
+	}
+	
+	public virtual IEnumerator DoMoreSparks () {
+		this.sparks.Play();
+		yield return new WaitForSeconds(((float)0.2f));
+		this.sparks.Play();
+	}
+	
+	public virtual void NextPoint () {
+	}
+	
+	public virtual void Hit () {
+		if (!(this.nonoState)) this.alerted = true;
+	}
+	
+	public virtual void Alert () {
+		this.alerted = true;
+	}
+	
+	public virtual IEnumerator NoNo () {
+		((Behaviour)(this.coll)).enabled = false;
+		this.nonoState = true;
+		yield return new WaitForSeconds(((float)0.1f));
+		this.anim.Play("nono");
+		yield return new WaitForSeconds(((float)1.5f));
+		this.alerted = false;
+		yield return new WaitForSeconds(((float)3));
+		((Behaviour)(this.coll)).enabled = true;
+		this.nonoState = false;
+		this.alerted = false;
+	}
+	
+	
+	public virtual void FixedUpdate () {
+		this.relativeForce = this.linktoEnemyScript.thisTransform.TransformDirection(Vector3.forward);
+		if (this.awake && !(this.alerted)) this.CheckPoint();
+		if (this.awake && !(this.alerted) && !(this.nonoState)) this.CheckDist();
+		if (this.awake && this.alerted && !(this.nonoState) && !(((float)this.linktoEnemyScript.CheckDistancePlayer()) <= ((float)3.5f)))
+		{
+			this.moveSpeed = this.normalSpeed;
+			this.maxVelocity = this.maxNormalSpeed;
+			this.relativeForce = this.linktoEnemyScript.thisTransform.TransformDirection(Vector3.forward);
+			this.linktoEnemyScript.thisRigidbody.AddForce(new Vector2(this.relativeForce.x*this.moveSpeed, this.relativeForce.y*this.moveSpeed));
+			this.targetRot = Quaternion.LookRotation(new Vector3(this.linktoEnemyScript.playerTrans.position.x, this.linktoEnemyScript.playerTrans.position.y, -this.lookVal) - this.linktoEnemyScript.thisTransform.position);
+			this.linktoEnemyScript.thisTransform.rotation = Quaternion.Slerp(this.linktoEnemyScript.thisTransform.rotation, this.targetRot, Time.deltaTime*this.rotSpeed);
+		}
+		else if (this.awake && !(this.alerted))
+		{
+			this.moveSpeed = this.normalSpeed;
+			this.maxVelocity = this.maxNormalSpeed;
+			this.relativeForce = this.linktoEnemyScript.thisTransform.TransformDirection(Vector3.forward);
+			this.linktoEnemyScript.thisRigidbody.AddForce(new Vector2(this.relativeForce.x*this.moveSpeed, this.relativeForce.y*this.moveSpeed));
+			this.targetRot = Quaternion.LookRotation(new Vector3(this.linktoEnemyScript.targetTrans.position.x, this.linktoEnemyScript.targetTrans.position.y, -this.lookVal) - this.linktoEnemyScript.thisTransform.position);
+			this.linktoEnemyScript.thisTransform.rotation = Quaternion.Slerp(this.linktoEnemyScript.thisTransform.rotation, this.targetRot, Time.deltaTime*this.rotSpeed);
+		}
+		this.CheckVel();
+	}
+	
+	public virtual void DisguiseCall () {
+		this.followPlayerFriendly = true;
+	}
+	
+	public virtual void CheckDist () {
+		if (!(this.linktoEnemyScript.CheckDistancePlayer() >= ((int)5))) this.alerted = true;
+	}
+	
+	public virtual void CheckPoint () {
+		if (!(((float)this.linktoEnemyScript.CheckDistance()) > this.navPointDistance))
+		{
+			if (this.dirBack) this.navPointNumber--; else this.navPointNumber++;
+			if (this.navPointNumber==this.navPoints.Length)
+			if (this.pingPong)
+			{
+				this.dirBack = true;
+				this.navPointNumber = this.navPoints.Length-1;
+			}
+			else this.navPointNumber = 0;
+			if (this.navPointNumber==-1)
+			{
+				this.dirBack = false;
+				this.navPointNumber = 1;
+			}
+			this.linktoEnemyScript.targetTrans = this.navPoints[this.navPointNumber];
+		}
+	}
+	
+	public virtual void Shield (int val) {
+		if (!(this.nonoState)) this.alerted = true;
+	}
+	
+	public virtual void CheckVel () {
+		this.v = this.linktoEnemyScript.thisRigidbody.velocity;
+		this.vMagnitude = this.v.magnitude;
+		if (!(((float)this.v.sqrMagnitude) <= ((float)this.maxVelocity*this.maxVelocity))) this.linktoEnemyScript.thisRigidbody.velocity = this.v.normalized*this.maxVelocity;
+	}
+	
+	public virtual void setEyeColor (Color newColor) {
+		this.formaEyeLeftRenderer.material.SetColor("_TintColor", newColor);
+		this.formaEyeRightRenderer.material.SetColor("_TintColor", newColor);
+	}
+	
+	public virtual void setEyeColorRight (Color newColor) {
+		this.formaEyeRightRenderer.material.SetColor("_TintColor", newColor);
+	}
+	
+	public virtual void setEyeColorLeft (Color newColor) {
+		this.formaEyeLeftRenderer.material.SetColor("_TintColor", newColor);
+	}
+	
+	public virtual IEnumerator changeEyeColor (Color startColor, Color endColor, float timer, bool curStart) {
+		float	rate = 1f/timer;
+		float	i = default(float);
+		if (curStart) startColor = this.formaEyeLeftRenderer.material.GetColor("_TintColor");
+		while (!(i >= ((float)1)))
+		{
+			i += Time.deltaTime*rate;
+			this.formaEyeLeftRenderer.material.SetColor("_TintColor", Color.Lerp(startColor, endColor, i));
+			this.formaEyeRightRenderer.material.SetColor("_TintColor", Color.Lerp(startColor, endColor, i));
+			if (!(i >= ((float)1))) yield return null;
+		}
+	}
+}
+
+[Serializable]
+public class LastFormaManager : MonoBehaviour {
+	public GameObject	lastForma;
+	public GameObject	lastFormaDead;
+	
+	
+	public virtual void Start () {
+		if (SaveClass.GetInt("LastFormaWokeUp") == 1)
+		{
+			this.lastForma.SetActive(false);
+			this.lastFormaDead.SetActive(true);
+		}
+	}
+}
+
+[Serializable]
+public class LastFormaNoExit : MonoBehaviour {
+	public GameObject	lastForma;
+	
+	public virtual void OnTriggerEnter2D (Collider2D _collider2D) {
+		if (_collider2D.CompareTag("LastForma")) this.lastForma.SendMessage("NoNo");
+	}
+}
+
+[Serializable]
+public class LavaBallLauncher : MonoBehaviour {
+	public string	pool;
+	public Transform	projectile;
+	Transform	thisTransform;
+	
+	public virtual void Awake () {
+		this.thisTransform = ((Transform)(this.GetComponent(typeof(Transform))));
+	}
+	
+	public virtual void OnSpawned () {
+		this.thisTransform.eulerAngles = new Vector3(((float)270), ((float)0), ((float)0));
+		Invoke("Shoot", 3.9f);
+	}
+	
+	public virtual void Shoot () {
+		PoolManager.Pools[this.pool].Spawn(this.projectile, this.thisTransform.position, this.thisTransform.rotation);
+	}
+}
+
+[Serializable]
+public class LavaCola : MonoBehaviour {
+	public Transform	lavaTransform;
+	Vector3	startPos;
+	Vector3	endPos;
+	public float	vel;
+	public float	endDistance;
+	public bool	startOpen;
+	public bool	opening;
+	public ParticleSystem	particleUp;
+	public ParticleSystem	particleDown;
+	public ParticleSystem	lavaColumnParticle;
+	
+	public virtual void Start () {
+		this.startPos = this.lavaTransform.position;
+		this.endPos = this.lavaTransform.TransformPoint(((float)0), this.endDistance, ((float)0));
+		if (this.startOpen) this.Opened();
+	}
+	
+	public virtual void OpenDoor () {
+		this.ChangeDirection();
+	}
+	
+	public virtual void DoorOpen () {
+		this.particleUp.Play();
+		this.lavaColumnParticle.Play();
+		this.opening = true;
+		this.particleDown.Stop();
+		StartCoroutine_Auto(DoorLerp(this.lavaTransform.position, this.endPos, this.vel));
+	}
+	
+	public virtual void DoorClose () {
+		this.particleUp.Play();
+		this.lavaColumnParticle.Play();
+		this.opening = false;
+		this.StartCoroutine_Auto(ActivateParticleDown());
+		StartCoroutine_Auto(DoorLerp(this.lavaTransform.position, this.startPos, this.vel));
+	}
+	
+	public virtual void Opened () {
+		this.particleDown.Stop();
+		this.opening = true;
+		this.lavaTransform.position = this.endPos;
+	}
+	
+	public virtual void ChangeDirection () {
+		bool	trueValue = true;
+		this.particleUp.Play();
+		this.lavaColumnParticle.Play();
+		bool	wasOpening = this.opening;
+		if (wasOpening == trueValue)
+		{
+			this.opening = false;
+			this.StartCoroutine_Auto(ActivateParticleDown());
+			StartCoroutine_Auto(DoorLerp(this.lavaTransform.position, this.startPos, this.vel));
+		}
+		else if (!(wasOpening))
+		{
+			this.opening = true;
+			this.particleDown.Stop();
+			StartCoroutine_Auto(DoorLerp(this.lavaTransform.position, this.endPos, this.vel));
+		}
+	}
+	
+	public virtual IEnumerator DoorLerp (Vector3 start, Vector3 end, float time) {
+		float	i = 0;
+		float	rate = 1f/time;
+		while (!(i >= ((float)1)))
+		{
+			i += Time.deltaTime*rate;
+			this.lavaTransform.position = Vector3.Lerp(start, end, i);
+			if (!(i >= ((float)1))) yield return null;
+		}
+	}
+	
+	public virtual IEnumerator ActivateParticleDown () {
+		yield return new WaitForSeconds(this.vel);
+		this.particleDown.Play();
+	}
+}
+
+[Serializable]
+public class LavaJet : MonoBehaviour {
+	public RaycastHit	hit;
+	public LineRenderer	lavaLineLarge;
+	public LineRenderer	lavaLineMedium;
+	public LineRenderer	lavaLineSmall;
+	public ParticleSystem	lavaTipLarge;
+	public ParticleSystem	lavaTipSmall;
+	public Transform	lavaTip;
+	public LayerMask	layerToTest;
+	public Vector3	fwd;
+	public Vector3	updirection;
+	public float	dimensions;
+	public float	downTime;
+	public float	downTimeProg;
+	public float	upTime;
+	public float	upTimeProg;
+	public bool	startImmediately;
+	public float	speed;
+	public Transform	target;
+	public Transform	top;
+	public bool	atTop;
+	public bool	atBottom;
+	public bool	stayUp;
+	public bool	stayDown;
+	public Transform	targetTrans;
+	public Rigidbody2D	targetRigid;
+	public PlayerController	linktoPlayerController;
+	public float	playerDamage;
+	public bool	playerStun;
+	public float	playerStunTime;
+	public bool	playerFling;
+	public float	playerFlingForce;
+	Transform	thisTransform;
+	public Transform boxColTransform;
+	public BoxCollider2D boxColCollider;
+	
+	public virtual void Awake () {
+		thisTransform = (Transform)(GetComponent (typeof(Transform)));
+		lavaLineLarge.SetVertexCount (2);
+		lavaLineSmall.SetVertexCount (2);
+		lavaLineLarge.SetWidth (dimensions, dimensions);
+		lavaLineSmall.SetWidth (dimensions / 3.5f, dimensions / 3.5f);
+		lavaTipLarge.startSize = dimensions;
+		lavaTipSmall.startSize = dimensions / 3.5f;
+		lavaTipLarge.Play ();
+		lavaTipSmall.Play ();
+		lavaLineLarge.SetPosition (0, thisTransform.position);
+		lavaLineLarge.SetPosition (1, thisTransform.position);
+		lavaLineSmall.SetPosition (0, thisTransform.position);
+		lavaLineSmall.SetPosition (1, thisTransform.position);
+		atBottom = true;
+		atTop = false;
+		targetRigid.gravityScale = 0;
+		downTimeProg = 0;
+		upTimeProg = 0;
+		GameObject linktoplayer = GameObject.Find ("Player");
+		targetTrans = linktoplayer.transform;
+		linktoPlayerController = (PlayerController)targetTrans.GetComponent ("PlayerController");
+		if (startImmediately)
+			downTimeProg = downTime - 1;
+	}
+	
+	public virtual void FixedUpdate () {
+		bool	trueValue = true;
+		if (atBottom == trueValue)
+		{
+			this.downTimeProg += 1;
+			if (downTimeProg == downTime)
+			{
+				this.atBottom = false;
+				this.downTimeProg = 0;
+				this.GoUp();
+			}
+		}
+		if (atTop == trueValue)
+		{
+			this.upTimeProg += 1;
+			if (upTimeProg == upTime)
+			{
+				this.atTop = false;
+				this.upTimeProg = 0;
+				this.GoDown();
+			}
+		}
+		fwd = thisTransform.TransformDirection (Vector3.up);
+		float mag = Vector3.Distance (thisTransform.position, target.position);
+		Collider2D[] _hits = Physics2D.OverlapAreaAll (new Vector2 (target.position.x - dimensions * 0.5f, thisTransform.position.y + mag), new Vector2 (target.position.x + dimensions * 0.5f, thisTransform.position.y), layerToTest);
+		for (int i = 0; i < _hits.Length; i++) {
+			if (_hits [i] == null) {
+				continue;
+			}
+			if (_hits [i] != null) {
+				Collider2D hit = _hits [i];
+				if (hit.tag == "Player")
+					linktoPlayerController.DoDamage (playerDamage, thisTransform.position, playerStun, playerStunTime, playerFling, playerFlingForce);
+				else if (hit.tag == "PlayerBomb") {
+					hit.SendMessage ("ExplodeLava", SendMessageOptions.DontRequireReceiver);
+				} else if (((Collider2D)_hits [i].GetComponent (typeof(Collider2D))).GetComponent (typeof(EnemyScript))) {
+					EnemyScript enemyscript = null;
+					enemyscript = ((EnemyScript)((Collider2D)_hits [i].GetComponent (typeof(Collider2D))).GetComponent (typeof(EnemyScript)));
+					enemyscript.DoDamage (playerDamage, thisTransform.position, playerStun, playerStunTime, playerFling, playerFlingForce, 5);
+				}
+			}
+		}
+		if (!(((float)target.position.y) > (thisTransform.position.y - .5f)) && atBottom == false) {
+			targetRigid.velocity = new Vector2 (0, 0);
+			target.position = thisTransform.position;
+			atBottom = true;
+			targetRigid.gravityScale = 0;
+		}
+		lavaLineLarge.SetPosition (0, new Vector3 (thisTransform.position.x, thisTransform.position.y, -10.1f));
+		lavaLineLarge.SetPosition (1, new Vector3 (target.position.x, target.position.y, -10.1f));
+		lavaLineSmall.SetPosition (0, new Vector3 (thisTransform.position.x, thisTransform.position.y, -10.3f));
+		lavaLineSmall.SetPosition (1, new Vector3 (target.position.x, target.position.y, -10.3f));
+		lavaTipLarge.transform.position = new Vector3 (target.position.x, target.position.y, -10.1f);
+	}
+	
+	public virtual void GoUp () {
+		targetRigid.velocity = new Vector2 (0, speed);
+		targetRigid.gravityScale = 1;
+	}
+	
+	public virtual void GoDown () {
+		
+	}
+}
