@@ -503,7 +503,7 @@ public class FrankenForma : UnityEngine.MonoBehaviour
 		bossTransform.gameObject.SetActive(false);
 		col.GetComponent<UnityEngine.Collider2D>().enabled = false;
 		formaDead.SetActive(true);
-		MixedBag.MixedBagManager.trophyManagerInstance.UnlockTrophy(8);
+		LanleLia.LanleLiaManager.trophyManagerInstance.UnlockTrophy(8);
 		GameClass.AddGamePercentage(3f);
 	}
 	

@@ -123,7 +123,7 @@ public static class GameClass
 						SaveClass.SetInt ("ReloadFromDead", 0);
 						SaveClass.SetInt ("Continue", 1);
 						SaveClass.SetFloat ("playTime", playTime);
-						MixedBag.MixedBagManager.saveManagerInstance.Save ();
+						LanleLia.LanleLiaManager.saveManagerInstance.Save ();
 						Application.LoadLevelAsync ("Loader");
 						}
 				}
@@ -146,12 +146,12 @@ public static class GameClass
 	public static  void OnDeadNoReload () {
 			SaveParameters ();
 			SaveClass.SetInt ("ReloadFromDead", 1);
-			MixedBag.MixedBagManager.saveManagerInstance.Save ();
+			LanleLia.LanleLiaManager.saveManagerInstance.Save ();
 			}
 	public static  void OnDeadReload () {
 			SaveParameters ();
 			SaveClass.SetInt ("ReloadFromDead", 1);
-			MixedBag.MixedBagManager.saveManagerInstance.Save ();
+			LanleLia.LanleLiaManager.saveManagerInstance.Save ();
 			Application.LoadLevel ("Loader");
 			}
 	
@@ -159,7 +159,7 @@ public static class GameClass
 			if (Application.platform != RuntimePlatform.WindowsEditor || Application.platform != RuntimePlatform.OSXEditor) {
 					SaveClass.SetInt ("ReloadFromDead", 1);
 					SaveClass.SetFloat ("playTime", playTime);
-					MixedBag.MixedBagManager.saveManagerInstance.Save ();
+					LanleLia.LanleLiaManager.saveManagerInstance.Save ();
 					}
 			}
 	
@@ -356,7 +356,7 @@ public static class GameClass
 					}
 
 		SaveClass.SetFloat("GamePercentage", gamePercentage);
-		MixedBag.MixedBagManager.statsManagerInstance.SendGameProgress((int)gamePercentage);
+		LanleLia.LanleLiaManager.statsManagerInstance.SendGameProgress((int)gamePercentage);
 		}
 
 	public static  void SetGamePercentage (float p) {
@@ -365,7 +365,7 @@ public static class GameClass
 					gamePercentage = 100;
 					}
 		SaveClass.SetFloat("GamePercentage", gamePercentage);
-		MixedBag.MixedBagManager.statsManagerInstance.SendGameProgress((int)gamePercentage);
+		LanleLia.LanleLiaManager.statsManagerInstance.SendGameProgress((int)gamePercentage);
 		}
 
 
@@ -399,7 +399,7 @@ public static class GameClass
 					keys ++;
 					}
 			
-			MixedBag.Utility.OnScreenLog.Add ("Keys found " + keys);
+			LanleLia.Utility.OnScreenLog.Add ("Keys found " + keys);
 			
 			if (SaveClass.GetInt ("1_2KeyDoor") == 1) {
 					doors ++;
@@ -423,11 +423,11 @@ public static class GameClass
 					doors ++;
 					}
 
-			MixedBag.Utility.OnScreenLog.Add ("Doors open " + doors);
+			LanleLia.Utility.OnScreenLog.Add ("Doors open " + doors);
 			
 
 			if (keys - doors > doorKeys) {
-					MixedBag.Utility.OnScreenLog.Add ("Correction made " + doorKeys);
+					LanleLia.Utility.OnScreenLog.Add ("Correction made " + doorKeys);
 					doorKeys ++;
 					CheckKeys ();	
 						SaveClass.SetInt ("DoorKeys", doorKeys);

@@ -119,7 +119,7 @@ public class IceMothMoveMini : MonoBehaviour{
 	
 	IEnumerator Sequence(float timer) {
 		yield return new WaitForSeconds(timer);
-		MixedBag.Utility.OnScreenLog.Add("Sequence started");
+		LanleLia.Utility.OnScreenLog.Add("Sequence started");
 		int rndAttack = 0;
 		rndAttack = Random.Range(0, 7);	
 		if(rndAttack == 0 || rndAttack == 1){
@@ -142,12 +142,12 @@ public class IceMothMoveMini : MonoBehaviour{
 	}
 	
 	IEnumerator Attack() {
-		MixedBag.Utility.OnScreenLog.Add("Sequence started");
+		LanleLia.Utility.OnScreenLog.Add("Sequence started");
 		int rnd = 0;
 		float att = 0;
 		if(sequenceNumber == 0){
 			rnd = Random.Range(0, 6);
-			MixedBag.Utility.OnScreenLog.Add(rnd.ToString());
+			LanleLia.Utility.OnScreenLog.Add(rnd.ToString());
 			if(rnd == 0){
 				Fly();
 				att = 5;

@@ -71,7 +71,7 @@ public class SuperFlower : MonoBehaviour
 		linkToPlayerController.ShowHUD(5f,1);
 		SaveClass.SetInt(levelName+name+flowerNumber,1);
 		CheckTrophy();
-		MixedBag.MixedBagManager.statsManagerInstance.SendFlowers(GameClass.bigFlowerTotal);
+		LanleLia.LanleLiaManager.statsManagerInstance.SendFlowers(GameClass.bigFlowerTotal);
 		linktoSceneManager.Collected();
 		Destroy(this.gameObject);
 		
@@ -79,8 +79,8 @@ public class SuperFlower : MonoBehaviour
 
 	public virtual void CheckTrophy() 
 	{
-		if(GameClass.bigFlowerTotal==1) MixedBag.MixedBagManager.trophyManagerInstance.UnlockTrophy(25);
-		if(GameClass.bigFlowerTotal==18) MixedBag.MixedBagManager.trophyManagerInstance.UnlockTrophy(14);
+		if(GameClass.bigFlowerTotal==1) LanleLia.LanleLiaManager.trophyManagerInstance.UnlockTrophy(25);
+		if(GameClass.bigFlowerTotal==18) LanleLia.LanleLiaManager.trophyManagerInstance.UnlockTrophy(14);
 	}
 
 	public virtual void Main() {}

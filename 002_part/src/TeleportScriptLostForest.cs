@@ -48,7 +48,7 @@ public class TeleportScriptLostForest : MonoBehaviour
 	public virtual void CheckTrophy()
 	{
 		if (spawnPointNumber == 10)
-			MixedBag.MixedBagManager.trophyManagerInstance.UnlockTrophy(28);
+			LanleLia.LanleLiaManager.trophyManagerInstance.UnlockTrophy(28);
 	}
 
 	public virtual void Main()

@@ -1,0 +1,1 @@
+public enum ControlStatus { GamePad, Keyboard, Touch }

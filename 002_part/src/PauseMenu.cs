@@ -1,0 +1,54 @@
+using UnityEngine;
+using System.Collections;
+using LanleLia;
+using LanleLia.Controller;
+
+[System.Serializable]
+public class PauseMenu : MonoBehaviour {
+	
+	public bool paused;
+	public GameObject menu;
+	public int selected; //0 resume, 1 main menu
+	
+	public virtual void Initialise () {
+		paused = false;
+		GameClass.paused = false;
+		selected = 0;
+		if(menu) menu.SetActive(false);
+	}
+	
+	public virtual void Pause () {
+		paused = true;
+		GameClass.paused = true;
+		Time.timeScale = 0;
+		selected = 0;
+		GameClass.OnGamePaused();
+		if(menu) menu.SetActive(true);
+	}
+	
+	public virtual IEnumerator UnPause () {
+		if(menu) menu.SetActive(false);
+		Time.timeScale = 1;
+		yield return null;
+		paused = false;
+		GameClass.paused = false;
+	}
+	
+	public virtual void Update () {
+		if(!paused) return;
+		ControllerManager pad = LanleLiaManager.controllerManagerInstance;
+		if(pad.LeftStick().y > 0.5f) selected = 0;
+		if(pad.LeftStick().y < -0.5f) selected = 1;
+		if(pad.TriggeredCrossButton()) {
+			if(selected == 0) StartCoroutine(UnPause());
+			else BackToMain();
+		}
+	}
+	
+	public virtual void BackToMain () {
+		Time.timeScale = 1;
+		paused = false;
+		GameClass.paused = false;
+		((SceneManager)FindObjectOfType(typeof(SceneManager))).BackToMain();
+	}
+}
