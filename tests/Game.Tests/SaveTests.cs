@@ -8,8 +8,7 @@ public class SaveTests
 	[Fact]
 	public void J3_new_game_in_slot_1_is_saved_and_read_back_from_its_file()
 	{
-		World.Fresh();
-		Engine.LoadFirst("FirstLoader");
+		World.Booted();
 		SaveClass.StartGame(1);
 		GameClass.energyActual = 2f;
 		GameClass.SaveParameters();
@@ -28,8 +27,7 @@ public class SaveTests
 	[Fact]
 	public void Copying_and_erasing_a_slot_keep_the_other_slots()
 	{
-		World.Fresh();
-		SaveMap.DeleteAll();
+		World.Booted();
 		SaveClass.StartGame(1);
 		SaveClass.SetInt("DoorKeys", 3);
 		SaveMap.InsertHashTableForSlot(2, SaveMap.GetHashTableForSlot(1));

@@ -13,4 +13,12 @@ public static class World
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "forma8-tests-" + Guid.NewGuid().ToString("N"));
 		Scenes.RegisterAll();
 	}
+
+	/// <summary>A fresh world past FirstLoader: the persistent LanleLiaManager with empty save data.</summary>
+	public static void Booted()
+	{
+		Fresh();
+		Engine.LoadFirst("FirstLoader");
+		Engine.Step(3);
+	}
 }
