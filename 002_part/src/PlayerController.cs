@@ -318,9 +318,11 @@ public class PlayerController : MonoBehaviour {
 		blockTimer = Mathf.Max(blockTimer, n);
 	}
 	
+	//Pushed by a bomb's explosion
 	public virtual void ExplosionHit (int type) {
+		if(type != 1) return;
 		Vector3 dir = (thisTransform.position-PlayerBomb.bombPosStatic).normalized;
-		if(type == 1) thisRigidbody.AddForce(new Vector2(dir.x, dir.y)*explosionForce, ForceMode2D.Impulse);
+		thisRigidbody.AddForce(new Vector2(dir.x, dir.y)*explosionForce, ForceMode2D.Impulse);
 	}
 	
 	public virtual void OnWaterEnter () {
