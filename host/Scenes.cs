@@ -8,6 +8,9 @@ public static class Scenes
 		Engine.RegisterScene("Boot", () => new GameObject("Begin").AddComponent<Begin>());
 		Engine.RegisterScene("FirstLoader", FirstLoader);
 		Engine.RegisterScene("FirstLoaderDemo", FirstLoader);
+		Engine.RegisterScene("MainMenu", MainMenuScene.Build);
+		Engine.RegisterScene("MainMenuDemo", MainMenuScene.Build);
+		Engine.RegisterScene("ControllerMapper", MainMenuScene.BuildControllerMapper);
 	}
 
 	// FirstLoader's own script is in no file: the scene holds the persistent LanleLiaManager and goes on to the menu.

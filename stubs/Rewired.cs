@@ -69,3 +69,33 @@ namespace Rewired
 		public bool GetAnyButtonDown() { return Input.anyKeyDown; }
 	}
 }
+
+namespace Rewired.Integration.UnityUI
+{
+	using UnityEngine.EventSystems;
+
+	/// <summary>Rewired's UI input module: player 0's axes move the selection (again after repeatDelay, then inputActionsPerSecond),
+	/// its buttons submit and cancel.</summary>
+	public class RewiredStandaloneInputModule : BaseInputModule
+	{
+		public string horizontalAxis = "UIHorizontal", verticalAxis = "UIVertical", submitButton = "UISubmit", cancelButton = "UICancel";
+		public float inputActionsPerSecond = 10f, repeatDelay = 0.5f;
+		float nextMove = -1f;
+
+		public override void Process()
+		{
+			EventSystem es = GetComponent<EventSystem>();
+			Player p = ReInput.players.GetPlayer(0);
+			Vector2 v = new Vector2(p.GetAxis(horizontalAxis), p.GetAxis(verticalAxis));
+			if (v == Vector2.zero) nextMove = -1f;
+			else if (Time.unscaledTime >= nextMove)
+			{
+				MoveDirection dir = Mathf.Abs(v.x) > Mathf.Abs(v.y) ? (v.x > 0 ? MoveDirection.Right : MoveDirection.Left) : (v.y > 0 ? MoveDirection.Up : MoveDirection.Down);
+				nextMove = Time.unscaledTime + (nextMove < 0f ? repeatDelay : 1f / inputActionsPerSecond);
+				Send(EventTriggerType.Move, new AxisEventData(es) { moveDir = dir, moveVector = v });
+			}
+			if (p.GetButtonDown(submitButton)) Send(EventTriggerType.Submit, new BaseEventData(es));
+			if (p.GetButtonDown(cancelButton)) Send(EventTriggerType.Cancel, new BaseEventData(es));
+		}
+	}
+}
