@@ -5,6 +5,7 @@ public static class Scenes
 {
 	public static void RegisterAll()
 	{
+		LevelScene.Register();
 		Engine.RegisterScene("Boot", () => new GameObject("Begin").AddComponent<Begin>());
 		Engine.RegisterScene("FirstLoader", FirstLoader);
 		Engine.RegisterScene("FirstLoaderDemo", FirstLoader);

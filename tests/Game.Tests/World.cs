@@ -21,4 +21,18 @@ public static class World
 		Engine.LoadFirst("FirstLoader");
 		Engine.Step(3);
 	}
+
+	/// <summary>A new game in slot 1 with the level loaded and the player initialised at its spawn point.</summary>
+	public static PlayerController InLevel(string level = "1_0", int spawn = 1)
+	{
+		Booted();
+		SaveClass.StartGame(1);
+		SaveClass.SetString("Level", level);
+		SaveClass.SetInt("SpawnPoint", spawn);
+		Application.LoadLevel(level);
+		Engine.Step(3);
+		return Player;
+	}
+
+	public static PlayerController Player { get { return (PlayerController)GameObject.Find("Player").GetComponent("PlayerController"); } }
 }

@@ -1,0 +1,117 @@
+// Unity's part for the levels: any level scene's root objects (SceneManager, spawn points, pools, music) and the PlayerObj
+// prefab with the player rig, and the Loader scene, built in code as the scenes would hold them (art is a blank placeholder).
+using UnityEngine;
+
+public static class LevelScene
+{
+	public static readonly string[] PoolNames = {
+		"EssentialParticlePool", "PlayerPool", "BossManager", "RotaiaPoolManager", "EnemySound", "BonusTemple", "PoolManager",
+		"Trails", "MembranalPool", "MechUridiumPool", "Jumper", "RockPool", "LavaPool", "Explosion", "EnemyPool", "CrumbleRockPool",
+		"PlayerManager", "IcePool", "HerbPool", "GuardianPool", "FlyShooterLava", "EnemyMissile", "EnemyHomeMissile",
+		"DestructableWall", "CubePool", "CrystalPool" };
+
+	public static void Register()
+	{
+		Engine.ExecutionOrder["SceneManager"] = -100;
+		Engine.FallbackScene = Build;
+		Engine.RegisterScene("Loader", () => new GameObject("Loader").AddComponent<Flushandload>());
+	}
+
+	/// <summary>A level: its SceneManager (which instantiates the player rig), spawn points 1..3 ten units apart, the pools, the music.</summary>
+	public static void Build(string level)
+	{
+		GameObject managerObj = new GameObject("SceneManager");
+		SceneManager manager = managerObj.AddComponent<SceneManager>();
+		manager.linktoReadSceneNames = managerObj.AddComponent<ReadSceneNames>();
+		manager.tempCamera = new GameObject("tempCamera", typeof(Camera));
+		manager.PlayerObj = Engine.MakePrefab(PlayerRig());
+		for (int i = 1; i <= 3; i++)
+			new GameObject("SpawnPoint" + i, typeof(SpawnPoint)).transform.position = new Vector3((i - 1) * 10, 0, 0);
+		foreach (string pool in PoolNames) new GameObject(pool).AddComponent<SpawnPool>();
+		if (!GameObject.Find("BackgroundMusic(Clone)"))
+		{
+			GameObject music = new GameObject("BackgroundMusic(Clone)");
+			music.AddComponent<AudioSource>().loop = true;
+			music.AddComponent<MusicScript>();
+		}
+	}
+
+	/// <summary>PlayerObj: the player, its camera, pause menu, fade, pad input and HUD; kept across loads.</summary>
+	public static GameObject PlayerRig()
+	{
+		GameObject root = new GameObject("PlayerObj");
+		root.AddComponent<DontDestroy>();
+
+		GameObject player = Child(root, "Player");
+		player.tag = "Player";
+		Rigidbody2D body = player.AddComponent<Rigidbody2D>();
+		body.gravityScale = 0;
+		body.drag = 2;
+		player.AddComponent<CircleCollider2D>().radius = 0.5f;
+		PlayerController controller = player.AddComponent<PlayerController>();
+		controller.playerMeshTrans = Child(player, "PlayerMesh").transform;
+		controller.templeLight = Child(player, "TempleLight");
+		controller.templeLight.SetActive(false);
+		GameObject trigger = Child(player, "PlayerTrigger");
+		trigger.tag = "PlayerTrigger";
+		trigger.AddComponent<Rigidbody2D>().isKinematic = true;
+		CircleCollider2D near = trigger.AddComponent<CircleCollider2D>();
+		near.isTrigger = true;
+		near.radius = 6;
+		trigger.AddComponent<PlayerTrigger>();
+		GameObject blink = Child(player, "BlinkTarget");
+		blink.AddComponent<BlinkTrigger>().linkToPlayerScript = controller;
+		controller.blinkTarget = blink.transform;
+
+		GameObject fade = Child(root, "Fadeout");
+		fade.AddComponent<CanvasGroup>();
+		fade.AddComponent<FadeEffect>();
+
+		GameObject cameraObj = Child(root, "mainCamera");
+		cameraObj.tag = "MainCamera";
+		Camera camera = cameraObj.AddComponent<Camera>();
+		camera.orthographic = true;
+		camera.orthographicSize = 10;
+		CameraScript cameraScript = cameraObj.AddComponent<CameraScript>();
+		cameraScript.fadeOut = fade;
+		cameraScript.followPlayerX = cameraScript.followPlayerY = true;
+		cameraScript.limitright = cameraScript.limitup = 1000;
+		cameraScript.limitleft = cameraScript.limitdown = -1000;
+		cameraScript.smoothTime = 0.2f;
+
+		PauseMenu pause = Child(root, "PauseMenu").AddComponent<PauseMenu>();
+		pause.menu = Child(pause.gameObject, "Menu");
+
+		dualpad pad = Child(root, "dualpad").AddComponent<dualpad>();
+		pad.linktoPlayerController = controller;
+		pad.linktoPauseMenu = pause;
+
+		GameObject hud = Child(root, "HUD");
+		KeysHud keys = hud.AddComponent<KeysHud>();
+		keys.key = Child(hud, "Key");
+		keys.keyNumberObj = Child(hud, "KeyNumber");
+		keys.keyNumber = keys.keyNumberObj.AddComponent<TextMesh>();
+		MysteryObjHUD mystery = hud.AddComponent<MysteryObjHUD>();
+		mystery.mysteryObj = Child(hud, "Mystery");
+		mystery.mysteryNumberObj = Child(hud, "MysteryNumber");
+		mystery.mysteryNumber = mystery.mysteryNumberObj.AddComponent<TextMesh>();
+		FlowerPiecesHud flowers = hud.AddComponent<FlowerPiecesHud>();
+		flowers.flowersPieces = new GameObject[3];
+		flowers.flowersPiecesFull = new GameObject[4];
+		for (int i = 0; i < 4; i++)
+		{
+			if (i < 3) flowers.flowersPieces[i] = Child(hud, "FlowerPiece" + i);
+			flowers.flowersPiecesFull[i] = Child(hud, "FlowerPieceFull" + i);
+		}
+		InstructionsScript instructions = hud.AddComponent<InstructionsScript>();
+		instructions.instruction = new[] { Child(hud, "Instruction0"), Child(hud, "Instruction1"), Child(hud, "Instruction2") };
+		return root;
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go;
+	}
+}

@@ -1,0 +1,104 @@
+using LanleLia.Save;
+using UnityEngine;
+using Xunit;
+
+public class LevelFlowTests
+{
+	static Vector3 At(string name) { return GameObject.Find(name).transform.position; }
+
+	[Fact]
+	public void J5_a_new_game_starts_the_first_level_with_the_player_rig_at_its_spawn_point()
+	{
+		PlayerController player = World.InLevel("1_0");
+		Assert.Equal(1, GameClass.zoneDiscovered);
+		Assert.Single(Object.FindObjectsOfType<PlayerController>());
+		Assert.Equal(At("SpawnPoint1"), player.transform.position);
+		Assert.True(GameClass.alive);
+		Assert.False(GameClass.controlDisabled);
+		Assert.Equal(1, SaveClass.GetInt("1_0visited"));
+
+		Application.LoadLevel("1_0");
+		Engine.Step(3);
+		Assert.Equal(1, GameClass.zoneDiscovered);
+		Assert.Single(Object.FindObjectsOfType<PlayerController>());
+	}
+
+	[Fact]
+	public void J6_an_exit_saves_and_loads_the_next_level_through_the_Loader_at_its_spawn_point()
+	{
+		PlayerController player = World.InLevel("1_0");
+		Engine.Build(() =>
+		{
+			GameObject exit = new GameObject("Exit");
+			exit.transform.position = new Vector3(3, 0, 0);
+			exit.AddComponent<BoxCollider2D>().isTrigger = true;
+			ChangeArea area = exit.AddComponent<ChangeArea>();
+			area.levelToLoad = "1_1";
+			area.spawnPointNumber = 2;
+		});
+		Engine.Step();
+		player.transform.position = new Vector3(3, 0, 0);
+		Engine.Step(30);
+		Assert.True(GameClass.controlDisabled);
+		Engine.Step(40);
+		Assert.Equal("1_1", Application.loadedLevelName);
+		Assert.Contains("[scene] Loader", Engine.Log);
+		Assert.Equal(At("SpawnPoint2"), World.Player.transform.position);
+		Assert.False(GameClass.controlDisabled);
+		SaveManager.Load();
+		Assert.Equal("1_1", SaveClass.GetString("Level"));
+		Assert.Equal(2, SaveClass.GetInt("SpawnPoint"));
+	}
+
+	[Fact]
+	public void J7_death_reloads_with_half_energy_pause_stops_the_game_and_BackToMain_returns_to_the_menu()
+	{
+		PlayerController player = World.InLevel("1_0");
+		player.DoDamage(5, Vector3.zero, false, 0, false, 0);
+		Assert.False(GameClass.alive);
+		Engine.Step(90);
+		Assert.Equal("1_0", Application.loadedLevelName);
+		Assert.True(GameClass.alive);
+		Assert.Equal(GameClass.energyTotal / 2, GameClass.energyActual);
+
+		Commands.Press("Pause");
+		Assert.True(GameClass.paused);
+		Assert.Equal(0f, Time.timeScale);
+		Vector3 before = World.Player.transform.position;
+		Commands.Hold("LeftStickHorizontal+");
+		Assert.Equal(before, World.Player.transform.position);
+		Commands.Press("Pause");
+		Assert.False(GameClass.paused);
+		Assert.Equal(1f, Time.timeScale);
+
+		Commands.Press("Pause");
+		Commands.Hold("LeftStickVertical-");
+		Commands.Press("Cross");
+		Engine.Step(3);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Null(GameObject.Find("PlayerObj"));
+	}
+
+	[Fact]
+	public void J9_the_stick_moves_the_ship_and_a_button_uses_only_an_owned_power()
+	{
+		PlayerController player = World.InLevel("1_0");
+		float x = player.transform.position.x;
+		Commands.Hold("LeftStickHorizontal+");
+		Assert.True(player.transform.position.x > x + 0.5f);
+		float playTime = GameClass.playTime;
+		Engine.Step(60);
+		Assert.True(GameClass.playTime > playTime + 0.9f);
+
+		GameClass.shield = false;
+		Engine.Press(Rewired.ReInput.keyMap["Cross"]);
+		Engine.Step();
+		Assert.False(player.shieldActive);
+		Engine.Release(Rewired.ReInput.keyMap["Cross"]);
+		Engine.Step();
+		GameClass.shield = true;
+		Engine.Press(Rewired.ReInput.keyMap["Cross"]);
+		Engine.Step();
+		Assert.True(player.shieldActive);
+	}
+}
