@@ -49,7 +49,7 @@ public class MenuTests
 		Application.LoadLevel("MainMenu");
 		Engine.Step();
 		Go("Cross", "Cross");
-		Assert.Contains("Slot1: Slot 1 - 0%", Commands.Show());
+		Assert.Contains("Slot1: Slot 1 - 0.7%", Commands.Show());
 		Go("Down", "Down", "Down", "Down", "Cross", "Cross", "Cross");
 		Assert.Contains("Explanation: Copy slot 1 to slot 2?", Commands.Show());
 		Go("Left", "Cross");
