@@ -12,6 +12,8 @@ public static class Scenes
 		Engine.RegisterScene("MainMenu", MainMenuScene.Build);
 		Engine.RegisterScene("MainMenuDemo", MainMenuScene.Build);
 		Engine.RegisterScene("ControllerMapper", MainMenuScene.BuildControllerMapper);
+		Engine.RegisterScene("END", EndScenes.End);
+		Engine.RegisterScene("ThanksDemo", EndScenes.ThanksDemo);
 	}
 
 	// FirstLoader's own script is in no file: the scene holds the persistent LanleLiaManager and goes on to the menu.

@@ -47,7 +47,7 @@ public class Destructable : MonoBehaviour {
 	 * Torpedo of Fury Rune, we need to check and activate.
 	 * */
 	public virtual void TurboHit(){
-		if(destroyWithTurbo)DoDamage(2);
+		if(destroyWithTurbo){destroyWithTurbo=false;DoDamage(2);}
 	}
 	
 	/**

@@ -46,7 +46,7 @@ public class DoorSwitchRotation : MonoBehaviour
 				var newDoor = doorCollection[i];
 				if ((bool)newDoor)
 				{
-					newDoor.SendMessage("Rotate");
+					newDoor.SendMessage("ChangeDirection");
 				}
 			}
 		}

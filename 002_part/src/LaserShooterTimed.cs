@@ -54,7 +54,7 @@ public class LaserShooterTimed : MonoBehaviour {
 	public void Update () {
 		if(isShooting){
 			fwd = thisTransform.TransformDirection(Vector3.up);
-			Physics2D.RaycastNonAlloc(thisTransform.position, fwd, hits, dist, layerToTest);
+			hits[0] = new RaycastHit2D(); Physics2D.RaycastNonAlloc(thisTransform.position, fwd, hits, dist, layerToTest);
 			if (hits[0]) {
 				if (hits[0].collider.CompareTag("Player")){
 					linktoPlayerController.DoDamage(playerDamage, hits[0].point, playerStun, playerStunTime, playerFling, playerFlingForce);

@@ -112,6 +112,7 @@ public class PlayerController : MonoBehaviour {
 		GameClass.alive = true;
 		GameClass.EnablePlayerControl(true);
 		linkToCameraScript.Init();
+		linkToCameraScript.OpenCamera();
 	}
 	
 	public virtual void EndScene () {

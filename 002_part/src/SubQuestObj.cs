@@ -39,6 +39,7 @@ public class SubQuestObj : MonoBehaviour
 		PoolManager.Pools["PlayerPool"].Spawn(clip, new Vector3(thisTransform.position.x, thisTransform.position.y, 0), Quaternion.identity);
 		
 		GameClass.subQuestObj = subQuestNumber;
+		GameClass.mysteryObjects++;
 		if (subQuestNumber == 6)
 			{
 				GameClass.AddGamePercentage(6);	

@@ -9,7 +9,7 @@ public class TutorialController1 : MonoBehaviour {
 	
 	public float delay;
 	
-	public void onTriggerEnter()
+	public void OnTriggerEnter()
 	{		
 		if(tutorialAnimation && !tutorialAnimation.isPlaying)
 		{
@@ -17,7 +17,7 @@ public class TutorialController1 : MonoBehaviour {
 		}
 	}
 	
-	public void onTriggerExit()
+	public void OnTriggerExit()
 	{
 		if(tutorialAnimation)
 		{

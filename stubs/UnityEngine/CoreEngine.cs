@@ -125,8 +125,9 @@ namespace UnityEngine
 			for (List<MonoBehaviour> pending; (pending = Sorted(All<MonoBehaviour>().Where(b => !b.started && b.awoken && b.IsEnabledLive))).Count > 0;)
 				foreach (MonoBehaviour b in pending)
 				{
+					if (!b.IsEnabledLive) continue; // disabled by an earlier Start: starts when enabled again
 					b.started = true;
-					if (b.IsEnabledLive) Call(b, "Start");
+					Call(b, "Start");
 				}
 		}
 
@@ -180,6 +181,7 @@ namespace UnityEngine
 		internal static void DestroyNow(Object obj)
 		{
 			if (obj.destroyed) return;
+			Physics2D.Leave(obj is GameObject g ? g.GetComponentsInChildren<Collider2D>(true) : new[] { obj as Collider2D });
 			if (obj is GameObject go)
 			{
 				foreach (Transform t in go.transform.Hierarchy().Reverse().ToList())

@@ -75,7 +75,7 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get { return parentRef == null ? localRotation : parentRef.rotation * localRotation; }
-			set { localRotation = parentRef == null ? value : Quaternion.Inverse(parentRef.rotation) * value; }
+			set { value = Quaternion.Normalize(value); localRotation = parentRef == null ? value : Quaternion.Inverse(parentRef.rotation) * value; }
 		}
 		public Vector3 lossyScale { get { return parentRef == null ? localScale : Vector3.Scale(parentRef.lossyScale, localScale); } }
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }

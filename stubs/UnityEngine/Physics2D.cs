@@ -246,6 +246,16 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Unity's callbacks on disable: colliders being destroyed leave their contacts at once, while their objects are whole.</summary>
+		internal static void Leave(Collider2D[] going)
+		{
+			foreach (var p in touching.Where(p => going.Contains(p.Value.collider) || going.Contains(p.Value.otherCollider)).ToList())
+			{
+				touching.Remove(p.Key);
+				Send(p.Value, "Exit2D");
+			}
+		}
+
 		static void PushApart(Rigidbody2D ra, Rigidbody2D rb, Vector2 n, float depth)
 		{
 			bool da = ra != null && ra.Dynamic, db = rb != null && rb.Dynamic;
