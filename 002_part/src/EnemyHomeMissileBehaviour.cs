@@ -105,7 +105,7 @@ public class EnemyHomeMissileBehaviour : MonoBehaviour
 
 	public void DeSpawn ()
 	{
-		PoolManager.Pools["PoolManager"].Despawn(transform);
+		PoolManager.Pools["EnemyHomeMissile"].Despawn(transform);
 	}
 
 

@@ -195,7 +195,7 @@ public class EnemyScript : MonoBehaviour {
 		killed = false;
 	}
 	
-	public virtual void OnEnabled () {
+	public virtual void OnEnable () {
 		if(startActive && !pooled) {
 			SendMessage("Activate",SendMessageOptions.DontRequireReceiver);
 			isactive = true;

@@ -186,6 +186,7 @@ public class PlayerController : MonoBehaviour {
 			if(c.attachedRigidbody == thisRigidbody) continue;
 			if(c.CompareTag("PlayerBomb")) ((PlayerBomb)c.GetComponent(typeof(PlayerBomb))).FlingMissile();
 			else if(c.GetComponent(typeof(EnemyScript))) ((EnemyScript)c.GetComponent(typeof(EnemyScript))).DoDamage(0, thisTransform.position, true, 0.5f, true, shieldForce, 1);
+			else c.gameObject.SendMessage("FlingMissile", SendMessageOptions.DontRequireReceiver);
 			c.gameObject.SendMessageUpwards("ExplosionHit", 0, SendMessageOptions.DontRequireReceiver);
 		}
 		yield return new WaitForSeconds(shieldTime);

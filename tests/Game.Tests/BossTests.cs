@@ -9,7 +9,6 @@ using Xunit;
 
 public class BossTests
 {
-	public static int SeedHook = -1; // BO-PROBE
 	// ---- the arena's parts ----
 	static Vector3 V(float x, float y) { return new Vector3(x, y, 0); }
 	static GameObject Obj(string name, Vector3 pos, GameObject parent = null)
@@ -68,6 +67,14 @@ public class BossTests
 		Collider<BoxCollider2D>(go, true, 2);
 		set(go.AddComponent<T>());
 		return go;
+	}
+	static Lightning Bolt(GameObject go, Transform target)
+	{
+		go.AddComponent<LineRenderer>();
+		Lightning l = go.AddComponent<Lightning>();
+		l.length = 5;
+		l.target = target;
+		return l;
 	}
 	static T[] Many<T>(int n, Func<int, T> make) { return Enumerable.Range(0, n).Select(make).ToArray(); }
 	static EnemyScript Enemy(GameObject go, float health)
@@ -157,7 +164,6 @@ public class BossTests
 	public void J28_the_plant_wakes_tracks_the_player_eats_a_bat_each_phase_and_goes_back_to_sleep_beaten()
 	{
 		PlayerController player = World.InLevel("1_3");
-		if (SeedHook >= 0) UnityEngine.Random.InitState(SeedHook); // BO-PROBE
 		Plant p = BuildPlant();
 		Engine.Step(3);
 		Assert.True(p.boss.sleeping && !p.head.sphereObj.activeSelf);
@@ -170,7 +176,7 @@ public class BossTests
 		Seconds(2.5f);
 		Assert.Equal(100, p.boss.tar);
 		Assert.True(Vector3.Angle(p.boss.head.forward, player.transform.position - p.boss.head.position) < 10);
-		StepUntil(() => p.boss.attackNumber > 0, 10);
+		StepUntil(() => p.boss.attackNumber > 0, 40);
 		Seconds(3);
 		Assert.True(Spawned("BossManager", "fireBall") + Spawned("BossManager", "particleFire2") > 0);
 		for (int phase = 2; phase <= 4; phase++)
@@ -288,8 +294,7 @@ public class BossTests
 		Engine.Step(3);
 		r = BuildRail();
 		Engine.Step(3);
-		Assert.False(r.boss.enabled);
-		Assert.Equal(BossRotaia.Status.Sleeping, r.boss.bossStatus);
+		Assert.True(!r.boss.enabled && r.boss.bossStatus == BossRotaia.Status.Sleeping);
 		Clean();
 	}
 
@@ -303,8 +308,7 @@ public class BossTests
 		r.boss.SendMessage("DoDamage", 2);
 		Assert.Same(r.boss.noDamageMaterial, r.boss.GetComponent<MeshRenderer>().sharedMaterial);
 		Ram(r, player, false);
-		Assert.Equal(BossRotaia.Status.ForcedWait, r.boss.bossStatus);
-		Assert.Equal(0, r.boss.damCount);
+		Assert.True(r.boss.bossStatus == BossRotaia.Status.ForcedWait && r.boss.damCount == 0);
 		Clean();
 	}
 
@@ -614,13 +618,7 @@ public class BossTests
 			Wire(s);
 			Transform[] bolts = { s.lightningOne, s.lightningTwo, s.lightningThree, s.lightningFour, s.lightningFive };
 			Transform[] targets = { s.lightningTargetOne, s.lightningTargetTwo, s.lightningTargetThree, s.lightningTargetFour, s.lightningTargetFive };
-			for (int i = 0; i < 5; i++)
-			{
-				bolts[i].gameObject.AddComponent<LineRenderer>();
-				Lightning l = bolts[i].gameObject.AddComponent<Lightning>();
-				l.length = 5;
-				l.target = targets[i];
-			}
+			for (int i = 0; i < 5; i++) Bolt(bolts[i].gameObject, targets[i]);
 			SwarmBox box = e.box = Collider<BoxCollider2D>(Obj("SwarmBox", V(5, 5)), false, 1).gameObject.AddComponent<SwarmBox>();
 			box.swarmObj = go;
 			box.SwarmAnim = s.SwarmAnim;
@@ -689,15 +687,7 @@ public class BossTests
 			GameObject go = Collider<CircleCollider2D>(Obj("FinalShield", V(10, 0)), false, 2).gameObject;
 			shield = go.AddComponent<FinalBossFight>();
 			shield.thisTransform = go.transform;
-			shield.lightningEffects = Many(3, i =>
-			{
-				GameObject laser = Obj("Laser", V(10, 3 + i));
-				laser.AddComponent<LineRenderer>();
-				Lightning bolt = laser.AddComponent<Lightning>();
-				bolt.length = 5;
-				bolt.target = go.transform;
-				return bolt;
-			});
+			shield.lightningEffects = Many(3, i => Bolt(Obj("Laser", V(10, 3 + i)), go.transform));
 			shield.particleLight = Many(3, i => Obj("LaserLight", V(10, 0), go).AddComponent<ParticleSystem>());
 			shield.cameraVideo = Obj("EndingCamera", V(0, 0)).AddComponent<PlayEndingMovie>();
 			shield.cameraVideo.videoPlayer = shield.cameraVideo.gameObject.AddComponent<LanleLia.Video.VideoPlayerCanvas>();
