@@ -10,6 +10,9 @@ public static class LevelScene
 		"PlayerManager", "IcePool", "HerbPool", "GuardianPool", "FlyShooterLava", "EnemyMissile", "EnemyHomeMissile",
 		"DestructableWall", "CubePool", "CrystalPool" };
 
+	/// <summary>The layer of the player's wide sensor, so that rays and blasts aimed at the player do not stop on it.</summary>
+	public const int PlayerTriggerLayer = 8;
+
 	public static void Register()
 	{
 		Engine.ExecutionOrder["SceneManager"] = -100;
@@ -59,6 +62,15 @@ public static class LevelScene
 		near.isTrigger = true;
 		near.radius = 6;
 		trigger.AddComponent<PlayerTrigger>();
+		trigger.layer = PlayerTriggerLayer;
+		controller.bombPrefab = BombPrefab();
+		controller.staticShieldPrefab = Asset("StaticShield", typeof(StaticShield)).transform;
+		StaticShield shield = controller.staticShieldPrefab.GetComponent<StaticShield>();
+		shield.timer = 3;
+		shield.vel = 2;
+		shield.endScale = Vector3.one * 2;
+		shield.explosionParticle = Burst("StaticShieldExplosion");
+		controller.turboTrail = Asset("TurboTrail", typeof(TrailRenderer), typeof(Trail)).transform;
 		GameObject blink = Child(player, "BlinkTarget");
 		blink.AddComponent<BlinkTrigger>().linkToPlayerScript = controller;
 		controller.blinkTarget = blink.transform;
@@ -106,6 +118,45 @@ public static class LevelScene
 		InstructionsScript instructions = hud.AddComponent<InstructionsScript>();
 		instructions.instruction = new[] { Child(hud, "Instruction0"), Child(hud, "Instruction1"), Child(hud, "Instruction2") };
 		return root;
+	}
+
+	/// <summary>The player's bomb: aim line, light obstructor, particles, and its explosion, sound, effect collider and missile trail prefabs.</summary>
+	static Transform BombPrefab()
+	{
+		GameObject go = new GameObject("PlayerBomb", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(LineRenderer), typeof(PicoGames.VLS2D.VLSObstructor));
+		go.tag = "PlayerBomb";
+		go.GetComponent<Rigidbody2D>().gravityScale = 0;
+		go.GetComponent<CircleCollider2D>().radius = 0.3f;
+		PlayerBomb b = go.AddComponent<PlayerBomb>();
+		b.VLSObstructor = go.GetComponent<PicoGames.VLS2D.VLSObstructor>();
+		b.aimLine = go.GetComponent<LineRenderer>();
+		b.bombParticle = Child(go, "BombParticle").AddComponent<ParticleSystem>();
+		b.bombCharge = Child(go, "BombCharge").AddComponent<ParticleSystem>();
+		b.missileParticle = Child(go, "MissileParticle").AddComponent<ParticleSystem>();
+		b.missileParticleReverted = Child(go, "MissileParticleReverted").AddComponent<ParticleSystem>();
+		b.bombTimer = 1;
+		b.bombRange = 3;
+		b.missileRange = 2;
+		b.flingForce = 800;
+		b.layerBomb = b.layerBombReverted = b.layerToTest = ~(1 << PlayerTriggerLayer);
+		b.playerBombExplosion = Burst("BombExplosion");
+		b.playerMissileExplosion = b.bombLavaParticle = b.missileFlingParticle = Burst("MissileExplosion");
+		b.playerBombExplosionAudio = b.missileSound = Asset("BombSound", typeof(AudioSource)).transform;
+		b.effectColliderBig = b.effectColliderSmall = Asset("EffectCollider").transform;
+		GameObject trail = Asset("MissileTrail", typeof(TrailRenderer), typeof(TrailBomb));
+		trail.GetComponent<TrailBomb>().thisTrail = trail.GetComponent<TrailRenderer>();
+		b.missileTrail = trail.transform;
+		return Engine.MakePrefab(go).transform;
+	}
+
+	static GameObject Asset(string name, params System.Type[] types) { return Engine.MakePrefab(new GameObject(name, types)); }
+
+	static ParticleSystem Burst(string name)
+	{
+		ParticleSystem p = Asset(name, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+		p.loop = false;
+		p.duration = p.startLifetime = 0.5f;
+		return p;
 	}
 
 	static GameObject Child(GameObject parent, string name)

@@ -1,5 +1,4 @@
 using System.Linq;
-using PicoGames.VLS2D;
 using UnityEngine;
 using Xunit;
 
@@ -23,56 +22,8 @@ public class PowerTests
 		return go.GetComponent<T>();
 	}
 
-	static Transform BombPrefab()
-	{
-		GameObject go = new GameObject("PlayerBomb", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(LineRenderer), typeof(VLSObstructor));
-		go.tag = "PlayerBomb";
-		go.GetComponent<Rigidbody2D>().gravityScale = 0;
-		go.GetComponent<CircleCollider2D>().radius = 0.3f;
-		PlayerBomb b = go.AddComponent<PlayerBomb>();
-		b.VLSObstructor = go.GetComponent<VLSObstructor>();
-		b.aimLine = go.GetComponent<LineRenderer>();
-		b.bombParticle = Part<ParticleSystem>(go, "BombParticle");
-		b.bombCharge = Part<ParticleSystem>(go, "BombCharge");
-		b.missileParticle = Part<ParticleSystem>(go, "MissileParticle");
-		b.missileParticleReverted = Part<ParticleSystem>(go, "MissileParticleReverted");
-		b.bombTimer = 1;
-		b.bombRange = 3;
-		b.missileRange = 2;
-		b.flingForce = 800;
-		b.layerBomb = b.layerBombReverted = b.layerToTest = -1;
-		b.playerBombExplosion = Burst("BombExplosion");
-		b.playerMissileExplosion = b.bombLavaParticle = b.missileFlingParticle = Burst("MissileExplosion");
-		b.playerBombExplosionAudio = b.missileSound = Asset("BombSound", typeof(AudioSource)).transform;
-		b.effectColliderBig = b.effectColliderSmall = Asset("EffectCollider").transform;
-		GameObject trail = Asset("MissileTrail", typeof(TrailRenderer), typeof(TrailBomb));
-		trail.GetComponent<TrailBomb>().thisTrail = trail.GetComponent<TrailRenderer>();
-		b.missileTrail = trail.transform;
-		return Engine.MakePrefab(go).transform;
-	}
-
-	static Transform StaticShieldPrefab()
-	{
-		StaticShield s = Asset("StaticShield", typeof(StaticShield)).GetComponent<StaticShield>();
-		s.timer = 3;
-		s.vel = 2;
-		s.endScale = Vector3.one * 2;
-		s.explosionParticle = Burst("StaticShieldExplosion");
-		return s.transform;
-	}
-
-	/// <summary>The level's rig for powers: the bomb, static shield and turbo trail prefabs on the player.</summary>
-	static PlayerController InLevelWithPowerPrefabs()
-	{
-		PlayerController p = World.InLevel();
-		Engine.Build(() =>
-		{
-			p.bombPrefab = BombPrefab();
-			p.staticShieldPrefab = StaticShieldPrefab();
-			p.turboTrail = Asset("TurboTrail", typeof(TrailRenderer), typeof(Trail)).transform;
-		});
-		return p;
-	}
+	/// <summary>A level: the rig holds the bomb, static shield and turbo trail prefabs.</summary>
+	static PlayerController InLevelWithPowerPrefabs() { return World.InLevel(); }
 
 	static Rigidbody2D Crate(Vector3 at)
 	{
@@ -315,7 +266,6 @@ public class PowerTests
 		Press("Triangle");
 		Assert.Equal(new Vector3(0, 4, 0), p.transform.position);
 
-		p.transform.Find("PlayerTrigger").gameObject.layer = 8;
 		p.disguiseTime = 1;
 		FormaCube cube = null;
 		Engine.Build(() => cube = FormaCube(new Vector3(8, 4, 0), new Vector3(9, 4, 0)));
