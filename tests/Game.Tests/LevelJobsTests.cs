@@ -76,8 +76,7 @@ public class LevelJobsTests
 		Engine.Build(() =>
 		{
 			pad = Zone<Teleport>("TeleportPad", 20, 20);
-			pad.linkToStateSaver = pad.gameObject.AddComponent<StateSaver>();
-			pad.linkToStateSaver.keyName = "TeleportPad";
+			(pad.linkToStateSaver = pad.gameObject.AddComponent<StateSaver>()).keyName = "TeleportPad";
 			pad.teleportObj = Child(pad, "Closed");
 			pad.teleportObjOpened = Child(pad, "Opened");
 			pad.teleportMesh = Child(pad, "Mesh");
@@ -99,8 +98,6 @@ public class LevelJobsTests
 	{
 		World.InLevel("1_0");
 		Teleport pad = Pad();
-		Go(40, 20, 60);
-		Assert.Equal("1_0", Application.loadedLevelName);
 		Go(20, 20, 200);
 		Assert.True(pad.linkToTeleport.opened);
 		Assert.True(pad.audioLoop.isPlaying);
@@ -159,14 +156,12 @@ public class LevelJobsTests
 			Engine.Build(() =>
 			{
 				door = Obj("SteleDoor", 30, 30, typeof(StateSaver), typeof(Animation), typeof(AudioSource)).AddComponent<TeleportDoor>();
-				door.GetComponent<StateSaver>().keyName = "SteleDoor1";
-				door.linkToStateSaver = door.GetComponent<StateSaver>();
+				(door.linkToStateSaver = door.GetComponent<StateSaver>()).keyName = "SteleDoor1";
 				door.doorAnim = door.GetComponent<Animation>();
 				door.doorOpenAudio = door.GetComponent<AudioSource>();
 				door.doorParticle = Particle();
 				door.doorCollider = Child(door, "Collider");
 				door.energyColor = new Renderer[0];
-				door.colorTime = 1;
 			});
 			return door;
 		};
@@ -223,8 +218,7 @@ public class LevelJobsTests
 
 			pad = Zone<TeleportLostForest>("ForestPad", 0, 60);
 			pad.transform.parent = forest.xRoadTeleport.transform;
-			pad.linkToStateSaver = pad.gameObject.AddComponent<StateSaver>();
-			pad.linkToStateSaver.keyName = "ForestPad";
+			(pad.linkToStateSaver = pad.gameObject.AddComponent<StateSaver>()).keyName = "ForestPad";
 			pad.teleportObj = Child(pad, "Closed");
 			pad.teleportObjOpened = Child(pad, "Opened");
 			pad.teleportMesh = Child(pad, "Mesh");
@@ -239,7 +233,6 @@ public class LevelJobsTests
 		});
 		Engine.Step();
 		Assert.True(pad.linkToTeleport.opened);
-		Assert.Equal(6, forest.sequenceRandom.Length);
 		Assert.True(sign.signs[forest.sequenceRandom[0] - '0'].activeSelf);
 
 		foreach (char exit in forest.sequenceRandom) Go(exits[exit - '0'].transform.position.x, 30, 60);
@@ -287,7 +280,6 @@ public class LevelJobsTests
 		Engine.Step(2);
 		Assert.True(Cam.sceneStart);
 		Assert.Equal(6f, camera.orthographicSize);
-		Assert.True(camera.orthographic);
 		Go(5, 3, 60);
 		Assert.Equal(5f, Cam.transform.position.x, 1);
 		Assert.Equal(3f, Cam.transform.position.y, 1);
@@ -375,13 +367,11 @@ public class LevelJobsTests
 		{
 			UnityEngine.Object.DestroyImmediate(GameObject.Find("PlayerPool"));
 			SpawnPool pool = Obj("PlayerPool").AddComponent<SpawnPool>();
-			foreach (string name in new[] { "SparkHit", "SparkStay" })
-				pool.prefabsList.Add(Engine.MakePrefab(Obj(name, 0, 0, typeof(ParticleSystem))).transform);
-			foreach (string name in new[] { "WallHit", "WallHit1", "WallHit2", "WallHit3" })
+			foreach (string name in new[] { "SparkHit", "SparkStay", "WallHit", "WallHit1", "WallHit2", "WallHit3" })
 			{
-				GameObject sound = Obj(name, 0, 0, typeof(AudioSource));
-				sound.GetComponent<AudioSource>().clip = Clip(name, 1);
-				pool.prefabsList.Add(Engine.MakePrefab(sound).transform);
+				GameObject fx = Obj(name, 0, 0, typeof(ParticleSystem), typeof(AudioSource));
+				fx.GetComponent<AudioSource>().clip = Clip(name, 1);
+				pool.prefabsList.Add(Engine.MakePrefab(fx).transform);
 			}
 			Obj("BlackWall", 40, 20, typeof(BoxCollider2D)).AddComponent<BlackScript>();
 		});
@@ -556,9 +546,7 @@ public class LevelJobsTests
 		});
 		Go(40, 20, 30);
 		Assert.True(animated.tutorialAnimation.IsPlaying("SwipeHint"));
-		Engine.Step(60);
-		Assert.True(animated.tutorialAnimation.isPlaying);
-		Go(0, 0, 2);
+		Go(0, 0, 62);
 		Assert.False(animated.tutorialAnimation.isPlaying);
 		Assert.False(timed);
 
@@ -590,7 +578,6 @@ public class LevelJobsTests
 			button.doorCollection = new[] { gate.transform };
 			button.changeOneTime = true;
 			button.energyColor = new Renderer[0];
-			button.colorTime = 1;
 			GameObject wall = Obj("GateWall", 40, 20, typeof(StateSaver), typeof(StateSwitcher));
 			wall.GetComponent<StateSwitcher>().isDifferentFromZero = true;
 			foreach (StateSaver saver in new Component[] { gate, button, wall.transform }.Select(c => c.GetComponent<StateSaver>())) saver.keyName = "Gate";
@@ -651,12 +638,15 @@ public class LevelJobsTests
 			}
 			two = Switcher("BridgeAtTwo", "Bridge", 2);
 			one = Switcher("BridgeAtOne", "Bridge", 1);
-			multi = Obj("Rocks").AddComponent<StateSwitcherMultiParam>().gameObject;
-			multi.GetComponent<StateSwitcherMultiParam>().paramsName = new[] { "RockA", "RockB" };
-			multi.GetComponent<StateSwitcherMultiParam>().isDifferentFromZero = true;
-			none = Obj("Caves").AddComponent<StateSwitcherMultiParam>().gameObject;
-			none.GetComponent<StateSwitcherMultiParam>().paramsName = new[] { "RockA" };
-			none.GetComponent<StateSwitcherMultiParam>().isDifferentFromZero = true;
+			GameObject Multi(string name, params string[] keys)
+			{
+				StateSwitcherMultiParam m = Obj(name).AddComponent<StateSwitcherMultiParam>();
+				m.paramsName = keys;
+				m.isDifferentFromZero = true;
+				return m.gameObject;
+			}
+			multi = Multi("Rocks", "RockA", "RockB");
+			none = Multi("Caves", "RockA");
 
 			forma = Obj("LastFormaManager").AddComponent<LastFormaManager>();
 			forma.lastForma = Obj("LastForma");

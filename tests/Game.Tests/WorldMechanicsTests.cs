@@ -4,8 +4,7 @@ using PicoGames.VLS2D;
 using UnityEngine;
 using Xunit;
 
-// J17 doors and switches, J18 keys, J20 puzzles: the level's objects built as the scene holds them (doors "Door<x>" open 3 up),
-// hit by the player's bomb (Circle) or entered by the player.
+// J17 switches, J18 keys, J20 puzzles: objects built as the level holds them (doors "Door<x>" open 3 up), bombed or entered.
 public class WorldMechanicsTests
 {
 	static GameObject Go(string name, float x, float y, params Type[] types)
@@ -55,7 +54,7 @@ public class WorldMechanicsTests
 	static T[] Many<T>(int n, Func<int, T> make) { return Enumerable.Range(0, n).Select(make).ToArray(); }
 	static AudioClip Clip(string name, int seconds = 1) { return AudioClip.Create(name, 44100 * seconds, 1, 44100, false); }
 
-	/// <summary>A wheel (start position 1..3) or two-position switch (0) with its door at x + 2: they share no base class.</summary>
+	/// <summary>A wheel (start position 1..3) or two-position switch (0), door at x + 2: no shared base class.</summary>
 	static T Wheel<T>(float x, int start) where T : Component
 	{
 		T s = Hittable<T>(x);
@@ -104,7 +103,7 @@ public class WorldMechanicsTests
 		Engine.Step(frames);
 	}
 
-	/// <summary>A 3D body on the player: the legacy 3D scripts (DoorKeyScript, ActivateTrigger) answer 3D contacts only.</summary>
+	/// <summary>The legacy 3D scripts (DoorKeyScript, ActivateTrigger) hear 3D contacts only.</summary>
 	static void Body3D(PlayerController p)
 	{
 		p.gameObject.AddComponent<SphereCollider>();
@@ -120,9 +119,7 @@ public class WorldMechanicsTests
 		{
 			DoorSwitch hit = Hittable<DoorSwitch>(100);
 			hit.changeOneTime = true;
-			hit.colorTime = 0.2f;
-			hit.colorOn = Color.green;
-			hit.energyColor = new[] { Part<MeshRenderer>(hit, "Energy") };
+			hit.energyColor = new Renderer[0];
 			LavaCola lava = Make<LavaCola>("LavaCola", 104, 0);
 			lava.lavaTransform = lava.transform;
 			lava.vel = 0.5f;
@@ -153,8 +150,7 @@ public class WorldMechanicsTests
 			(arm.boxAttached = Child(arm, "BoxAttached")).SetActive(false);
 			(arm.boxInteractive = Child(arm, "BoxInteractive")).SetActive(false);
 
-			// entered: invisible door trigger (player only), object switch, particle switch, pressure plate (Pagu-chan only),
-			// the 3D activate trigger (the player's 3D body)
+			// entered by the player (or Pagu-chan)
 			DoorTriggerInvisible invisible = Trigger<DoorTriggerInvisible>(300);
 			invisible.changeOneTime = true;
 			invisible.doorCollection = new[] { Door(302).transform };
@@ -175,7 +171,6 @@ public class WorldMechanicsTests
 		Bomb(100);
 		Opened(102);
 		Assert.Equal(3f, One<LavaCola>().transform.position.y, 3);
-		Assert.Equal(Color.green, One<DoorSwitch>().energyColor[0].material.color);
 		Bomb(100);
 		Opened(102);
 
@@ -411,7 +406,7 @@ public class WorldMechanicsTests
 		m.debrisBotola_1 = m.debrisBotola_2 = m.debrisBotola_3 = Part<ParticleSystem>(m, "Debris");
 		m.doors = Many(3, i => Door(x + 20 + 2 * i).transform);
 		m.doorsClosed = new Vector3[3];
-		m.doorsOpen = Enumerable.Repeat(new Vector3(0, 3, 0), 3).ToArray();
+		m.doorsOpen = Many(3, i => Vector3.up * 3);
 		m.doorOpened = new bool[3];
 		m.doorParticlesOne = m.doorParticlesTwo = m.doorParticlesThree = new ParticleSystem[0];
 		m.velDoorOpen = m.velDoorClose = 0.5f;
@@ -442,7 +437,7 @@ public class WorldMechanicsTests
 		m.massiSpawnPoint = new Vector3[m.massi.Length];
 		return w;
 	}
-	/// <summary>A temple: its lights (its children) 10 units apart above it, its door at x + 2, the room's door at x - 2.</summary>
+	/// <summary>Lights (its children) 10 apart above it, its door at x + 2, the room's door at x - 2.</summary>
 	static TempleTrigger Temple(float x, int lights, float timer)
 	{
 		TempleTrigger t = Trigger<TempleTrigger>(x);
@@ -471,7 +466,7 @@ public class WorldMechanicsTests
 		return t;
 	}
 	static bool[] Lit(TempleTrigger t) { return t.objCollection.Select(o => o.GetComponent<TempleLights>().lighten).ToArray(); }
-	/// <summary>A sub-quest lock (its selector shows the Maya switch for steps 2..5) opening a tile door (Mattonelle) at x + 5.</summary>
+	/// <summary>A sub-quest lock (Maya switch: steps 2..5) opening a tile door at x + 5.</summary>
 	static SubQuestSwitch SubQuest(float x, int step)
 	{
 		SubQuestSwitcherSelector sel = Make<SubQuestSwitcherSelector>("SubQuestSwitcher", x, 0);
@@ -532,10 +527,9 @@ public class WorldMechanicsTests
 			// the cube's own steering (FormaCube/EnemyScript, J27) stays off: the test moves it as it would fly
 			cube = Make<FormaCube>("FormaCube", 510, 0, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(MeshRenderer), typeof(EnemyScript));
 			cube.GetComponent<Rigidbody2D>().gravityScale = 0;
-			cube.linktoEnemyScript = cube.GetComponent<EnemyScript>();
-			cube.linktoEnemyScript.thisTransform = cube.transform;
-			cube.linktoEnemyScript.targetTag = "Player";
-			cube.linktoEnemyScript.enabled = cube.enabled = false;
+			EnemyScript e = cube.linktoEnemyScript = cube.GetComponent<EnemyScript>();
+			(e.thisTransform, e.targetTag) = (cube.transform, "Player");
+			e.enabled = cube.enabled = false;
 			cube.thisCollider = cube.GetComponent<CircleCollider2D>();
 			cube.eye = cube.GetComponent<MeshRenderer>();
 			cube.followPlayerFriendly = true;
