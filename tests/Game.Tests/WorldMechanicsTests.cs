@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using PicoGames.VLS2D;
 using UnityEngine;
 using Xunit;
 
@@ -67,34 +66,20 @@ public class WorldMechanicsTests
 		return s;
 	}
 
-	/// <summary>A level with the player's bomb (Circle) owned; the bomb prefab as the rig holds it.</summary>
+	/// <summary>A level with the player's bomb (Circle, the rig's prefab: 1 s fuse) owned.</summary>
 	static PlayerController InLevelWithBomb(string level = "1_0")
 	{
 		PlayerController p = World.InLevel(level);
 		GameClass.bomb = true;
-		Engine.Build(() =>
-		{
-			PlayerBomb b = Make<PlayerBomb>("PlayerBomb", 0, 0, typeof(Rigidbody2D), typeof(LineRenderer), typeof(VLSObstructor), typeof(ParticleSystem));
-			b.GetComponent<Rigidbody2D>().gravityScale = 0;
-			b.VLSObstructor = b.GetComponent<VLSObstructor>();
-			b.aimLine = b.GetComponent<LineRenderer>();
-			b.bombParticle = b.bombCharge = b.missileParticle = b.missileParticleReverted = b.GetComponent<ParticleSystem>();
-			b.bombTimer = 0.3f;
-			b.bombRange = 2;
-			b.layerBomb = b.layerToTest = -1;
-			b.playerBombExplosion = Fx("BombExplosion").GetComponent<ParticleSystem>();
-			b.playerBombExplosionAudio = b.effectColliderBig = Fx("BombSound");
-			p.bombPrefab = Engine.MakePrefab(b.gameObject).transform;
-		});
 		return p;
 	}
 
-	/// <summary>The player flies just below (x, y) and drops a bomb, which explodes there.</summary>
+	/// <summary>The player flies just below (x, y) and drops a bomb; frames count from ~0.3 s before the blast.</summary>
 	static void Bomb(float x, float y = 0, int frames = 60)
 	{
 		Go(World.Player, x, y - 1.5f);
 		Commands.Press("Circle");
-		Engine.Step(frames);
+		Engine.Step(frames + 42);
 	}
 	static void Go(Component c, float x, float y, int frames = 0)
 	{
@@ -241,7 +226,7 @@ public class WorldMechanicsTests
 				s.timer = 2;
 			}
 			wheel = Wheel<DoorSwitchMechanical>(140, 3);
-			wheel.rotationTime = 1;
+			wheel.rotationTime = 2;
 		});
 		Bomb(100);
 		Opened(102);
@@ -253,7 +238,7 @@ public class WorldMechanicsTests
 		Opened(122, false);
 		Bomb(140, 0, 20);
 		Assert.True(wheel.isRotating);
-		Bomb(140, 0, 120);
+		Bomb(140, 0, 150);
 		Assert.Equal(4, wheel.wheelPosition);
 		Opened(142);
 	}
