@@ -149,9 +149,9 @@ public static class LevelScene
 		return Engine.MakePrefab(go).transform;
 	}
 
-	static GameObject Asset(string name, params System.Type[] types) { return Engine.MakePrefab(new GameObject(name, types)); }
+	public static GameObject Asset(string name, params System.Type[] types) { return Engine.MakePrefab(new GameObject(name, types)); }
 
-	static ParticleSystem Burst(string name)
+	public static ParticleSystem Burst(string name)
 	{
 		ParticleSystem p = Asset(name, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
 		p.loop = false;

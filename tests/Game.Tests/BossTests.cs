@@ -6,11 +6,11 @@ using System.Reflection;
 using LanleLia;
 using UnityEngine;
 using Xunit;
+using static Props;
 
 public class BossTests
 {
 	// ---- the arena's parts ----
-	static Vector3 V(float x, float y) { return new Vector3(x, y, 0); }
 	static GameObject Obj(string name, Vector3 pos, GameObject parent = null)
 	{
 		GameObject go = new GameObject(name);
@@ -106,7 +106,6 @@ public class BossTests
 		string bad = Engine.Log.FirstOrDefault(l => l.StartsWith("Exception:") || l.StartsWith("Error:"));
 		Assert.True(bad == null, bad);
 	}
-	static AudioSource Music { get { return GameObject.Find("BackgroundMusic(Clone)").GetComponent<AudioSource>(); } }
 	static bool Trophy(int id) { return LanleLiaManager.trophyManagerInstance.unlocked.Contains(id); }
 
 	// ---- J28 the plant boss ----

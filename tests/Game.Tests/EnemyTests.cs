@@ -3,28 +3,11 @@ using System.Reflection;
 using PicoGames.VLS2D;
 using UnityEngine;
 using Xunit;
+using static Props;
 
 public class EnemyTests
 {
 	// ---- enemies as a level holds them ----
-	static GameObject Asset(string name, params System.Type[] types) { return Engine.MakePrefab(new GameObject(name, types)); }
-
-	static ParticleSystem Fx(string name)
-	{
-		ParticleSystem p = Asset(name, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
-		p.loop = false;
-		p.duration = p.startLifetime = 0.5f;
-		return p;
-	}
-
-	static T Part<T>(GameObject parent, string name = null) where T : Component { return (T)Part(parent, typeof(T), name); }
-	static Component Part(GameObject parent, System.Type t, string name = null)
-	{
-		GameObject go = new GameObject(name ?? t.Name, t);
-		go.transform.SetParent(parent.transform, false);
-		return go.GetComponent(t);
-	}
-
 	/// <summary>Sets public fields by name, as the inspector does.</summary>
 	static T Set<T>(T o, params object[] f) { for (int i = 0; i < f.Length; i += 2) o.GetType().GetField((string)f[i])?.SetValue(o, f[i + 1]); return o; }
 
@@ -74,7 +57,7 @@ public class EnemyTests
 		go.GetComponent<Rigidbody2D>().gravityScale = 0;
 		go.GetComponent<CircleCollider2D>().radius = 0.3f;
 		Add<PlayerBomb>(go, "VLSObstructor", go.GetComponent<VLSObstructor>(), "aimLine", go.GetComponent<LineRenderer>(), "bombTimer", 1f, "bombRange", 3f,
-			"layerBomb", (LayerMask)(-1), "playerBombExplosion", Fx("BombExplosion"), "playerBombExplosionAudio", Asset("BombSound").transform,
+			"layerBomb", (LayerMask)(-1), "playerBombExplosion", Burst("BombExplosion"), "playerBombExplosionAudio", Asset("BombSound").transform,
 			"effectColliderBig", Asset("EffectCollider").transform);
 		return Engine.MakePrefab(go).transform;
 	}
@@ -91,7 +74,6 @@ public class EnemyTests
 	static void Place(PlayerController p, float x, float y) { p.transform.position = V(x, y); p.thisRigidbody.velocity = Vector2.zero; }
 	static void Hit(EnemyScript e, float damage, int type = 2) { e.DoDamage(damage, e.thisTransform.position + Vector3.down, false, 0, false, 0, type); }
 	static void NoErrors() { Assert.DoesNotContain(Engine.Log, l => l.Contains("Exception") || l.Contains("Error")); }
-	static Vector3 V(float x, float y) { return new Vector3(x, y, 0); }
 	static Transform Tr(GameObject g, string name) { return Part<Transform>(g, name); }
 	static bool Spawned(string name) { return Engine.All<Transform>().Any(t => t.name.StartsWith(name) && t.gameObject.activeSelf); }
 
@@ -104,8 +86,8 @@ public class EnemyTests
 		Engine.Build(() =>
 		{
 			p.bombPrefab = BombPrefab();
-			EnemyScript e = Set(Enemy("Nest", Vector3.zero, 3, "EnemyPool"), "turboDamage", 1f, "explosionDamageFling", true, "deadParticle", Fx("NestDead"),
-				"spawnEnergyPercentage", 100f, "spawnEnergyNumber", 2, "spawnEnergyPrefab", Fx("Energy"), "spawnOnDiePercentage", 100f, "spawnOnDieNumber", 1,
+			EnemyScript e = Set(Enemy("Nest", Vector3.zero, 3, "EnemyPool"), "turboDamage", 1f, "explosionDamageFling", true, "deadParticle", Burst("NestDead"),
+				"spawnEnergyPercentage", 100f, "spawnEnergyNumber", 2, "spawnEnergyPrefab", Burst("Energy"), "spawnOnDiePercentage", 100f, "spawnOnDieNumber", 1,
 				"spawnOnDiePool", "EnemyPool", "spawnOnDiePrefab", Asset("Seed").transform);
 			Add<EnemySpawner>(e.gameObject, "linktoEnemyScript", e, "spawnPool", "EnemyPool", "flyerPrefab", Asset("Fly").transform, "spawnTime", 10f,
 				"spawnDistance", 10f, "canSpawnOverWater", true, "petali", new GameObject[0], "spawnArray", new Transform[0]);
@@ -240,7 +222,7 @@ public class EnemyTests
 			crystal = Missile<CrystalMissileBehaviour>("CrystalShot", "CrystalPool");
 			crystal.GetComponent<CrystalMissileBehaviour>().playerBlock = 1;
 			sent = Missile<SentinelMissileBehaviour>("SentinelShot", "EnemyMissile");
-			Set(sent.GetComponent<SentinelMissileBehaviour>(), "revertPool", "EssentialParticlePool", "revertParticle", Fx("Revert"), "missileSound", Asset("MissileSound").transform,
+			Set(sent.GetComponent<SentinelMissileBehaviour>(), "revertPool", "EssentialParticlePool", "revertParticle", Burst("Revert"), "missileSound", Asset("MissileSound").transform,
 				"revertVel", new[] { 8f, 8f, 8f }, "flingTotal", 2, "layerNormal", 11, "layerReverted", 23);
 			sentinel = Enemy("Sentinel", V(0, 8), 9);
 			sentinel.gameObject.AddComponent<RepelShot>();
@@ -308,7 +290,7 @@ public class EnemyTests
 			GameObject.Find("Explosion").AddComponent<ParticleEmitter>();
 			System.Type[] body = { typeof(Rigidbody), typeof(SphereCollider), typeof(MeshRenderer) };
 			GameObject flyer = Asset("Flyer", body), homeMissile = Asset("HomeMissile", body);
-			Set(flyer.AddComponent<Flyer>(), "targetTag", "Player", "vel", 300f, "timeFlyOn", 20f, "life", 1f, "bloodObject", Fx("Blood"));
+			Set(flyer.AddComponent<Flyer>(), "targetTag", "Player", "vel", 300f, "timeFlyOn", 20f, "life", 1f, "bloodObject", Burst("Blood"));
 			Set(homeMissile.AddComponent<EnemyHomeMissileBehaviour>(), "targetTag", "Player", "rotSpeed", 5f, "maxVelocity", 4f, "trail", Tr(homeMissile, "Trail").gameObject);
 			GameObject spawner = new GameObject("FlyerSpawner", typeof(MeshRenderer));
 			spawner.transform.position = V(5, 3);
@@ -408,7 +390,7 @@ public class EnemyTests
 			{
 				EnemyScript gas = Enemy("GasBomb", V(126 + i * 1.5f, 3), 1, "", "Enemy", typeof(Rigidbody), typeof(SphereCollider), typeof(ConstantForce));
 				gas.GetComponent<Rigidbody>().useGravity = false;
-				Add<GasBombScript>(gas.gameObject, "linkToEnemyScript", gas, "gasEmitter", Fx("Gas"));
+				Add<GasBombScript>(gas.gameObject, "linkToEnemyScript", gas, "gasEmitter", Burst("Gas"));
 			}
 		});
 		Engine.Step(2);
@@ -480,11 +462,11 @@ public class EnemyTests
 			e.thisRigidbody.gravityScale = 1;
 			GameObject g = e.gameObject;
 			Add(g, isNew ? typeof(JumperNew) : typeof(JumperMove), "linktoEnemyScript", e, "layerToTest", (LayerMask)(-1), "jumpForce", 10f, "jumpStart", 0.5f,
-				"jumpTime", 1f, "jumpParticle", Fx("JumpFx"), "hitParticle", Fx("JumperHit"), "jumperMesh", Tr(g, "Mesh"),
+				"jumpTime", 1f, "jumpParticle", Burst("JumpFx"), "hitParticle", Burst("JumperHit"), "jumperMesh", Tr(g, "Mesh"),
 				"jumperAnim", g.AddComponent<Animation>(), "evilVersion", true, "idleVel", 0.5f);
 		}
 		Set(new GameObject("Jumper", typeof(Rigidbody), typeof(SphereCollider), typeof(MeshRenderer)).AddComponent<Jumper>(), "targetTag", "Player",
-			"jumpForce", 5f, "jumpStart", 0.1f, "jumpTime", 1f, "bloodObject", Fx("Blood")).transform.position = V(0, 5);
+			"jumpForce", 5f, "jumpStart", 0.1f, "jumpTime", 1f, "bloodObject", Burst("Blood")).transform.position = V(0, 5);
 
 		EnemyScript b = Enemy("BlankaMenta", V(40, -1), 3);
 		BlankaMenta bm = Add<BlankaMenta>(b.gameObject, "thisRigidbody", b.thisRigidbody, "thisTransform", b.transform, "startVelocity", 3f, "duration", 3f,
@@ -596,7 +578,7 @@ public class EnemyTests
 	{
 		World.InLevel();
 		EnemyScript e = null;
-		Engine.Build(() => e = Set(Enemy("Target", V(0, 20), 10), "hitNoDamageParticle", Fx("NoDamage"), "physicsDamageReduction", 1f,
+		Engine.Build(() => e = Set(Enemy("Target", V(0, 20), 10), "hitNoDamageParticle", Burst("NoDamage"), "physicsDamageReduction", 1f,
 			"fireDamageReduction", 5f, "energyDamageStun", true, "damageUp", true));
 		Engine.Step(2);
 		e.noDamage = true;

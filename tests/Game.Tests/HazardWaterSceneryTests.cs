@@ -2,33 +2,12 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Props;
 
 // J21 hazards, J22 water, J23 moving scenery: level objects built as a level would hold them, next to the player rig.
 public class HazardWaterSceneryTests
 {
 	// ---- helpers: level art as the scene holds it ----
-	static GameObject Go(string name, float x, float y, params Type[] comps)
-	{
-		GameObject g = new GameObject(name, comps);
-		g.transform.position = new Vector3(x, y, 0);
-		return g;
-	}
-
-	static T Child<T>(GameObject parent, string name) where T : Component
-	{
-		GameObject g = new GameObject(name);
-		g.transform.SetParent(parent.transform, false);
-		return g.AddComponent<T>();
-	}
-
-	static BoxCollider2D Box(GameObject g, float w, float h, bool trigger)
-	{
-		BoxCollider2D b = g.AddComponent<BoxCollider2D>();
-		b.size = new Vector2(w, h);
-		b.isTrigger = trigger;
-		return b;
-	}
-
 	/// <summary>A level with the player at (0,0); the player's wide PlayerTrigger sensor on a layer of its own, out of the hazards' masks.</summary>
 	static PlayerController Level()
 	{
@@ -39,8 +18,6 @@ public class HazardWaterSceneryTests
 	}
 
 	const int Mask = 1; // Default: the player, walls, bombs
-
-	static float Energy { get { return GameClass.energyActual; } }
 
 	static void NoErrors() { Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Exception") || l.StartsWith("[error]")); }
 

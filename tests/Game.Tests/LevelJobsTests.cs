@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Props;
 
 // J8 teleports, J14 camera, J15 music and sound, J16 tutorials, J19 saved world state: the level's objects built as the scene
 // holds them, entered by the player, in a level loaded from the host's scenes.
@@ -382,8 +383,6 @@ public class LevelJobsTests
 	}
 
 	// ---- J15 Music and sound ----
-
-	static AudioSource Music { get { return GameObject.Find("BackgroundMusic(Clone)").GetComponent<AudioSource>(); } }
 
 	static ChangeMusicTrigger MusicZone(float x, float y, AudioClip track, float volume)
 	{

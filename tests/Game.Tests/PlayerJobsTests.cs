@@ -2,33 +2,12 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Props;
 
 // J10 damage, J12 barrels, J13 energy and collectibles: level objects built as the scene holds them, next to the player rig.
 public class PlayerJobsTests
 {
 	// ---- helpers: level art as the scene holds it ----
-	static GameObject Go(string name, float x, float y, params Type[] comps)
-	{
-		GameObject g = new GameObject(name, comps);
-		g.transform.position = new Vector3(x, y, 0);
-		return g;
-	}
-
-	static T Child<T>(GameObject parent, string name) where T : Component
-	{
-		GameObject g = new GameObject(name);
-		g.transform.SetParent(parent.transform, false);
-		return g.AddComponent<T>();
-	}
-
-	static CircleCollider2D Circle(GameObject g, float r, bool trigger)
-	{
-		CircleCollider2D c = g.AddComponent<CircleCollider2D>();
-		c.radius = r;
-		c.isTrigger = trigger;
-		return c;
-	}
-
 	/// <summary>A level with the player at (0,0); the wide PlayerTrigger sensor only meets enemies (its layer), so it is off here.</summary>
 	static PlayerController Level()
 	{
@@ -43,8 +22,6 @@ public class PlayerJobsTests
 		p.thisRigidbody.velocity = Vector2.zero;
 		Engine.Step(frames);
 	}
-
-	static float Energy { get { return GameClass.energyActual; } }
 
 	static string Errors() { return string.Join("\n", Engine.Log.Where(l => l.Contains("Exception") || l.Contains("rror"))); }
 

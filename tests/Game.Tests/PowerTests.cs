@@ -1,27 +1,11 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Props;
 
 public class PowerTests
 {
 	// ---- the player's power prefabs and level props, as the rig and the scenes would hold them ----
-	static GameObject Asset(string name, params System.Type[] types) { return Engine.MakePrefab(new GameObject(name, types)); }
-
-	static ParticleSystem Burst(string name)
-	{
-		ParticleSystem p = Asset(name, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
-		p.loop = false;
-		p.duration = p.startLifetime = 0.5f;
-		return p;
-	}
-
-	static T Part<T>(GameObject parent, string name) where T : Component
-	{
-		GameObject go = new GameObject(name, typeof(T));
-		go.transform.SetParent(parent.transform, false);
-		return go.GetComponent<T>();
-	}
-
 	/// <summary>A level: the rig holds the bomb, static shield and turbo trail prefabs.</summary>
 	static PlayerController InLevelWithPowerPrefabs() { return World.InLevel(); }
 
