@@ -51,6 +51,8 @@ public static class LevelScene
 		body.gravityScale = 0;
 		body.drag = 2;
 		player.AddComponent<CircleCollider2D>().radius = 0.5f;
+		player.AddComponent<SphereCollider>().radius = 0.5f;
+		player.AddComponent<Rigidbody>().useGravity = false;
 		PlayerController controller = player.AddComponent<PlayerController>();
 		controller.playerMeshTrans = Child(player, "PlayerMesh").transform;
 		controller.templeLight = Child(player, "TempleLight");

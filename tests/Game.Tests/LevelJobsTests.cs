@@ -35,17 +35,6 @@ public class LevelJobsTests
 		go.GetComponent<BoxCollider>().isTrigger = true;
 		return go.AddComponent<T>();
 	}
-	/// <summary>The player's 3D body (a kinematic child tagged Player), which the 3D trigger zones react to.</summary>
-	static void Body3D()
-	{
-		Engine.Build(() =>
-		{
-			GameObject body = Child(World.Player, "Body3D");
-			body.tag = "Player";
-			body.AddComponent<Rigidbody>().isKinematic = true;
-			body.AddComponent<SphereCollider>();
-		});
-	}
 	static ParticleSystem Particle() { return Obj("Particle", 0, 0, typeof(ParticleSystem)).GetComponent<ParticleSystem>(); }
 	static AudioClip Clip(string name, float seconds) { return AudioClip.Create(name, (int)(seconds * 100), 1, 100, false); }
 	static AudioSource Audio(string name = "Audio")
@@ -451,7 +440,6 @@ public class LevelJobsTests
 	public void Boss_music_plays_its_intro_then_its_loop_then_its_end_and_a_sound_zone_plays_while_the_player_is_in_it()
 	{
 		World.InLevel("1_0");
-		Body3D();
 		BossMusic boss = null;
 		SwitchSoundEffects zone = null;
 		Engine.Build(() =>
@@ -504,7 +492,6 @@ public class LevelJobsTests
 	public void J16_a_tutorial_shows_its_hints_after_its_delay_while_the_player_stays_and_is_gone_once_left()
 	{
 		World.InLevel("1_0");
-		Body3D();
 		TutorialController tutorial = Tutorial();
 		Go(40, 20, 30);
 		Assert.False(tutorial.tutorialObj.activeSelf);
@@ -520,7 +507,6 @@ public class LevelJobsTests
 		Assert.False(tutorial);
 		Assert.Equal(1, SaveClass.GetInt("1_0TutorialBomb"));
 		Reload("1_0");
-		Body3D();
 		tutorial = Tutorial();
 		Engine.Step(2);
 		Assert.False(tutorial);
@@ -530,7 +516,6 @@ public class LevelJobsTests
 	public void Tutorial_animations_play_while_the_player_is_in_their_zone_timed_ones_go_and_the_controls_show_on_request()
 	{
 		World.InLevel("1_0");
-		Body3D();
 		TutorialController1 animated = null;
 		TutorialScript timed = null;
 		Engine.Build(() =>

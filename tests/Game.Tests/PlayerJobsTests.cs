@@ -319,18 +319,11 @@ public class PlayerJobsTests
 		Assert.Equal("", Errors());
 	}
 
-	/// <summary>The 3D-era pieces (LightFlower, LightFlowerDef, ColliderDamage_old) meet the player through a 3D collider.</summary>
-	static void Player3D(PlayerController p)
-	{
-		p.gameObject.AddComponent<SphereCollider>().radius = 0.5f;
-		p.gameObject.AddComponent<Rigidbody>().isKinematic = true;
-	}
 
 	[Fact]
 	public void Stun_and_ice_block_stop_the_stick_and_the_powers_until_their_time_is_up()
 	{
 		PlayerController player = Level();
-		Player3D(player);
 		GameClass.energyActual = 3;
 		GameClass.shield = true;
 		Engine.Build(() =>
@@ -409,7 +402,6 @@ public class PlayerJobsTests
 	public void Light_flowers_of_the_3D_era_put_out_their_light_once_the_player_touches_them()
 	{
 		PlayerController player = Level();
-		Player3D(player);
 		LightFlowerDef def = null;
 		GameObject plain = null;
 		Engine.Build(() =>

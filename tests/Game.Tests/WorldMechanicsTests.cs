@@ -88,12 +88,6 @@ public class WorldMechanicsTests
 		Engine.Step(frames);
 	}
 
-	/// <summary>The legacy 3D scripts (DoorKeyScript, ActivateTrigger) hear 3D contacts only.</summary>
-	static void Body3D(PlayerController p)
-	{
-		p.gameObject.AddComponent<SphereCollider>();
-		p.gameObject.AddComponent<Rigidbody>().useGravity = false;
-	}
 
 	[Fact]
 	public void J17_each_kind_of_switch_drives_its_doors()
@@ -151,7 +145,6 @@ public class WorldMechanicsTests
 			pagu.tag = "PaguChan";
 			Make<ActivateTrigger>("ActivateTrigger", 380, 0, typeof(BoxCollider)).sentinel = Door(382).transform;
 			One<ActivateTrigger>().GetComponent<BoxCollider>().isTrigger = true;
-			Body3D(p);
 		});
 		Bomb(100);
 		Opened(102);
@@ -351,7 +344,6 @@ public class WorldMechanicsTests
 			keyDoor.vel = keyDoor.enddistance = 3;
 			keyDoor.openUp = true;
 			keyDoor.clip = Clip("Open");
-			Body3D(p);
 		});
 		GameClass.doorKeys = 1;
 		Go(p, 100, 0, 45);
