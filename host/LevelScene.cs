@@ -10,11 +10,17 @@ public static class LevelScene
 		"PlayerManager", "IcePool", "HerbPool", "GuardianPool", "FlyShooterLava", "EnemyMissile", "EnemyHomeMissile",
 		"DestructableWall", "CubePool", "CrystalPool" };
 
-	/// <summary>The layer of the player's wide sensor, so that rays and blasts aimed at the player do not stop on it.</summary>
-	public const int PlayerTriggerLayer = 8;
+	/// <summary>The project's layers: the player's wide sensor (out of the rays and blasts aimed at the player), the enemies that
+	/// it wakes, the player, the power triangles that glow as it nears, and the player's bombs and the reflected enemy missiles
+	/// (PlayerBomb, EnemyMissile*).</summary>
+	public const int PlayerTriggerLayer = 8, EnemyLayer = 9, PlayerLayer = 12, KeyLayer = 13, PlayerMissileLayer = 23;
 
 	public static void Register()
 	{
+		// the project's layer collision matrix: the sensor meets only the enemies and the power triangles (PlayerTrigger,
+		// PowerTriangle look for it); the player's missiles don't meet the player
+		for (int layer = 0; layer < 32; layer++) Physics2D.IgnoreLayerCollision(PlayerTriggerLayer, layer, layer != EnemyLayer && layer != KeyLayer);
+		Physics2D.IgnoreLayerCollision(PlayerLayer, PlayerMissileLayer);
 		Engine.ExecutionOrder["SceneManager"] = -100;
 		Engine.FallbackScene = Build;
 		Engine.RegisterScene("Loader", () => new GameObject("Loader").AddComponent<Flushandload>());
@@ -47,6 +53,7 @@ public static class LevelScene
 
 		GameObject player = Child(root, "Player");
 		player.tag = "Player";
+		player.layer = PlayerLayer;
 		Rigidbody2D body = player.AddComponent<Rigidbody2D>();
 		body.gravityScale = 0;
 		body.drag = 2;

@@ -193,6 +193,15 @@ namespace UnityEngine
 			if (ignore) ignored.Add(Key(a, b)); else ignored.Remove(Key(a, b));
 		}
 
+		// the project's layer collision matrix: a bit set for each pair of layers that never meet
+		static int[] ignoredLayers = new int[32];
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			if (ignore) { ignoredLayers[layer1] |= 1 << layer2; ignoredLayers[layer2] |= 1 << layer1; }
+			else { ignoredLayers[layer1] &= ~(1 << layer2); ignoredLayers[layer2] &= ~(1 << layer1); }
+		}
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return (ignoredLayers[layer1] & 1 << layer2) != 0; }
+
 		static List<Collider2D> Live() { return Engine.All<Collider2D>().Where(c => c.isActiveAndEnabled).ToList(); }
 
 		// ---- the fixed step ----
@@ -222,6 +231,7 @@ namespace UnityEngine
 					Rigidbody2D ra = bodies[i], rb = bodies[j];
 					bool trigger = a.isTrigger || b.isTrigger;
 					if (ra == rb || !trigger && !(ra != null && ra.Dynamic) && !(rb != null && rb.Dynamic)) continue;
+					if (GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
 					Bounds ba = boxes[i], bb = boxes[j];
 					if (ba.min.x > bb.max.x || bb.min.x > ba.max.x || ba.min.y > bb.max.y || bb.min.y > ba.max.y) continue;
 					if (ignored.Contains(Key(a, b)) || !Overlap(a.Shape(), b.Shape(), out Vector2 n, out float depth, out Vector2 point)) continue;

@@ -79,6 +79,7 @@ public class BossTests
 	static T[] Many<T>(int n, Func<int, T> make) { return Enumerable.Range(0, n).Select(make).ToArray(); }
 	static EnemyScript Enemy(GameObject go, float health)
 	{
+		go.layer = LevelScene.EnemyLayer;
 		EnemyScript e = go.AddComponent<EnemyScript>();
 		e.targetTag = "Player";
 		e.health = health;
@@ -424,7 +425,6 @@ public class BossTests
 	public void J31_the_ice_moth_the_mini_boss_and_the_sentinel_run_their_attacks_and_are_beaten()
 	{
 		PlayerController player = World.InLevel("2_HUB_B");
-		player.gameObject.layer = 10;
 		EnemyScript moth = null, mini = null, sentinel = null;
 		IceMothMoveMini mothMove = null; SentinelMove guard = null;
 		Engine.Build(() =>
@@ -476,14 +476,13 @@ public class BossTests
 		Engine.Build(() =>
 		{
 			GameObject root = Obj("SentinelRoot", V(8, 60));
-			foreach (float y in new[] { 68f, 52f }) Collider<BoxCollider2D>(Obj("Wall", V(8, y)), false, 1).gameObject.layer = 8;
+			foreach (float y in new[] { 68f, 52f }) Collider<BoxCollider2D>(Obj("Wall", V(8, y)), false, 1).gameObject.layer = 14;
 			sentinel = Enemy(Obj("Sentinel", V(8, 60), root), 2);
-			sentinel.gameObject.layer = 9;
 			guard = Add<SentinelMove>(Collider<CircleCollider2D>(sentinel.gameObject, false, 1).gameObject);
 			guard.sentinelRoot = root;
 			guard.pool = "EnemyMissile";
-			guard.layerToTest = 1 << 10;
-			guard.ropeLayerToTest = 1 << 8;
+			guard.layerToTest = 1 << LevelScene.PlayerLayer;
+			guard.ropeLayerToTest = 1 << 14;
 			guard.colliderOneColl = guard.colliderOne.gameObject.AddComponent<BoxCollider2D>();
 			guard.colliderTwoColl = guard.colliderTwo.gameObject.AddComponent<BoxCollider2D>();
 			GameObject missile = new GameObject("repulse");

@@ -30,7 +30,7 @@ public class EnemyTests
 	/// <summary>An enemy: tagged body and collider, EnemyScript with its links, arrays and pool names set (pool "": not pooled), woken by the player's trigger.</summary>
 	static EnemyScript Enemy(string name, Vector3 at, float health = 2, string pool = "", string tag = "Enemy", params System.Type[] body)
 	{
-		GameObject go = new GameObject(name, body.Length > 0 ? body : new[] { typeof(Rigidbody2D), typeof(CircleCollider2D) }) { tag = tag };
+		GameObject go = new GameObject(name, body.Length > 0 ? body : new[] { typeof(Rigidbody2D), typeof(CircleCollider2D) }) { tag = tag, layer = LevelScene.EnemyLayer };
 		go.transform.position = at;
 		EnemyScript e = Set(go.AddComponent<EnemyScript>(), "thisTransform", go.transform, "thisRigidbody", go.GetComponent<Rigidbody2D>(), "targetTag", "Player",
 			"health", health, "pooled", pool != "", "pool", pool, "particlePool", "", "spawnOnDiePool", "", "triggerActivated", true, "alsoDeactivate", true,
@@ -327,7 +327,6 @@ public class EnemyTests
 	public void J27_walkers_jumpers_and_others_move_as_their_scripts_say_hurt_and_die()
 	{
 		PlayerController p = World.InLevel();
-		p.gameObject.layer = 8;
 		Engine.Build(() =>
 		{
 			Block("Ground", 0, -2, 1000, 1);
@@ -483,7 +482,7 @@ public class EnemyTests
 		spline.points.AddRange(new[] { V(-10, -2), V(10, -2), V(10, -3), V(-10, -3) });
 		Transform turret = Tr(t.gameObject, "Turret"), shoter = Tr(turret.gameObject, "Shoter");
 		shoter.localPosition = new Vector3(0, 0, 1.2f);
-		Add<MiniTank>(t.gameObject, "linkToEnemyScript", t, "pool", "EnemyMissile", "spline", spline, "speed", 3f, "splineDistance", 1f, "layerToTest", (LayerMask)(1 << 8),
+		Add<MiniTank>(t.gameObject, "linkToEnemyScript", t, "pool", "EnemyMissile", "spline", spline, "speed", 3f, "splineDistance", 1f, "layerToTest", (LayerMask)(1 << LevelScene.PlayerLayer),
 			"projectile", Missile<EnemyMissileBehaviour>("TankShot", "EnemyMissile"), "damping", 5f, "waitForShoot", 1f, "turret", turret, "shoterTrans", shoter);
 		GameObject turn = Block("TurnTank", 77, -1, 1, 2);
 		turn.GetComponent<BoxCollider2D>().isTrigger = true;
@@ -568,7 +567,7 @@ public class EnemyTests
 		Add<FormaCube>(g, "linktoEnemyScript", fc, "navPoints", new[] { At("Nav0", 395, 0), At("Nav1", 405, 0) }, "cubeTrails", trail.transform, "pingPong", true,
 			"attackCollider", Tr(g, "Attack").gameObject, "evilEyeMat", new Material((Shader)null), "followEyeMat", new Material((Shader)null),
 			"formaTransform", Tr(g, "Forma"), "thisCollider", g.GetComponent<Collider2D>(), "otherFormas", new FormaCube[0], "navPointDistance", 1.5f,
-			"layerToTestPlayerOnly", (LayerMask)(1 << 8), "layerToTestPlayer", (LayerMask)(1 << 8), "normalSpeed", 5f, "maxNormalSpeed", 3f, "followSpeed", 10f,
+			"layerToTestPlayerOnly", (LayerMask)(1 << LevelScene.PlayerLayer), "layerToTestPlayer", (LayerMask)(1 << LevelScene.PlayerLayer), "normalSpeed", 5f, "maxNormalSpeed", 3f, "followSpeed", 10f,
 			"maxFollowSpeed", 5f, "rotSpeed", 5f, "playerDistanceFlee", 30f, "playerDistanceAttack", 3f, "playerDistanceAttackWait", 1f);
 	}
 

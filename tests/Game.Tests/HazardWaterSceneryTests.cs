@@ -8,16 +8,15 @@ using static Props;
 public class HazardWaterSceneryTests
 {
 	// ---- helpers: level art as the scene holds it ----
-	/// <summary>A level with the player at (0,0); the player's wide PlayerTrigger sensor on a layer of its own, out of the hazards' masks.</summary>
+	/// <summary>A level with the player at (0,0), the rig as the start builds it.</summary>
 	static PlayerController Level()
 	{
 		PlayerController p = World.InLevel();
-		p.transform.Find("PlayerTrigger").gameObject.layer = 8;
 		GameClass.underWater = false; // a static: no test leaves the next one under water
 		return p;
 	}
 
-	const int Mask = 1; // Default: the player, walls, bombs
+	const int Mask = 1 | 1 << LevelScene.PlayerLayer; // Default (walls, bombs) and the player
 
 	static void NoErrors() { Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Exception") || l.StartsWith("[error]")); }
 

@@ -8,13 +8,8 @@ using static Props;
 public class PlayerJobsTests
 {
 	// ---- helpers: level art as the scene holds it ----
-	/// <summary>A level with the player at (0,0); the wide PlayerTrigger sensor only meets enemies (its layer), so it is off here.</summary>
-	static PlayerController Level()
-	{
-		PlayerController p = World.InLevel();
-		p.transform.Find("PlayerTrigger").GetComponent<Collider2D>().enabled = false;
-		return p;
-	}
+	/// <summary>A level with the player at (0,0), the rig as the start builds it.</summary>
+	static PlayerController Level() { return World.InLevel(); }
 
 	static void Put(PlayerController p, float x, float y, int frames = 2)
 	{

@@ -178,6 +178,7 @@ public class PowerTests
 		Assert.False(bomb.gameObject.activeSelf);
 		Assert.Equal(0, p.bombCount);
 		Object.Destroy(zone.gameObject);
+		Engine.Step();
 
 		Press("Circle");
 		Press("Cross");
@@ -188,7 +189,7 @@ public class PowerTests
 		{
 			BombDeflect deflect = new GameObject("BombDeflect", typeof(CircleCollider2D), typeof(BombDeflect)).GetComponent<BombDeflect>();
 			deflect.GetComponent<CircleCollider2D>().isTrigger = true;
-			deflect.transform.position = bomb.transform.position + (Vector3)bomb.thisRigidbody.velocity.normalized * 3;
+			deflect.transform.position = bomb.transform.position + (Vector3)bomb.thisRigidbody.velocity.normalized * 4;
 		});
 		Engine.Step(15);
 		Assert.True(bomb.reverted);
@@ -198,11 +199,11 @@ public class PowerTests
 		NoErrors();
 	}
 
-	// A Forma cube looking at target, standing still (no speeds), seeing only the Default layer.
+	// A Forma cube looking at target, standing still (no speeds), seeing the player and the Default layer.
 	static FormaCube FormaCube(Vector3 at, Vector3 target)
 	{
 		GameObject go = new GameObject("FormaCube", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(MeshRenderer), typeof(EnemyScript), typeof(FormaCube));
-		go.layer = 8;
+		go.layer = LevelScene.EnemyLayer;
 		go.transform.position = at;
 		go.transform.rotation = Quaternion.LookRotation(target - at);
 		go.GetComponent<Rigidbody2D>().gravityScale = 0;
@@ -220,7 +221,8 @@ public class PowerTests
 		c.eye = go.GetComponent<MeshRenderer>();
 		c.evilEyeMat = new Material((Shader)null);
 		c.followEyeMat = new Material((Shader)null);
-		c.layerToTestPlayer = c.layerToTestPlayerOnly = 1;
+		c.layerToTestPlayerOnly = 1 << LevelScene.PlayerLayer;
+		c.layerToTestPlayer = 1 | c.layerToTestPlayerOnly;
 		c.playerDistanceFlee = 50;
 		CubeTrail trail = Asset("CubeTrail", typeof(CubeTrail)).GetComponent<CubeTrail>();
 		trail.thisTransform = trail.transform;

@@ -241,6 +241,7 @@ public class WorldMechanicsTests
 	{
 		PowerTriangle t = Trigger<PowerTriangle>(x);
 		t.name = name;
+		t.gameObject.layer = LevelScene.KeyLayer;
 		t.thisTransform = t.transform;
 		t.particles = Part<ParticleSystem>(t, "Glow");
 		t.keyGetParticle = Fx("KeyGet").GetComponent<ParticleSystem>();
@@ -354,7 +355,7 @@ public class WorldMechanicsTests
 		Assert.False(One<TriangleTrigger>().inTrigger);
 		Bomb(120, 0, 40);
 		Assert.True(keyHole.keyHoleAnim.IsPlaying("Stuck") && keyHole.doorAudioNo.isPlaying);
-		Go(p, 134, 0, 30);
+		Go(p, 140, 0, 30);
 		Assert.True(power.doorAudioNo.isPlaying);
 		Go(p, 160, -0.9f, 120);
 		Assert.Equal(0f, keyDoor.transform.position.y, 3);
@@ -365,8 +366,10 @@ public class WorldMechanicsTests
 		Go(p, 160, -10, 2);
 		Go(p, 160, -0.9f, 120);
 		Assert.InRange(keyDoor.transform.position.y, 2.9f, 3);
-		Go(p, 134, -20, 2);
-		Go(p, 134, 0, 30);
+		Go(p, 133, -20, 2);
+		Go(p, 133, 0);
+		p.thisRigidbody.velocity = new Vector2(20, 0); // the ship flies into the door's trigger: the keys are spent once
+		Engine.Step(30);
 		Assert.True(power.doorAudioYes.isPlaying);
 		Assert.Equal(2, GameClass.doorKeys);
 		Engine.Step(90);
