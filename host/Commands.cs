@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using Rewired;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class Commands
@@ -46,12 +47,20 @@ public static class Commands
 		Engine.Step();
 	}
 
-	/// <summary>What the screen holds: the texts of the visible UI and, in a level, the player's position and energy.</summary>
+	/// <summary>What the screen holds: the texts of the visible UI, the selected one marked "> " (the event system's selection, or
+	/// the pause menu's choice), and, in a level, the player's position and energy.</summary>
 	public static string Show()
 	{
 		string s = "[" + Application.loadedLevelName + "]\n";
+		GameObject selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
+		PauseMenu pause = UnityEngine.Object.FindObjectOfType<PauseMenu>();
 		foreach (Text t in Engine.All<Text>().Where(Visible))
-			if (t.text.Length > 0) s += "  " + t.gameObject.name + ": " + t.text.Replace("\n", " | ") + "\n";
+		{
+			Transform parent = t.transform.parent;
+			bool marked = parent != null && parent.gameObject == selected
+				|| pause != null && pause.paused && parent == pause.menu.transform && t.transform.GetSiblingIndex() == pause.selected;
+			if (t.text.Length > 0) s += (marked ? "> " : "  ") + t.gameObject.name + ": " + t.text.Replace("\n", " | ") + "\n";
+		}
 		GameObject player = GameObject.Find("Player");
 		if (player != null)
 			s += string.Format("  player at ({0:F1}, {1:F1}) energy {2:F2}/{3:F2}\n", player.transform.position.x, player.transform.position.y, GameClass.energyActual, GameClass.energyTotal);

@@ -1,6 +1,7 @@
 // Unity's part for the levels: any level scene's root objects (SceneManager, spawn points, pools, music) and the PlayerObj
 // prefab with the player rig, and the Loader scene, built in code as the scenes would hold them (art is a blank placeholder).
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class LevelScene
 {
@@ -11,9 +12,9 @@ public static class LevelScene
 		"DestructableWall", "CubePool", "CrystalPool" };
 
 	/// <summary>The project's layers: the player's wide sensor (out of the rays and blasts aimed at the player), the enemies that
-	/// it wakes, the player, the power triangles that glow as it nears, and the player's bombs and the reflected enemy missiles
-	/// (PlayerBomb, EnemyMissile*).</summary>
-	public const int PlayerTriggerLayer = 8, EnemyLayer = 9, PlayerLayer = 12, KeyLayer = 13, PlayerMissileLayer = 23;
+	/// it wakes, the player's bomb sent back at him, the player, the power triangles that glow as the sensor nears, the blink's
+	/// target, and the player's bombs and the reflected enemy missiles (PlayerBomb, EnemyMissile*).</summary>
+	public const int PlayerTriggerLayer = 8, EnemyLayer = 9, PlayerBombLayer = 10, PlayerLayer = 12, KeyLayer = 13, BlinkLayer = 14, PlayerMissileLayer = 23;
 
 	public static void Register()
 	{
@@ -21,6 +22,8 @@ public static class LevelScene
 		// PowerTriangle look for it); the player's missiles don't meet the player
 		for (int layer = 0; layer < 32; layer++) Physics2D.IgnoreLayerCollision(PlayerTriggerLayer, layer, layer != EnemyLayer && layer != KeyLayer);
 		Physics2D.IgnoreLayerCollision(PlayerLayer, PlayerMissileLayer);
+		// the blink's target meets only the level's walls (Default)
+		for (int layer = 1; layer < 32; layer++) Physics.IgnoreLayerCollision(BlinkLayer, layer);
 		Engine.ExecutionOrder["SceneManager"] = -100;
 		Engine.FallbackScene = Build;
 		Engine.RegisterScene("Loader", () => new GameObject("Loader").AddComponent<Flushandload>());
@@ -36,7 +39,13 @@ public static class LevelScene
 		manager.PlayerObj = Engine.MakePrefab(PlayerRig());
 		for (int i = 1; i <= 3; i++)
 			new GameObject("SpawnPoint" + i, typeof(SpawnPoint)).transform.position = new Vector3((i - 1) * 10, 0, 0);
-		foreach (string pool in PoolNames) new GameObject(pool).AddComponent<SpawnPool>();
+		foreach (string pool in PoolNames)
+		{
+			// the pool's object is not named after it: GameObject.Find("Explosion") looks for the level's explosion emitter
+			SpawnPool spawnPool = new GameObject("SpawnPool " + pool).AddComponent<SpawnPool>();
+			spawnPool.poolName = pool;
+			if (pool == "PlayerPool") spawnPool.prefabsList.AddRange(WallHits());
+		}
 		if (!GameObject.Find("BackgroundMusic(Clone)"))
 		{
 			GameObject music = new GameObject("BackgroundMusic(Clone)");
@@ -82,6 +91,9 @@ public static class LevelScene
 		controller.turboTrail = Asset("TurboTrail", typeof(TrailRenderer), typeof(Trail)).transform;
 		GameObject blink = Child(player, "BlinkTarget");
 		blink.AddComponent<BlinkTrigger>().linkToPlayerScript = controller;
+		blink.AddComponent<SphereCollider>().radius = 0.5f;
+		blink.AddComponent<Rigidbody>().useGravity = false;
+		blink.layer = BlinkLayer;
 		controller.blinkTarget = blink.transform;
 
 		GameObject fade = Child(root, "Fadeout");
@@ -102,6 +114,7 @@ public static class LevelScene
 
 		PauseMenu pause = Child(root, "PauseMenu").AddComponent<PauseMenu>();
 		pause.menu = Child(pause.gameObject, "Menu");
+		foreach (string choice in new[] { "Resume", "Main menu" }) Child(pause.menu, choice).AddComponent<Text>().text = choice;
 
 		dualpad pad = Child(root, "dualpad").AddComponent<dualpad>();
 		pad.linktoPlayerController = controller;
@@ -147,7 +160,8 @@ public static class LevelScene
 		b.bombRange = 3;
 		b.missileRange = 2;
 		b.flingForce = 800;
-		b.layerBomb = b.layerBombReverted = b.layerToTest = ~(1 << PlayerTriggerLayer);
+		b.layerBomb = b.layerBombReverted = ~(1 << PlayerTriggerLayer | 1 << PlayerBombLayer | 1 << PlayerMissileLayer);
+		b.layerToTest = b.layerBomb & ~(1 << PlayerLayer);
 		b.playerBombExplosion = Burst("BombExplosion");
 		b.playerMissileExplosion = b.bombLavaParticle = b.missileFlingParticle = Burst("MissileExplosion");
 		b.playerBombExplosionAudio = b.missileSound = Asset("BombSound", typeof(AudioSource)).transform;
@@ -156,6 +170,19 @@ public static class LevelScene
 		trail.GetComponent<TrailBomb>().thisTrail = trail.GetComponent<TrailRenderer>();
 		b.missileTrail = trail.transform;
 		return Engine.MakePrefab(go).transform;
+	}
+
+	/// <summary>The black walls' sparks and hit sounds, which BlackScript takes from the PlayerPool by name.</summary>
+	static System.Collections.Generic.IEnumerable<Transform> WallHits()
+	{
+		yield return Burst("SparkHit").transform;
+		yield return Burst("SparkStay").transform;
+		foreach (string name in new[] { "WallHit", "WallHit1", "WallHit2", "WallHit3" })
+		{
+			AudioSource sound = Asset(name, typeof(AudioSource)).GetComponent<AudioSource>();
+			sound.clip = AudioClip.Create(name, 22050, 1, 44100, false);
+			yield return sound.transform;
+		}
 	}
 
 	public static GameObject Asset(string name, params System.Type[] types) { return Engine.MakePrefab(new GameObject(name, types)); }

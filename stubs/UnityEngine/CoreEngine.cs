@@ -45,6 +45,7 @@ namespace UnityEngine
 			scenes.Clear(); sceneOrder.Clear(); pendingLoad = null; building = 0; fixedAccumulator = 0;
 			held.Clear(); down.Clear(); up.Clear(); downNext.Clear(); upNext.Clear();
 			Time.Reset(); Screen.Reset(); Application.loadedLevelName = ""; Log.Clear(); QuitRequested = false;
+			EventSystems.EventSystem.current = null;
 		}
 
 		public static void LoadFirst(string name) { LoadNow(name); }

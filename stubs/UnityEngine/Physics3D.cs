@@ -153,6 +153,15 @@ namespace UnityEngine
 
 		static List<Collider> Live() { return Engine.All<Collider>().Where(c => c.Live).ToList(); }
 
+		// the project's layer collision matrix: a bit set for each pair of layers that never meet
+		static int[] ignoredLayers = new int[32];
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			if (ignore) { ignoredLayers[layer1] |= 1 << layer2; ignoredLayers[layer2] |= 1 << layer1; }
+			else { ignoredLayers[layer1] &= ~(1 << layer2); ignoredLayers[layer2] &= ~(1 << layer1); }
+		}
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return (ignoredLayers[layer1] & 1 << layer2) != 0; }
+
 		// ---- the fixed step ----
 		public static void Simulate(float step)
 		{
@@ -169,6 +178,7 @@ namespace UnityEngine
 					Rigidbody ra = bodies[i], rb = bodies[j];
 					bool trigger = a.isTrigger || b.isTrigger;
 					if (ra == rb || ra != null && !ra.detectCollisions || rb != null && !rb.detectCollisions) continue;
+					if (GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
 					if (!trigger && !(ra != null && ra.Dynamic) && !(rb != null && rb.Dynamic) || !boxes[i].Intersects(boxes[j])) continue;
 					if (!Overlap(a.Shape(), b.Shape(), out Vector3 n, out float depth, out Vector3 point)) continue;
 					// n points from b to a. The record is what b receives (a is "the other"); contact normals point at the receiver.

@@ -32,7 +32,7 @@ namespace UnityEngine
 			fullScreen = fullscreen;
 		}
 
-		/// <summary>Back to the start: screen, displays, quality, cursor and the UI selection (for Engine.Reset).</summary>
+		/// <summary>Back to the start: screen, displays, quality, cursor (for Engine.Reset).</summary>
 		internal static void Reset()
 		{
 			current = R(1920, 1080);
@@ -40,7 +40,6 @@ namespace UnityEngine
 			Display.displays = new[] { new Display() };
 			QualitySettings.Reset();
 			Cursor.visible = true;
-			EventSystems.EventSystem.current = null;
 		}
 	}
 

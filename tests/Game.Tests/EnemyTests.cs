@@ -249,6 +249,7 @@ public class EnemyTests
 				"guardianShoot", gshot, "shootSpawn", new[] { Tr(gg, "Beak") }, "flyTime", 1f, "distAggro", 15f);
 			flake = Asset("SnowFlake", typeof(Rigidbody), typeof(SphereCollider), typeof(ParticleSystem)).transform;
 			flake.GetComponent<Rigidbody>().useGravity = false;
+			flake.gameObject.layer = LevelScene.EnemyLayer;
 			Set(flake.gameObject.AddComponent<SnowFlake>(), "endScale", 2f, "time", 1f);
 		});
 		energy = GameClass.energyActual;
@@ -287,7 +288,7 @@ public class EnemyTests
 		AimingShooterEnemy aiming = null;
 		Engine.Build(() =>
 		{
-			GameObject.Find("Explosion").AddComponent<ParticleEmitter>();
+			new GameObject("Explosion", typeof(ParticleEmitter));
 			System.Type[] body = { typeof(Rigidbody), typeof(SphereCollider), typeof(MeshRenderer) };
 			GameObject flyer = Asset("Flyer", body), homeMissile = Asset("HomeMissile", body);
 			Set(flyer.AddComponent<Flyer>(), "targetTag", "Player", "vel", 300f, "timeFlyOn", 20f, "life", 1f, "bloodObject", Burst("Blood"));

@@ -72,7 +72,9 @@ public class LevelFlowTests
 		Assert.Equal(1f, Time.timeScale);
 
 		Commands.Press("Pause");
+		Assert.Contains("> Resume: Resume", Commands.Show());
 		Commands.Hold("LeftStickVertical-");
+		Assert.Contains("> Main menu: Main menu", Commands.Show());
 		Commands.Press("Cross");
 		Engine.Step(3);
 		Assert.Equal("MainMenu", Application.loadedLevelName);

@@ -353,20 +353,9 @@ public class LevelJobsTests
 	public void A_black_wall_sparks_and_sounds_where_the_player_hits_it()
 	{
 		World.InLevel("1_0");
-		Engine.Build(() =>
-		{
-			UnityEngine.Object.DestroyImmediate(GameObject.Find("PlayerPool"));
-			SpawnPool pool = Obj("PlayerPool").AddComponent<SpawnPool>();
-			foreach (string name in new[] { "SparkHit", "SparkStay", "WallHit", "WallHit1", "WallHit2", "WallHit3" })
-			{
-				GameObject fx = Obj(name, 0, 0, typeof(ParticleSystem), typeof(AudioSource));
-				fx.GetComponent<AudioSource>().clip = Clip(name, 1);
-				pool.prefabsList.Add(Engine.MakePrefab(fx).transform);
-			}
-			Obj("BlackWall", 40, 20, typeof(BoxCollider2D)).AddComponent<BlackScript>();
-		});
+		Engine.Build(() => Obj("BlackWall", 40, 20, typeof(BoxCollider2D)).AddComponent<BlackScript>());
 		Go(39.2f, 20, 2);
-		Transform pool = GameObject.Find("PlayerPool").transform;
+		Transform pool = PoolManager.Pools["PlayerPool"].transform;
 		Assert.Contains(pool.Cast<Transform>(), t => t.name.StartsWith("SparkHit") && t.gameObject.activeSelf);
 		Assert.Contains(pool.Cast<Transform>(), t => t.name.StartsWith("WallHit") && t.GetComponent<AudioSource>().isPlaying);
 	}

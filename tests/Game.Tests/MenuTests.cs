@@ -25,13 +25,14 @@ public class MenuTests
 		Start();
 		Assert.Contains("Press: Press", Commands.Show());
 		Go("Cross");
-		Assert.Contains("Play: Play", Commands.Show());
+		Assert.Contains("> Play: Play", Commands.Show());
 		Assert.DoesNotContain("Press:", Commands.Show());
 		Go("Down", "Down", "Cross", "wait 60");
 		Assert.Contains("CreditsText: FORMA.8", Commands.Show());
 		Assert.True(Engine.All<ScrollRect>().Single().verticalNormalizedPosition < 1f);
 		Go("Circle", "Down", "Down", "Down", "Cross");
 		Assert.Contains("Explanation: Do you really want to quit?", Commands.Show());
+		Assert.Contains("> No: No", Commands.Show());
 		Assert.False(Engine.QuitRequested);
 		Go("Left", "Cross");
 		Assert.True(Engine.QuitRequested);

@@ -54,7 +54,10 @@ public class PowerTests
 		Press("Circle");
 		PlayerBomb bomb = Engine.All<PlayerBomb>().Single();
 		Assert.Equal(1, p.bombCount);
-		Engine.Step(60);
+		p.transform.position += Vector3.right; // the aim line runs from the bomb away from the ship, up to the crate
+		Engine.Step();
+		Assert.Equal(1.5f, bomb.aimLine.GetPosition(1).magnitude, 2);
+		Engine.Step(59);
 		Assert.False(bomb.gameObject.activeSelf);
 		Assert.Equal(0, p.bombCount);
 		Assert.True(crate.velocity.x < 0);
@@ -238,8 +241,6 @@ public class PowerTests
 		GameObject wall = null;
 		Engine.Build(() =>
 		{
-			p.blinkTarget.gameObject.AddComponent<Rigidbody>().useGravity = false;
-			p.blinkTarget.gameObject.AddComponent<SphereCollider>();
 			wall = new GameObject("Wall", typeof(BoxCollider));
 			wall.transform.position = new Vector3(0, 4, 0);
 		});
