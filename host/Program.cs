@@ -15,6 +15,7 @@ public static class Program
 		while ((line = Console.ReadLine()) != null && !Engine.QuitRequested)
 			Commands.Run(line.Trim());
 		Engine.Step(10);
+		Engine.Quit();
 		return 0;
 	}
 }

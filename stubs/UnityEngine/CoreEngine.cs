@@ -30,6 +30,7 @@ namespace UnityEngine
 		public static List<string> Log = new List<string>();
 		public static Action<string> OnLog;
 		public static bool QuitRequested;
+		static bool quitSent;
 
 		internal class Invocation { public MonoBehaviour owner; public string method; public float at, rate; }
 
@@ -44,7 +45,7 @@ namespace UnityEngine
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); toWake.Clear(); toDestroy.Clear();
 			scenes.Clear(); sceneOrder.Clear(); pendingLoad = null; building = 0; fixedAccumulator = 0;
 			held.Clear(); down.Clear(); up.Clear(); downNext.Clear(); upNext.Clear();
-			Time.Reset(); Screen.Reset(); Application.loadedLevelName = ""; Log.Clear(); QuitRequested = false;
+			Time.Reset(); Screen.Reset(); Application.loadedLevelName = ""; Log.Clear(); QuitRequested = quitSent = false; GUILayout.clicked = null;
 		}
 
 		public static void LoadFirst(string name) { LoadNow(name); }
@@ -72,6 +73,17 @@ namespace UnityEngine
 
 		public static void Press(KeyCode key) { if (held.Add(key)) downNext.Add(key); }
 		public static void Release(KeyCode key) { if (held.Remove(key)) upNext.Add(key); }
+
+		/// <summary>A click on the GUI button with this label, answered by GUILayout.Button in the next OnGUI pass.</summary>
+		public static void Click(string label) { GUILayout.clicked = label; }
+
+		/// <summary>The game closes: OnApplicationQuit to every live behaviour, once (after Application.Quit's frame, or when the start ends).</summary>
+		public static void Quit()
+		{
+			if (quitSent) return;
+			quitSent = true;
+			foreach (MonoBehaviour b in All<MonoBehaviour>().Where(b => b.owner.activeInHierarchy)) Call(b, "OnApplicationQuit");
+		}
 
 		public static IEnumerable<T> All<T>() { return objects.Where(g => g.Live).SelectMany(g => g.components).Where(c => !c.destroyed).OfType<T>().ToList(); }
 
@@ -105,10 +117,13 @@ namespace UnityEngine
 			RunInvokes();
 			foreach (Component c in All<Component>()) if (c.owner.activeInHierarchy && (!(c is Behaviour b) || b.enabled)) c.EngineUpdate(Time.deltaTime);
 			foreach (MonoBehaviour b in Behaviours()) Call(b, "LateUpdate");
+			foreach (MonoBehaviour b in Behaviours()) Call(b, "OnGUI");
+			GUILayout.clicked = null;
 			ResumeCoroutines(w => w is WaitForEndOfFrame);
 			foreach (var d in toDestroy.Where(d => d.at <= Time.time).ToList()) { toDestroy.Remove(d); DestroyNow(d.obj); }
 			if (pendingLoad != null && pendingLoad.ready) { AsyncOperation op = pendingLoad; pendingLoad = null; LoadNow(op.sceneName); op.Done(); }
 			else if (pendingLoad != null) pendingLoad.Advance();
+			if (QuitRequested) Quit();
 		}
 
 		static List<MonoBehaviour> Behaviours()
@@ -184,9 +199,12 @@ namespace UnityEngine
 			Physics2D.Leave(obj is GameObject g ? g.GetComponentsInChildren<Collider2D>(true) : new[] { obj as Collider2D });
 			if (obj is GameObject go)
 			{
+				// as Unity: the whole hierarchy is disabled (OnDisable) before anything in it is destroyed
+				foreach (Behaviour b in go.transform.Hierarchy().Reverse().SelectMany(t => t.gameObject.components).OfType<Behaviour>().ToList())
+					if (b.IsEnabledLive && b.awoken) b.Disabled();
 				foreach (Transform t in go.transform.Hierarchy().Reverse().ToList())
 				{
-					foreach (Component c in t.gameObject.components.ToList()) DestroyComponent(c);
+					foreach (Component c in t.gameObject.components.ToList()) DestroyComponent(c, false);
 					t.gameObject.destroyed = true;
 					objects.Remove(t.gameObject);
 					StopCoroutinesOf(t.gameObject);
@@ -197,9 +215,9 @@ namespace UnityEngine
 			else obj.destroyed = true;
 		}
 
-		static void DestroyComponent(Component c)
+		static void DestroyComponent(Component c, bool disable = true)
 		{
-			if (c is Behaviour b && b.IsEnabledLive && b.awoken) b.Disabled();
+			if (disable && c is Behaviour b && b.IsEnabledLive && b.awoken) b.Disabled();
 			c.destroyed = true;
 			if (c.awoken) { c.EngineDestroy(); if (c is MonoBehaviour m) Call(m, "OnDestroy"); }
 			coroutines.RemoveAll(k => k.owner == (object)c);

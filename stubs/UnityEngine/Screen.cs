@@ -76,11 +76,12 @@ namespace UnityEngine
 		public static void DrawIcon(Vector3 center, string name) { }
 	}
 
-	/// <summary>Immediate-mode GUI with no pointer: nothing is ever clicked.</summary>
+	/// <summary>Immediate-mode GUI with no pointer: a button is clicked by its label (Engine.Click), for one OnGUI pass.</summary>
 	public static class GUILayout
 	{
+		internal static string clicked;
 		public static void BeginVertical() { }
 		public static void EndVertical() { }
-		public static bool Button(string text) { return false; }
+		public static bool Button(string text) { return text == clicked; }
 	}
 }

@@ -164,6 +164,8 @@ public class HazardWaterSceneryTests
 			m.waitTimeFall = m.waitTimeUp = 1;
 			m.startActive = true;
 		}, 40);
+		Application.LoadLevel("1_1"); // leaving the level: the always-on laser's OnDisable comes before any destroy
+		Engine.Step(3);
 		NoErrors();
 	}
 

@@ -13,6 +13,15 @@ public class MenuTests
 		Engine.Step(10);
 	}
 
+	// The game started again, on the same save folder.
+	static void Restart()
+	{
+		Engine.Reset();
+		Scenes.RegisterAll();
+		Engine.LoadFirst("Boot");
+		Engine.Step(10);
+	}
+
 	// Input lines as the host reads them ("Cross", "Down", "wait 60").
 	static void Go(params string[] lines)
 	{
@@ -50,6 +59,10 @@ public class MenuTests
 		Engine.Step();
 		Go("Cross", "Cross");
 		Assert.Contains("Slot1: Slot 1 - 0.7%", Commands.Show());
+		Go("Circle", "Down", "Down", "Down", "Cross", "Left", "Cross");
+		Restart();
+		Go("Cross", "Cross");
+		Assert.Contains("Slot1: Slot 1 - 0.7%", Commands.Show());
 		Go("Down", "Down", "Down", "Down", "Cross", "Cross", "Cross");
 		Assert.Contains("Explanation: Copy slot 1 to slot 2?", Commands.Show());
 		Go("Left", "Cross");
@@ -67,6 +80,10 @@ public class MenuTests
 	public void J4_vibration_and_language_options_are_applied_and_kept()
 	{
 		Start();
+		Engine.Build(() => new GameObject("QualityMenu").AddComponent<QualityMenu>());
+		Engine.Click("Fast");
+		Engine.Step();
+		Assert.Equal(1, QualitySettings.GetQualityLevel());
 		Go("Cross", "Down", "Cross", "Down", "Cross", "Right", "Cross");
 		Assert.Contains("VibrationValue: Off", Commands.Show());
 		Go("Down", "Down", "Down", "Down", "Cross", "Left", "Cross");

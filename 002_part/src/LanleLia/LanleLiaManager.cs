@@ -30,5 +30,11 @@ namespace LanleLia
 			presenceManagerInstance = new PresenceManager();
 			iconManagerInstance = new IconManager();
 		}
+
+		/// <summary>The game closes: the current slot is saved.</summary>
+		public virtual void OnApplicationQuit()
+		{
+			GameClass.OnGameClosed();
+		}
 	}
 }
