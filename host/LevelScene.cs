@@ -1,6 +1,7 @@
 // Unity's part for the levels: any level scene's root objects (SceneManager, spawn points, pools, music) and the PlayerObj
 // prefab with the player rig, and the Loader scene, built in code as the scenes would hold them (art is a blank placeholder).
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class LevelScene
 {
@@ -119,7 +120,49 @@ public static class LevelScene
 		}
 		InstructionsScript instructions = hud.AddComponent<InstructionsScript>();
 		instructions.instruction = new[] { Child(hud, "Instruction0"), Child(hud, "Instruction1"), Child(hud, "Instruction2") };
+		MapRig(root, pause, camera);
 		return root;
+	}
+
+	/// <summary>The map on the pause menu's object, the map camera (its map object with a blank zone per level of the scene's
+	/// ReadSceneNames list, the HUD background), a HUD camera, and AirPlay, which sets the three cameras on the displays.</summary>
+	static void MapRig(GameObject root, PauseMenu pause, Camera mainCamera)
+	{
+		GameObject mapCameraObj = pause.gameObject;
+		Map map = pause.linkToMap = mapCameraObj.AddComponent<Map>();
+		Camera mapCamera = mapCameraObj.AddComponent<Camera>();
+		mapCamera.enabled = false;
+		map.tvEffect = mapCameraObj.AddComponent<UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration>();
+		map.tvEffect.enabled = false;
+		map.mapObject = Child(mapCameraObj, "MapObject");
+		map.map = Child(map.mapObject, "Zones").transform;
+		foreach (string level in GameObject.Find("SceneManager").GetComponent<ReadSceneNames>().scenes)
+		{
+			GameObject zone = Child(map.map.gameObject, level);
+			zone.AddComponent<MeshRenderer>();
+			Child(zone, "Area").AddComponent<MeshRenderer>();
+		}
+		map.tvLine = Child(map.mapObject, "TvLine").transform;
+		map.alberamideParticellare = Child(map.mapObject, "Alberamide").AddComponent<ParticleSystem>();
+		map.mapObject.SetActive(false);
+		map.sfondoHUD = Child(mapCameraObj, "SfondoHUD");
+		map.sfondoHUDImage = map.sfondoHUD.AddComponent<Image>();
+		map.sfondoHUD.SetActive(false);
+		map.backColorStart = Color.clear;
+		map.backColorEnd = Color.black;
+		map.inZoneColor = Color.white;
+		map.colorComplete = Color.green;
+		map.incompleteColor = map.incompleteColorInZone = Color.yellow;
+		map.changeColorSpeed = 1;
+
+		Camera hudCamera = Child(root, "hudCamera").AddComponent<Camera>();
+		hudCamera.cullingMask = mapCamera.cullingMask = 1 << 5; // the UI layer only: neither sees the level
+		AirPlay airPlay = Child(root, "AirPlay").AddComponent<AirPlay>();
+		airPlay.mainCamera = mainCamera;
+		airPlay.hudCamera = hudCamera;
+		airPlay.mapCamera = mapCamera;
+		airPlay.cameraMap = mapCameraObj.transform;
+		airPlay.displayRes = new Vector2(1920, 1080);
 	}
 
 	/// <summary>The player's bomb: aim line, light obstructor, particles, and its explosion, sound, effect collider and missile trail prefabs.</summary>

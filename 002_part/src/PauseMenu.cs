@@ -8,6 +8,7 @@ public class PauseMenu : MonoBehaviour {
 	
 	public bool paused;
 	public GameObject menu;
+	public Map linkToMap;
 	public int selected; //0 resume, 1 main menu
 	
 	public virtual void Initialise () {
@@ -24,10 +25,13 @@ public class PauseMenu : MonoBehaviour {
 		selected = 0;
 		GameClass.OnGamePaused();
 		if(menu) menu.SetActive(true);
+		linkToMap.ShowPause();
+		linkToMap.ShowMap();
 	}
 	
 	public virtual IEnumerator UnPause () {
 		if(menu) menu.SetActive(false);
+		linkToMap.Hide();
 		Time.timeScale = 1;
 		yield return null;
 		paused = false;
@@ -46,6 +50,7 @@ public class PauseMenu : MonoBehaviour {
 	}
 	
 	public virtual void BackToMain () {
+		linkToMap.Hide();
 		Time.timeScale = 1;
 		paused = false;
 		GameClass.paused = false;

@@ -21,6 +21,21 @@ public class LevelFlowTests
 		Engine.Step(3);
 		Assert.Equal(1, GameClass.zoneDiscovered);
 		Assert.Single(Object.FindObjectsOfType<PlayerController>());
+
+		// the pause shows the map: the visited zone in the completed colour, the current one lit; resuming hides it
+		Application.LoadLevel("1_1");
+		Engine.Step(3);
+		Commands.Press("Pause");
+		Map map = Object.FindObjectOfType<Map>();
+		Assert.True(map.GetComponent<Camera>().enabled && map.mapObject.activeSelf);
+		Transform visited = map.map.Find("1_0"), current = map.map.Find("1_1");
+		Assert.True(visited.gameObject.activeSelf && !visited.GetComponent<Renderer>().enabled);
+		Assert.Equal(map.colorComplete, visited.Find("Area").GetComponent<Renderer>().material.color);
+		Assert.True(current.GetComponent<Renderer>().enabled);
+		Assert.Equal(map.inZoneColor, current.GetComponent<Renderer>().material.color);
+		Assert.False(map.map.Find("1_2").gameObject.activeSelf);
+		Commands.Press("Pause");
+		Assert.False(map.GetComponent<Camera>().enabled || map.mapObject.activeSelf);
 	}
 
 	[Fact]
