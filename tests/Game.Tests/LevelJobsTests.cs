@@ -70,6 +70,8 @@ public class LevelJobsTests
 			pad.teleportObj = Child(pad, "Closed");
 			pad.teleportObjOpened = Child(pad, "Opened");
 			pad.teleportMesh = Child(pad, "Mesh");
+			pad.teleportMesh.AddComponent<MeshRenderer>();
+			pad.teleportMesh.AddComponent<TeleportReceiver>().lightOpen = Color.white;
 			pad.teleportAnim = pad.gameObject.AddComponent<Animation>();
 			pad.teleportParticleOne = Particle();
 			pad.teleportParticleTwo = Particle();
@@ -91,6 +93,7 @@ public class LevelJobsTests
 		Go(20, 20, 200);
 		Assert.True(pad.linkToTeleport.opened);
 		Assert.True(pad.audioLoop.isPlaying);
+		Assert.Equal(Color.white, pad.teleportMesh.GetComponent<Renderer>().material.color);
 		Assert.Equal(1, SaveClass.GetInt("1_0TeleportPad"));
 
 		Reload("1_0");
@@ -99,6 +102,8 @@ public class LevelJobsTests
 		Assert.True(pad.linkToTeleport.opened);
 		Assert.True(pad.teleportObjOpened.activeSelf);
 		Assert.False(pad.teleportObj.activeSelf);
+		Assert.Equal(Color.white, pad.teleportMesh.GetComponent<Renderer>().material.color);
+		Assert.DoesNotContain(Engine.Log, l => l.Contains("no receiver"));
 		Go(40, 20, 120);
 		Assert.Equal("4_2", Application.loadedLevelName);
 		Assert.Equal(At("SpawnPoint1"), World.Player.transform.position);
@@ -212,6 +217,8 @@ public class LevelJobsTests
 			pad.teleportObj = Child(pad, "Closed");
 			pad.teleportObjOpened = Child(pad, "Opened");
 			pad.teleportMesh = Child(pad, "Mesh");
+			pad.teleportMesh.AddComponent<MeshRenderer>();
+			pad.teleportMesh.AddComponent<TeleportReceiver>();
 			pad.teleportParticleOne = Particle();
 			pad.teleportParticleTwo = Particle();
 			pad.audioLoop = Audio();

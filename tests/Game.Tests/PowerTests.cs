@@ -264,39 +264,33 @@ public class PowerTests
 		NoErrors();
 	}
 
-	// What BombDetector's child hears (its receiver is not in the game's code: art).
-	public class DetectorChild : MonoBehaviour
-	{
-		public string heard = "";
-		public void ShieldPosition() { heard += "shield "; }
-		public void BombPosition() { heard += "bomb "; }
-	}
-
 	[Fact]
 	public void Shield_and_bomb_push_props_by_their_own_force_and_a_BombDetector_tells_its_active_child_which_hit_it()
 	{
 		PlayerController p = InLevelWithPowerPrefabs();
 		GameClass.shield = GameClass.bomb = true;
 		Rigidbody2D crate = null;
-		DetectorChild child = null;
+		BombDetectorReceiver child = null;
 		Engine.Build(() =>
 		{
 			crate = Crate(new Vector3(2, 0, 0));
 			BombDetector detector = new GameObject("Detector", typeof(BoxCollider2D), typeof(BombDetector)).GetComponent<BombDetector>();
 			detector.transform.position = new Vector3(-2, 0, 0);
-			child = Part<DetectorChild>(detector.gameObject, "Child");
+			child = Part<BombDetectorReceiver>(detector.gameObject, "Child");
+			child.shieldPosition = V(0, 1);
+			child.bombPosition = V(0, -1);
 			detector.obj = new[] { child.gameObject };
 		});
 		Press("Cross");
 		Assert.Equal(new Vector2(5, 0), crate.velocity);
-		Assert.Equal("shield ", child.heard);
+		Assert.Equal(V(0, 1), child.transform.localPosition);
 		crate.velocity = Vector2.zero;
 		child.gameObject.SetActive(false);
 		Engine.Step(60);
 		Press("Circle");
 		Engine.Step(60);
 		Assert.InRange(crate.velocity.magnitude, 9.9f, 10.1f);
-		Assert.Equal("shield ", child.heard);
+		Assert.Equal(V(0, 1), child.transform.localPosition);
 		NoErrors();
 	}
 }
