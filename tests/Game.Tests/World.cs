@@ -10,6 +10,7 @@ public static class World
 	public static void Fresh()
 	{
 		Engine.Reset();
+		UnityEngine.Random.InitState(8); // each test sees the same random draws
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "forma8-tests-" + Guid.NewGuid().ToString("N"));
 		Scenes.RegisterAll();
 	}
