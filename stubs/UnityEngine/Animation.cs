@@ -1,19 +1,64 @@
-// Stand-in for Unity's animation: the legacy Animation with its states and clips, Animator, AnimationCurve (plain state, no poses).
+// Stand-in for Unity's animation: the legacy Animation with its states and clips, the Animator playing its controller (Unity's
+// editor-side AnimatorController data, below), clips' animation events, AnimationCurve (plain state, no poses).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using UnityEditor.Animations;
 
 namespace UnityEngine
 {
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum QueueMode { CompleteOthers = 0, PlayNow = 5 }
 
-	/// <summary>A clip is known by its name and length only (make one with new AnimationClip { name = .., length = .. }).</summary>
-	public class AnimationClip : Object
+	public class Motion : Object { }
+
+	/// <summary>A clip is known by its name, length, wrap mode and events (make one with new AnimationClip { name = .., length = .. }).</summary>
+	public class AnimationClip : Motion
 	{
 		public float length = 1f;
 		public WrapMode wrapMode;
+		List<AnimationEvent> eventList = new List<AnimationEvent>();
+		public AnimationEvent[] events { get { return eventList.ToArray(); } set { eventList = new List<AnimationEvent>(value); } }
+		public void AddEvent(AnimationEvent evt) { eventList.Add(evt); }
+
+		/// <summary>Sends to go the events whose time the clip's time passed, from (included) to to (included when end); a looping
+		/// clip's events come again each loop.</summary>
+		internal void Fire(GameObject go, float from, float to, bool loop, bool end)
+		{
+			if (eventList.Count == 0 || !(to > from)) return;
+			int first = loop && length > 0f ? (int)Math.Floor(from / length) : 0, last = loop && length > 0f ? (int)Math.Floor(to / length) : 0;
+			for (int k = first; k <= last; k++)
+				foreach (AnimationEvent e in eventList.OrderBy(e => e.time).ToList())
+				{
+					float t = k * length + e.time;
+					if (t >= from && (t < to || end && t <= to)) Send(go, e);
+				}
+		}
+
+		/// <summary>As Unity: each script of the object with the function gets the call, with the event's parameter of the type it takes.</summary>
+		void Send(GameObject go, AnimationEvent e)
+		{
+			bool got = false;
+			foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>())
+			{
+				System.Reflection.MethodInfo m = Engine.FindMethod(b.GetType(), e.functionName, null);
+				if (m == null) continue;
+				got = true;
+				Type t = m.GetParameters().Length == 1 ? m.GetParameters()[0].ParameterType : null;
+				Engine.Call(b, e.functionName, t == null ? null : t == typeof(float) ? e.floatParameter : t == typeof(int) ? e.intParameter
+					: t == typeof(string) ? e.stringParameter : t == typeof(AnimationEvent) ? e : (object)e.objectReferenceParameter);
+			}
+			if (!got) Debug.LogError("AnimationEvent '" + e.functionName + "' on animation '" + name + "' has no receiver! Are you missing a component?");
+		}
+	}
+
+	public sealed class AnimationEvent
+	{
+		public float time, floatParameter;
+		public int intParameter;
+		public string functionName, stringParameter;
+		public Object objectReferenceParameter;
 	}
 
 	public class AnimationState
@@ -113,12 +158,16 @@ namespace UnityEngine
 		internal override void EngineUpdate(float dt)
 		{
 			if (states == null) return;
-			foreach (AnimationState s in states.Where(s => s.enabled))
+			foreach (AnimationState s in states.Where(s => s.enabled).ToList())
 			{
+				float from = s.time;
 				s.time += dt * s.speed;
+				float to = s.time;
+				bool end = false;
 				WrapMode w = s.wrapMode == WrapMode.Default ? WrapMode.Once : s.wrapMode;
 				if (w == WrapMode.ClampForever) s.time = Mathf.Clamp(s.time, 0f, s.length);
-				else if (w == WrapMode.Once && (s.time >= s.length || s.time < 0f)) { s.enabled = false; s.time = 0f; }
+				else if (w == WrapMode.Once && (s.time >= s.length || s.time < 0f)) { s.enabled = false; s.time = 0f; end = true; }
+				s.clip.Fire(gameObject, from, w == WrapMode.ClampForever ? s.time : to, w == WrapMode.Loop, end);
 			}
 			StartQueued();
 		}
@@ -131,12 +180,15 @@ namespace UnityEngine
 		public bool IsName(string name) { int h = Animator.StringToHash(name); return h == fullPathHash || h == shortNameHash; }
 	}
 
-	/// <summary>Animator without a controller: Play/CrossFade set the current state (on the game's layer "Base", so its
-	/// full path is "Base.Name"), time runs as a 1 s state; triggers are kept as parameters (GetBool reads them).</summary>
+	/// <summary>Plays the controller a scene sets (runtimeAnimatorController, an AnimatorController): its default state first, then
+	/// the transitions of the current state or of Any State whose triggers are set (they are spent) or whose exit time is passed;
+	/// a state's clip sends its events. Play/CrossFade go to a state by name; without a controller they set a state of that name
+	/// that runs as 1 s. The layer is the controller's first ("Base" in this game: full paths are "Base.Name").</summary>
 	public class Animator : Behaviour
 	{
 		public float speed = 1f;
-		[NonSerialized] string state = "";
+		public RuntimeAnimatorController runtimeAnimatorController;
+		[NonSerialized] AnimatorState state;
 		[NonSerialized] float stateTime, transition;
 		[NonSerialized] Dictionary<int, bool> bools = new Dictionary<int, bool>();
 
@@ -152,10 +204,17 @@ namespace UnityEngine
 		public bool GetBool(int id) { return bools.TryGetValue(id, out bool b) && b; }
 		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
 
+		AnimatorController Controller { get { return runtimeAnimatorController as AnimatorController; } }
+		string Layer { get { return Controller != null ? Controller.layers[0].name : "Base"; } }
+		float Length { get { return state != null && state.motion is AnimationClip c ? c.length : 1f; } }
+
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
-			state = stateName;
-			stateTime = float.IsInfinity(normalizedTime) ? 0f : normalizedTime;
+			AnimatorState next = Controller == null ? new AnimatorState { name = stateName }
+				: Controller.layers[0].stateMachine.states.Select(c => c.state).FirstOrDefault(s => s.name == stateName || Layer + "." + s.name == stateName);
+			if (next == null) return;
+			state = next;
+			stateTime = float.IsInfinity(normalizedTime) ? 0f : normalizedTime * Length;
 			transition = 0f;
 		}
 		public void CrossFade(string stateName, float transitionDuration, int layer = -1)
@@ -166,15 +225,41 @@ namespace UnityEngine
 		public bool IsInTransition(int layerIndex) { return transition > 0f; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			return new AnimatorStateInfo { fullPathHash = StringToHash("Base." + state), shortNameHash = StringToHash(state), normalizedTime = stateTime, length = 1f };
+			string name = state != null ? state.name : "";
+			return new AnimatorStateInfo { fullPathHash = StringToHash(Layer + "." + name), shortNameHash = StringToHash(name), normalizedTime = stateTime / Length, length = Length };
 		}
 
 		internal override void EngineUpdate(float dt)
 		{
-			stateTime += dt * speed;
+			if (Controller != null)
+			{
+				AnimatorStateMachine machine = Controller.layers[0].stateMachine;
+				if (state == null) { state = machine.defaultState; stateTime = 0f; }
+				if (transition <= 0f) Transit(machine);
+			}
+			float from = stateTime;
+			stateTime += dt * speed * (state != null ? state.speed : 1f);
 			transition = Math.Max(0f, transition - dt * speed);
+			if (state != null && state.motion is AnimationClip clip) clip.Fire(gameObject, from, stateTime, clip.wrapMode == WrapMode.Loop, false);
+		}
+
+		void Transit(AnimatorStateMachine machine)
+		{
+			foreach (AnimatorStateTransition t in machine.anyStateTransitions.Concat(state.transitions))
+				if ((t.hasExitTime || t.conditions.Length > 0) && (!t.hasExitTime || stateTime / Length >= t.exitTime)
+					&& t.conditions.All(c => GetBool(StringToHash(c.parameter))))
+				{
+					foreach (AnimatorCondition c in t.conditions) ResetTrigger(StringToHash(c.parameter));
+					state = t.destinationState;
+					stateTime = 0f;
+					transition = t.duration;
+					return;
+				}
 		}
 	}
+
+	/// <summary>A controller asset that an Animator plays (the data is an AnimatorController).</summary>
+	public class RuntimeAnimatorController : Object { }
 
 	[Serializable]
 	public struct Keyframe
@@ -210,6 +295,85 @@ namespace UnityEngine
 			if (mode == WrapMode.Loop) return a + Mathf.Repeat(t - a, b - a);
 			if (mode == WrapMode.PingPong) return a + Mathf.PingPong(t - a, b - a);
 			return t;
+		}
+	}
+}
+
+// Unity's editor-side controller data, as the scene's controller asset holds it: layers, states with their clips, transitions
+// on triggers (AnimatorConditionMode.If) or at exit time, Any State. Only what the Animator above plays.
+namespace UnityEditor.Animations
+{
+	using UnityEngine;
+
+	public enum AnimatorConditionMode { If = 1 }
+
+	public class AnimatorCondition
+	{
+		public AnimatorConditionMode mode;
+		public string parameter;
+		public float threshold;
+	}
+
+	public class AnimatorStateTransition
+	{
+		public AnimatorState destinationState;
+		public AnimatorCondition[] conditions = new AnimatorCondition[0];
+		public bool hasExitTime;
+		public float exitTime = 1f, duration = 0.25f;
+		public void AddCondition(AnimatorConditionMode mode, float threshold, string parameter)
+		{
+			conditions = conditions.Append(new AnimatorCondition { mode = mode, threshold = threshold, parameter = parameter }).ToArray();
+		}
+	}
+
+	public class AnimatorState
+	{
+		public string name;
+		public Motion motion;
+		public float speed = 1f;
+		public AnimatorStateTransition[] transitions = new AnimatorStateTransition[0];
+		public AnimatorStateTransition AddTransition(AnimatorState destinationState)
+		{
+			AnimatorStateTransition t = new AnimatorStateTransition { destinationState = destinationState };
+			transitions = transitions.Append(t).ToArray();
+			return t;
+		}
+	}
+
+	public struct ChildAnimatorState { public AnimatorState state; }
+
+	public class AnimatorStateMachine
+	{
+		public ChildAnimatorState[] states = new ChildAnimatorState[0];
+		public AnimatorState defaultState;
+		public AnimatorStateTransition[] anyStateTransitions = new AnimatorStateTransition[0];
+		public AnimatorState AddState(string name)
+		{
+			AnimatorState s = new AnimatorState { name = name };
+			states = states.Append(new ChildAnimatorState { state = s }).ToArray();
+			if (defaultState == null) defaultState = s;
+			return s;
+		}
+		public AnimatorStateTransition AddAnyStateTransition(AnimatorState destinationState)
+		{
+			AnimatorStateTransition t = new AnimatorStateTransition { destinationState = destinationState };
+			anyStateTransitions = anyStateTransitions.Append(t).ToArray();
+			return t;
+		}
+	}
+
+	public class AnimatorControllerLayer
+	{
+		public string name;
+		public AnimatorStateMachine stateMachine;
+	}
+
+	public class AnimatorController : RuntimeAnimatorController
+	{
+		public AnimatorControllerLayer[] layers = new AnimatorControllerLayer[0];
+		public void AddLayer(string name)
+		{
+			layers = layers.Append(new AnimatorControllerLayer { name = name, stateMachine = new AnimatorStateMachine() }).ToArray();
 		}
 	}
 }
