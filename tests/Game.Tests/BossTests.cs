@@ -1,5 +1,5 @@
-// Bosses and endings (J28-J34): each boss built in a level as its arena would hold it; animation events (art data) and
-// animator states are called where the clip or the controller would.
+// Bosses and endings (J28-J34): each boss built in a level as its arena would hold it, with the clips and controllers of its
+// art whose events call the boss's receivers.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -117,7 +117,10 @@ public class BossTests
 		Engine.Build(() =>
 		{
 			GameObject plant = Obj("BossPlant", V(20, 0)), head = Obj("head", V(20, 2), plant), sphere = Obj("sphere", V(20, 2), head);
+			GameObject model = Obj("plantModel", V(20, 0), plant);
 			BossScript b = p.boss = plant.AddComponent<BossScript>();
+			b.anim = Animated(model, new[] { EventClip("Sleep", 2, true), EventClip("WakeUp", 2, false, 2f, "EndedWakeUp"), EventClip("Move", 1, false),
+				EventClip("BackToSleep", 2, false) }, "Sleep>WakeUp:Awake", "WakeUp>Move", "Move>BackToSleep:BackToSleep", "BackToSleep>Sleep");
 			b.bossMusic = Add<BossMusic>(Obj("BossMusic", V(20, 0))).gameObject;
 			b.bossPhase = 1;
 			b.damping = 4;
@@ -134,7 +137,7 @@ public class BossTests
 			p.mouth = Collider<CircleCollider2D>(Obj("mouth", V(20, 2), head), false, 0.5f).gameObject.AddComponent<BossMouth>();
 			p.mouth.linkToBossHead = p.head;
 			p.mouth.linkToBossScript = Wire(b);
-			p.receiver = Add<BossPlantReceiver>(Obj("plantModel", V(20, 0), plant));
+			p.receiver = Add<BossPlantReceiver>(model);
 			p.receiver.linkToBossPlant = b;
 			p.trigger = Zone<BossTriggerScript>("BossTrigger", V(3, 0), t => t.linkToBossScript = b);
 		});
@@ -168,10 +171,10 @@ public class BossTests
 		Assert.True(p.boss.sleeping && !p.head.sphereObj.activeSelf);
 		Go(3, 0);
 		Engine.Step(4);
-		Assert.True(!p.trigger && p.boss.anim.GetBool("Awake"));
+		Assert.True(!p.trigger && p.boss.anim.GetCurrentAnimatorStateInfo(0).IsName("WakeUp"));
 		Assert.Equal("trackStart", Music.clip.name);
-		p.receiver.EndedWakeUp();
-		Assert.False(p.boss.sleeping || p.boss.collidersStatic.activeSelf);
+		StepUntil(() => !p.boss.sleeping, 2.1f);
+		Assert.False(p.boss.collidersStatic.activeSelf);
 		Seconds(2.5f);
 		Assert.Equal(100, p.boss.tar);
 		Assert.True(Vector3.Angle(p.boss.head.forward, player.transform.position - p.boss.head.position) < 10);
@@ -187,6 +190,7 @@ public class BossTests
 		Assert.Equal(1, SaveClass.GetInt("Boss1"));
 		Engine.Step();
 		Assert.Equal("trackEnd", Music.clip.name);
+		Assert.True(p.boss.anim.GetCurrentAnimatorStateInfo(0).IsName("BackToSleep"));
 		Clean();
 	}
 
@@ -198,7 +202,7 @@ public class BossTests
 		Engine.Step(2);
 		p.mouth.SendMessage("DoDamage", 2);
 		Assert.True(p.boss.anim.GetBool("Awake"));
-		p.receiver.EndedWakeUp();
+		StepUntil(() => !p.boss.sleeping, 2.1f);
 		Go(19.2f, 2);
 		Engine.Step(2);
 		Assert.True(p.mouth.gnamPlayer && !GameClass.alive);
@@ -332,12 +336,15 @@ public class BossTests
 		Engine.Build(() =>
 		{
 			GameObject body = Obj("Roboss", V(30, 0));
+			GameObject modelObj = Obj("RobossModel", V(30, 0), body);
 			roboss = body.AddComponent<Roboss>();
+			roboss.anim = Animated(modelObj, new[] { EventClip("Sleep", 1, true), EventClip("WakeUp", 3.5f, false, 3.5f, "EndAnim"), EventClip("Idle", 2, true) },
+				"Sleep>WakeUp:Awake", "WakeUp>Idle");
 			roboss.eyeColor = new Renderer[] { Mesh(Obj("Eye", V(30, 0), body)) };
 			roboss.colorOn = Color.red;
 			roboss.waitEffects = roboss.waitRumble = 1;
 			Wire(roboss);
-			model = Add<Roboss_Receiver_CS>(Obj("RobossModel", V(30, 0), body));
+			model = Add<Roboss_Receiver_CS>(modelObj);
 			model.robossHeadTrue.SetActive(false);
 			colliders = Add<ChangeCollider>(body);
 			colliders.linkToScript = model;
@@ -358,11 +365,11 @@ public class BossTests
 		});
 		Go(3, 0);
 		Engine.Step(2);
-		Assert.True(roboss.anim.GetBool("Awake"));
+		Assert.True(roboss.anim.GetCurrentAnimatorStateInfo(0).IsName("WakeUp"));
 		Seconds(3.1f);
 		Assert.Equal(Color.red, roboss.eyeColor[0].materials[1].GetColor("_Color"));
-		Assert.True(roboss.wakeParticle.isPlaying && roboss.robossAwake.isPlaying);
-		model.EndAnim();
+		Assert.True(roboss.wakeParticle.isPlaying && roboss.robossAwake.isPlaying && !model.robossHeadTrue.activeSelf);
+		Seconds(0.5f);
 		Assert.True(model.robossHeadTrue.activeSelf && !model.robossInnerFake.enabled);
 
 		float energy = GameClass.energyActual;
@@ -394,28 +401,30 @@ public class BossTests
 			GameObject body = Obj("MechUridium", V(60, -20));
 			Collider<BoxCollider2D>(body, false, 3);
 			body.AddComponent<Rigidbody2D>().isKinematic = true;
-			mech = Add<MechUridium>(body);
+			GameObject legsObj = Obj("MechModel", V(60, -20), body);
+			mech = body.AddComponent<MechUridium>();
+			mech.anim = Animated(legsObj, new[] { EventClip("Walk", 1, true, 0.5f, "Stomp"), EventClip("AnimHitFront", 1.5f, false, 1.5f, "CantFall"),
+				EventClip("FallFront", 2, false) }, "Walk>AnimHitFront:HitFront", "AnimHitFront>FallFront:FallFront", "AnimHitFront>Walk");
+			Wire(mech);
 			mech.thisTransform = body.transform;
 			mech.faceLeft = true;
 			mech.startVelocity = 2; mech.targetDistance = 15; mech.canFollowAttackInterval = 0.5f; mech.canFollowAttackTime = 2;
 			mech.mechUridiumTarget = TargetPrefab(0);
-			legs = Add<MechUridiumReceiver>(Obj("MechModel", V(60, -20), body));
+			legs = Add<MechUridiumReceiver>(legsObj);
 			legs.linkToMechUridium = mech;
 		});
-		mech.anim.Play("Walk");
 		Seconds(1);
 		Assert.True(mech.transform.position.x < 59);
-		legs.Stomp();
 		Assert.True(legs.audioStomp.isPlaying && mech.playerInTarget && Spawned("MechUridiumPool", "MechTarget") > 0);
 		player.transform.position = mech.transform.position + Vector3.left * 2.5f;
 		player.direction = Vector2.right;
 		player.SwipeLeft(true);
 		Engine.Step(4);
 		Assert.True(mech.canFall);
-		mech.anim.Play("AnimHitFront");
 		Seconds(1);
 		player.StartCoroutine(player.SwipeRight(true));
-		Assert.True(mech.isDead && mech.anim.GetBool("FallFront"));
+		Engine.Step();
+		Assert.True(mech.isDead && mech.anim.GetCurrentAnimatorStateInfo(0).IsName("FallFront"));
 		Clean();
 	}
 
@@ -538,8 +547,8 @@ public class BossTests
 			switches = Many(4, i => Obj("FormaSwitch" + i, V(10 + i, 8)).AddComponent<DoorSwitch>());
 			foreach (DoorSwitch sw in switches) { sw.doorCollection = new[] { go.transform }; sw.changeOneTime = true; Wire(sw); }
 			f.doorsObj = switches.Select(sw => sw.gameObject).ToArray();
+			f.bossAnim = Anim(go, false, EventClip("FormaDeath", 3, false, 1f, "FrankenFormaExplode", 3f, "FrankenFormaDead"));
 			Wire(f);
-			f.bossAnim.clip = new AnimationClip { name = "FormaDeath", length = 3 };
 			Rope baseRope = Add<Rope>(f.linktoBaseRopes);
 			baseRope.points = new[] { go.transform };
 			baseRope.startPoints = new Vector3[1];
@@ -564,8 +573,9 @@ public class BossTests
 		StepUntil(() => forma.status == 5, 20);
 		Bomb(body);
 		Assert.True(forma.isDeath && forma.bossAnim.isPlaying);
-		forma.FrankenFormaExplode();
-		forma.FrankenFormaDead();
+		Seconds(1.1f);
+		Assert.True(forma.frankenformaDeadSound.isPlaying && forma.gameObject.activeSelf);
+		Seconds(2);
 		Assert.True(forma.formaDead.activeSelf && !forma.gameObject.activeSelf && !forma.linktoBaseRopes.activeSelf && Trophy(8));
 		Clean();
 
@@ -611,6 +621,8 @@ public class BossTests
 			SwarmScript s = e.swarm = go.AddComponent<SwarmScript>();
 			s.thisTransform = go.transform;
 			s.movForce = 2; s.maxVelocity = 6; s.dist = 5;
+			s.SwarmAnim = Anim(go, false, EventClip("SwarmInPosition", 1, false, 0.2f, "MusicActivate", 1f, "StartFollow"),
+				EventClip("SwarmAnimationStart", 1, false, 1f, "StartFollow"), EventClip("SwarmEnd", 1, false, 1f, "FugaEnd"));
 			s.endLights = Many(4, i => Obj("EndLight", V(0, 0)));
 			foreach (GameObject light in s.endLights) light.SetActive(false);
 			s.endLightsSound = Many(4, i => Sound(Obj("EndLightSound", V(0, 0))));
@@ -643,9 +655,7 @@ public class BossTests
 		e.box.SendMessage("DoDamage", 2);
 		Assert.True(e.box.changed && !e.box.coll.enabled && e.box.securityDoor.GetComponent<DoorScript>().opening);
 		Assert.True(e.swarm.SwarmAnim.IsPlaying("SwarmInPosition"));
-		e.swarm.SendMessage("MusicActivate");
-		e.swarm.SendMessage("StartFollow");
-		Seconds(2);
+		Seconds(3);
 		Assert.True(e.swarm.isFollowing && e.swarm.coll.enabled && e.swarm.transform.position.x < 19);
 		Assert.Equal(e.swarm.musicFuga, Music.clip);
 		Go(-10, 0);
@@ -653,11 +663,12 @@ public class BossTests
 		Assert.False(e.swarm.isFollowing);
 		Seconds(1.2f);
 		Assert.Equal(-38.5f, e.swarm.transform.position.y, 3);
+		Seconds(2);
+		Assert.True(e.swarm.isFollowing);
 		Go(-20, 0);
 		Engine.Step(2);
 		Assert.True(e.swarm.SwarmAnim.IsPlaying("SwarmEnd"));
-		e.swarm.SendMessage("FugaEnd");
-		Seconds(1.3f);
+		Seconds(2.3f);
 		Assert.True(e.swarm.endLights.All(l => l.activeSelf) && !Music.isPlaying);
 		Go(-25, 0);
 		Engine.Step(2);

@@ -244,9 +244,11 @@ public class EnemyTests
 			guardian.dontDestroy = guardian.thisRigidbody.isKinematic = true;
 			GameObject gg = guardian.gameObject;
 			Transform gshot = Missile<GuardianShot>("GuardianShot", "GuardianPool", true);
+			gshot.GetComponent<GuardianShot>().anim = Anim(gshot.gameObject, false, EventClip("GuardianShotStop", 1, true), EventClip("GuardianShot", 0.3f, false, 0.3f, "DeSpawnShot"));
 			Add<Guardian>(gg, "linktoEnemyScript", guardian, "linkToStateSaver", Set(gg.AddComponent<StateSaver>(), "keyName", "Guardian"),
 				"core", Tr(gg, "Core").gameObject, "coll", gg.GetComponent<Collider2D>(), "enemyEye", Tr(gg, "Eye"),
-				"guardianShoot", gshot, "shootSpawn", new[] { Tr(gg, "Beak") }, "flyTime", 1f, "distAggro", 15f);
+				"guardianShoot", gshot, "shootSpawn", new[] { Tr(gg, "Beak") }, "flyTime", 1f, "distAggro", 15f,
+				"anim", Anim(gg, false, EventClip("GuardianAttack", 0.5f, false, 0.25f, "DoAttack")));
 			flake = Asset("SnowFlake", typeof(Rigidbody), typeof(SphereCollider), typeof(ParticleSystem)).transform;
 			flake.GetComponent<Rigidbody>().useGravity = false;
 			Set(flake.gameObject.AddComponent<SnowFlake>(), "endScale", 2f, "time", 1f);
@@ -254,11 +256,10 @@ public class EnemyTests
 		energy = GameClass.energyActual;
 		Engine.Step(30);
 		Assert.True(wall.shockObj.activeSelf && Engine.All<WallEnemyScriptShooter>().Single().shockObj.activeSelf);
-		guardian.SendMessage("DoAttack");
 		PoolManager.Pools["CrystalPool"].Spawn(crystal, V(0, 3), Quaternion.LookRotation(Vector3.down));
 		SnowFlake snow = PoolManager.Pools["IcePool"].Spawn(flake, V(0, 0), Quaternion.identity).GetComponent<SnowFlake>();
 		Engine.Step(60);
-		Assert.True(p.blockTimer > 0);
+		Assert.True(p.blockTimer > 0 && Spawned("GuardianShot"));
 		Assert.True(snow.col.radius > 1);
 		Engine.Step(30);
 		SentinelMissileBehaviour repelled = PoolManager.Pools["EnemyMissile"].Spawn(sent, V(0, 2), Quaternion.LookRotation(Vector3.down)).GetComponent<SentinelMissileBehaviour>();
@@ -269,7 +270,6 @@ public class EnemyTests
 		Assert.Equal(9, sentinel.healthCurrent);
 		Assert.Contains(Engine.All<EnemyMissileBehaviour>(), m => m.name.StartsWith("WallShot"));
 		foreach (EnemyScript e in Engine.All<EnemyScript>().Where(e => e.name.StartsWith("Wall") || e == guardian)) Hit(e, 2);
-		foreach (GuardianShot g in Engine.All<GuardianShot>()) g.SendMessage("DeSpawnShot");
 		Engine.Step(60);
 		Assert.True(GameClass.energyActual < energy);
 		Assert.True(door.opening && door.transform.position.y > 4);
@@ -352,18 +352,8 @@ public class EnemyTests
 		Place(p, 40, 5);
 		EnemyScript blanka = E("BlankaMenta");
 		BlankaMenta walker = blanka.GetComponent<BlankaMenta>();
-		blanka.SendMessage("StartWalking");
-		blanka.SendMessage("StepOne");
-		Engine.Step(300);
-		Assert.True(walker.faceLeft);
-		blanka.SendMessage("NewAction");
-		Assert.True(walker.anim.GetBool(walker.walk));
-		blanka.SendMessage("StartWalking");
-		float x = blanka.thisTransform.position.x;
-		Engine.Step(30);
-		Assert.True(blanka.thisTransform.position.x < x);
-		walker.ExplosionHit(1);
-		Assert.True(walker.isDead);
+		Engine.Step(330);
+		Assert.True(walker.faceLeft && Spawned("LavaColliderSmall"));
 
 		Place(p, 70, -1);
 		MiniTank tank = Engine.All<MiniTank>().Single();
@@ -381,8 +371,9 @@ public class EnemyTests
 		Engine.Step(120);
 		Assert.NotEqual(angle, E("Rotator").thisRigidbody.rotation);
 		Assert.True(Engine.All<ClawBot>().Single().closed);
-		E("Roccosigfried").SendMessage("Explosion");
-		Assert.True(E("Roccosigfried").killed);
+		Place(p, 140, 0);
+		GameClass.energyActual = 1.5f;
+		for (int i = 0; i < 180 && GameClass.energyActual > 1.4f; i++) Engine.Step();
 		Assert.Equal(1, GameClass.energyActual, 2);
 		Engine.Build(() =>
 		{
@@ -412,7 +403,6 @@ public class EnemyTests
 		GameClass.energyActual = 1.5f;
 		Engine.Step(120);
 		Assert.True(Engine.All<MrBeezon>().Single().isAttacking);
-		E("MrBeezon").SendMessage("Punch");
 		Engine.Step(40);
 		Assert.Equal(0.8f, GameClass.energyActual, 2);
 		Place(p, 280, 3);
@@ -451,6 +441,9 @@ public class EnemyTests
 		Assert.False(trail.gameObject.activeSelf);
 		Engine.Step(2);
 		Assert.True(screamer == null && beast == null);
+		Assert.True(blanka.thisTransform.position.x < 43);
+		walker.ExplosionHit(1);
+		Assert.True(walker.isDead);
 		NoErrors();
 	}
 
@@ -469,7 +462,10 @@ public class EnemyTests
 			"jumpForce", 5f, "jumpStart", 0.1f, "jumpTime", 1f, "bloodObject", Burst("Blood")).transform.position = V(0, 5);
 
 		EnemyScript b = Enemy("BlankaMenta", V(40, -1), 3);
-		BlankaMenta bm = Add<BlankaMenta>(b.gameObject, "thisRigidbody", b.thisRigidbody, "thisTransform", b.transform, "startVelocity", 3f, "duration", 3f,
+		BlankaMenta bm = Add<BlankaMenta>(b.gameObject, "anim", Animated(b.gameObject, new[] { EventClip("Idle", 1, true, 1f, "NewAction"),
+			EventClip("Walk", 1.5f, true, 0f, "StartWalking", 0.4f, "StepOne", 1f, "StepTwo", 1.5f, "WalkAgain"), EventClip("IdleSpecial", 1, false),
+			EventClip("KingKong", 1.5f, false) }, "Idle>Walk:WalkTrigger", "Idle>IdleSpecial:IdleSpecial", "Idle>KingKong:KingKong", "Walk>Idle:Idle",
+			"IdleSpecial>Idle", "KingKong>Idle"), "thisRigidbody", b.thisRigidbody, "thisTransform", b.transform, "startVelocity", 3f, "duration", 3f,
 			"walkCurve", new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 1)), "canFall", true);
 		bm.linkToBlankaReceiver = Add<BlankaMentaReceiver>(b.gameObject, "linkToBlankaMenta", bm, "lavaColliderSmall", Asset("LavaColliderSmall").transform);
 		Block("Turn", 45, -1, 1, 2, "ChangeDirection").GetComponent<BoxCollider2D>().isTrigger = true;
@@ -493,14 +489,16 @@ public class EnemyTests
 	static void Others()
 	{
 		EnemyScript claw = Enemy("ClawBot", V(130, 0)), rot = Enemy("Rotator", V(115, -1)), bounce = Enemy("Bouncer", V(120, 4)),
-			rocco = Enemy("Roccosigfried", V(123, -1));
+			rocco = Enemy("Roccosigfried", V(143, -1));
+		rocco.gameObject.layer = 13;
+		Anim(rocco.gameObject, true, EventClip("RoccoPulse", 3, true, 0f, "Loop", 2.5f, "Explosion"));
 		claw.thisRigidbody.drag = 2;
 		rot.thisRigidbody.gravityScale = 1;
 		Add<ClawBot>(claw.gameObject, "linktoEnemyScript", claw, "rotSpeed", 5f);
 		Add<Rotator>(rot.gameObject, "linktoEnemyScript", rot, "startSpeed", 90f, "checkTime", 1f, "distanceWalk", 10f);
 		Add<BouncerEnemy>(bounce.gameObject, "linktoEnemyScript", bounce, "speed", 5f);
 		Add<RoccosigfriedReceiver>(rocco.gameObject, "linktoRocco", Add<Roccosigfried>(rocco.gameObject, "linkToEnemyScript", rocco, "thisRigidbody", rocco.thisRigidbody,
-			"maxVelocity", 5f), "thisTransform", rocco.transform, "explosionRange", 4f, "layerExplosion", (LayerMask)(-1), "rippleTime", 0.5f);
+			"maxVelocity", 5f), "thisTransform", rocco.transform, "explosionRange", 4f, "layerExplosion", (LayerMask)~(1 << 13), "rippleTime", 0.5f);
 	}
 
 	static void Swimmers()
@@ -528,7 +526,8 @@ public class EnemyTests
 
 		bz.thisRigidbody.drag = 2;
 		punch.transform.SetParent(bz.transform);
-		Add<MrBeezonReceiver>(bz.gameObject, "linkToMrBeezon", Add<MrBeezon>(bz.gameObject, "linktoEnemyScript", bz, "linktoEnemyScriptPunch", punch,
+		Add<MrBeezonReceiver>(bz.gameObject, "linkToMrBeezon", Add<MrBeezon>(bz.gameObject, "anim", Animated(bz.gameObject, new[] { EventClip("Idle", 1, true),
+			EventClip("Attack", 0.8f, false, 0.3f, "Punch") }, "Any>Attack:Attack", "Attack>Idle"), "linktoEnemyScript", bz, "linktoEnemyScriptPunch", punch,
 			"batTransform", Tr(bz.gameObject, "Mesh"), "punchVel", 600f, "avoidVel", 100f, "attackDistance", 2f, "aggroDist", 10f, "flyTime", 1f,
 			"sidestepDistance", 2f, "movSpeed", 5f, "rotSpeed", 5f));
 
@@ -652,7 +651,6 @@ public class EnemyTests
 		PlayerController p = World.InLevel();
 		EnemySpawnTrigger trigger = null;
 		DoorScript door = null;
-		GameObject mesh = null;
 		Engine.Build(() =>
 		{
 			Transform guard = Engine.MakePrefab(Enemy("Guard", Vector3.zero, 1, "EnemyPool").gameObject).transform;
@@ -664,8 +662,9 @@ public class EnemyTests
 			EnemyScript nest = Enemy("Nest", V(-20, 0));
 			Add<EnemySpawner>(nest.gameObject, "linktoEnemyScript", nest, "spawnPool", "EnemyPool", "flyerPrefab", Asset("Hatchling").transform, "noDistance", true,
 				"canSpawnOverWater", true, "petali", new GameObject[0], "spawnArray", new Transform[0]);
-			mesh = Tr(nest.gameObject, "NestMesh").gameObject;
+			GameObject mesh = Tr(nest.gameObject, "NestMesh").gameObject;
 			Add<AnimationSpawner>(mesh, "spawner", nest.gameObject);
+			Anim(mesh, true, EventClip("NestPulse", 2, true, 1f, "Spawn"));
 		});
 		Place(p, 20, 0);
 		Engine.Step(5);
@@ -681,8 +680,6 @@ public class EnemyTests
 		Hit(trigger.objCollection[1].GetComponent<EnemyScript>(), 2);
 		Engine.Step(70);
 		Assert.True(door.opening);
-		mesh.SendMessage("Spawn");
-		Engine.Step(2);
 		Assert.True(Spawned("Hatchling"));
 		NoErrors();
 	}

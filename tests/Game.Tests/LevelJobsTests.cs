@@ -573,6 +573,8 @@ public class LevelJobsTests
 			blast.thisTransform = blast.transform;
 			blast.explosionRange = 3;
 			blast.layerExplosion = -1;
+			(blast.audioBlast, blast.audioLoop, blast.particleExplosion, blast.obj) = (Audio(), Audio(), Particle(), blast.gameObject.AddComponent<MeshRenderer>());
+			Anim(blast.gameObject, true, EventClip("RoccoPulse", 3, true, 0f, "Loop", 2.5f, "Explosion"));
 			parts = (gate, button, wall, rock, blast);
 		});
 		return parts;
@@ -585,8 +587,7 @@ public class LevelJobsTests
 		var level = Gate();
 		Engine.Step();
 		level.button.SendMessage("DoDamage", 1);
-		level.blast.Blast();
-		Engine.Step(90);
+		Engine.Step(160);
 		Assert.Equal(25f, level.gate.transform.position.y, 3);
 		Assert.False(level.rock);
 		Assert.True(level.wall);
