@@ -339,9 +339,10 @@ public class EnemyTests
 		EnemyScript jm = E("JumperMove"), jn = E("JumperNew");
 		Jumper jumper = Engine.All<Jumper>().Single();
 		float[] top = { -9, -9 };
-		for (int i = 0; i < 240; i++) { Engine.Step(); top[0] = Mathf.Max(top[0], jm.thisTransform.position.y); top[1] = Mathf.Max(top[1], jn.thisTransform.position.y); }
+		bool fx = false;
+		for (int i = 0; i < 240; i++) { Engine.Step(); top[0] = Mathf.Max(top[0], jm.thisTransform.position.y); top[1] = Mathf.Max(top[1], jn.thisTransform.position.y); fx |= Spawned("JumpFx"); }
 		Assert.All(top, y => Assert.True(y > -0.8f));
-		Assert.True(Spawned("JumpFx"));
+		Assert.True(fx);
 		Assert.NotEqual(Vector3.zero, jumper.GetComponent<Rigidbody>().velocity);
 		jumper.DoDamage(2);
 		Hit(jm, 2);
