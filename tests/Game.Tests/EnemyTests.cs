@@ -491,7 +491,6 @@ public class EnemyTests
 	{
 		EnemyScript claw = Enemy("ClawBot", V(130, 0)), rot = Enemy("Rotator", V(115, -1)), bounce = Enemy("Bouncer", V(120, 4)),
 			rocco = Enemy("Roccosigfried", V(143, -1));
-		rocco.gameObject.layer = 13;
 		Anim(rocco.gameObject, true, EventClip("RoccoPulse", 3, true, 0f, "Loop", 2.5f, "Explosion"));
 		claw.thisRigidbody.drag = 2;
 		rot.thisRigidbody.gravityScale = 1;
@@ -499,7 +498,7 @@ public class EnemyTests
 		Add<Rotator>(rot.gameObject, "linktoEnemyScript", rot, "startSpeed", 90f, "checkTime", 1f, "distanceWalk", 10f);
 		Add<BouncerEnemy>(bounce.gameObject, "linktoEnemyScript", bounce, "speed", 5f);
 		Add<RoccosigfriedReceiver>(rocco.gameObject, "linktoRocco", Add<Roccosigfried>(rocco.gameObject, "linkToEnemyScript", rocco, "thisRigidbody", rocco.thisRigidbody,
-			"maxVelocity", 5f), "thisTransform", rocco.transform, "explosionRange", 4f, "layerExplosion", (LayerMask)~(1 << 13), "rippleTime", 0.5f);
+			"maxVelocity", 5f), "thisTransform", rocco.transform, "explosionRange", 4f, "layerExplosion", (LayerMask)~(1 << LevelScene.EnemyLayer), "rippleTime", 0.5f);
 	}
 
 	static void Swimmers()
