@@ -178,6 +178,18 @@ namespace UnityEngine
 
 	public class SpringJoint2D : Behaviour { }
 
+	// A layer collision matrix (2D and 3D each hold one, as Unity's project settings do): a bit for each pair of layers that never meet.
+	internal class LayerMatrix
+	{
+		readonly int[] ignored = new int[32];
+		public void Set(int layer1, int layer2, bool ignore)
+		{
+			if (ignore) { ignored[layer1] |= 1 << layer2; ignored[layer2] |= 1 << layer1; }
+			else { ignored[layer1] &= ~(1 << layer2); ignored[layer2] &= ~(1 << layer1); }
+		}
+		public bool Get(int layer1, int layer2) { return (ignored[layer1] & 1 << layer2) != 0; }
+	}
+
 	public static class Physics2D
 	{
 		public const int DefaultRaycastLayers = ~4, AllLayers = -1, IgnoreRaycastLayer = 4;
@@ -193,14 +205,10 @@ namespace UnityEngine
 			if (ignore) ignored.Add(Key(a, b)); else ignored.Remove(Key(a, b));
 		}
 
-		// the project's layer collision matrix: a bit set for each pair of layers that never meet
-		static int[] ignoredLayers = new int[32];
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-		{
-			if (ignore) { ignoredLayers[layer1] |= 1 << layer2; ignoredLayers[layer2] |= 1 << layer1; }
-			else { ignoredLayers[layer1] &= ~(1 << layer2); ignoredLayers[layer2] &= ~(1 << layer1); }
-		}
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return (ignoredLayers[layer1] & 1 << layer2) != 0; }
+		// the project's layer collision matrix
+		static readonly LayerMatrix ignoredLayers = new LayerMatrix();
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { ignoredLayers.Set(layer1, layer2, ignore); }
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredLayers.Get(layer1, layer2); }
 
 		static List<Collider2D> Live() { return Engine.All<Collider2D>().Where(c => c.isActiveAndEnabled).ToList(); }
 

@@ -153,14 +153,10 @@ namespace UnityEngine
 
 		static List<Collider> Live() { return Engine.All<Collider>().Where(c => c.Live).ToList(); }
 
-		// the project's layer collision matrix: a bit set for each pair of layers that never meet
-		static int[] ignoredLayers = new int[32];
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-		{
-			if (ignore) { ignoredLayers[layer1] |= 1 << layer2; ignoredLayers[layer2] |= 1 << layer1; }
-			else { ignoredLayers[layer1] &= ~(1 << layer2); ignoredLayers[layer2] &= ~(1 << layer1); }
-		}
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return (ignoredLayers[layer1] & 1 << layer2) != 0; }
+		// the project's layer collision matrix
+		static readonly LayerMatrix ignoredLayers = new LayerMatrix();
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { ignoredLayers.Set(layer1, layer2, ignore); }
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredLayers.Get(layer1, layer2); }
 
 		// ---- the fixed step ----
 		public static void Simulate(float step)
