@@ -27,6 +27,11 @@ public class PauseMenu : MonoBehaviour {
 		if(menu) menu.SetActive(true);
 		linkToMap.ShowPause();
 		linkToMap.ShowMap();
+		linkToMap.StopAllCoroutines(); // the map's opening runs on game time, stopped while paused: it stands as MapAnimation leaves it
+		linkToMap.map.localScale = new Vector3(linkToMap.map.localScale.x, 1, linkToMap.map.localScale.z);
+		linkToMap.tvLine.localScale = new Vector3(365, 0, 1.5f);
+		linkToMap.tvEffect.chromaticAberration = 0;
+		linkToMap.tvEffect.enabled = false;
 	}
 	
 	public virtual IEnumerator UnPause () {

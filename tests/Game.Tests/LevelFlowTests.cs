@@ -34,6 +34,9 @@ public class LevelFlowTests
 		Assert.True(current.GetComponent<Renderer>().enabled);
 		Assert.Equal(map.inZoneColor, current.GetComponent<Renderer>().material.color);
 		Assert.False(map.map.Find("1_2").gameObject.activeSelf);
+		Engine.Step(20);
+		Assert.Equal(1f, map.map.localScale.y);
+		Assert.False(map.tvEffect.enabled);
 		Commands.Press("Pause");
 		Assert.False(map.GetComponent<Camera>().enabled || map.mapObject.activeSelf);
 	}
