@@ -1,5 +1,6 @@
 // Stand-in for Unity's animation: the legacy Animation with its states and clips, the Animator playing its controller (Unity's
-// editor-side AnimatorController data, below), clips' animation events, AnimationCurve (plain state, no poses).
+// editor-side AnimatorController data, below), clips' animation events and curves bound to a script's field, AnimationCurve
+// (plain state, no poses).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,14 +14,30 @@ namespace UnityEngine
 
 	public class Motion : Object { }
 
-	/// <summary>A clip is known by its name, length, wrap mode and events (make one with new AnimationClip { name = .., length = .. }).</summary>
+	/// <summary>A clip is known by its name, length, wrap mode, events and curves (make one with new AnimationClip { name = .., length = .. }).</summary>
 	public class AnimationClip : Motion
 	{
 		public float length = 1f;
 		public WrapMode wrapMode;
 		List<AnimationEvent> eventList = new List<AnimationEvent>();
+		List<(string path, Type type, string property, AnimationCurve curve)> curves = new List<(string, Type, string, AnimationCurve)>();
 		public AnimationEvent[] events { get { return eventList.ToArray(); } set { eventList = new List<AnimationEvent>(value); } }
 		public void AddEvent(AnimationEvent evt) { eventList.Add(evt); }
+		/// <summary>The curve sets the field propertyName of the type's component on the object at relativePath ("" the animated one).</summary>
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) { curves.Add((relativePath, type, propertyName, curve)); }
+
+		/// <summary>Writes each curve's value at the clip's time (repeated when it loops, held at its end) into its field.</summary>
+		internal void Sample(GameObject go, float time, bool loop)
+		{
+			foreach (var c in curves)
+			{
+				Transform t = c.path == "" ? go.transform : go.transform.Find(c.path);
+				Component target = t != null ? t.GetComponent(c.type) : null;
+				System.Reflection.FieldInfo field = target != null ? target.GetType().GetField(c.property) : null;
+				float value = c.curve.Evaluate(loop && length > 0f ? Mathf.Repeat(time, length) : Math.Min(time, length));
+				if (field != null) field.SetValue(target, Convert.ChangeType(value, field.FieldType));
+			}
+		}
 
 		/// <summary>Sends to go the events whose time the clip's time passed, from (included) to to (included when end); a looping
 		/// clip's events come again each loop.</summary>
@@ -168,6 +185,7 @@ namespace UnityEngine
 				if (w == WrapMode.ClampForever) s.time = Mathf.Clamp(s.time, 0f, s.length);
 				else if (w == WrapMode.Once && (s.time >= s.length || s.time < 0f)) { s.enabled = false; s.time = 0f; end = true; }
 				s.clip.Fire(gameObject, from, w == WrapMode.ClampForever ? s.time : to, w == WrapMode.Loop, end);
+				s.clip.Sample(gameObject, end ? s.length : s.time, w == WrapMode.Loop);
 			}
 			StartQueued();
 		}
@@ -240,7 +258,9 @@ namespace UnityEngine
 			float from = stateTime;
 			stateTime += dt * speed * (state != null ? state.speed : 1f);
 			transition = Math.Max(0f, transition - dt * speed);
-			if (state != null && state.motion is AnimationClip clip) clip.Fire(gameObject, from, stateTime, clip.wrapMode == WrapMode.Loop, false);
+			if (state == null || !(state.motion is AnimationClip clip)) return;
+			clip.Fire(gameObject, from, stateTime, clip.wrapMode == WrapMode.Loop, false);
+			clip.Sample(gameObject, stateTime, clip.wrapMode == WrapMode.Loop);
 		}
 
 		void Transit(AnimatorStateMachine machine)

@@ -339,8 +339,11 @@ public class BossTests
 			GameObject body = Obj("Roboss", V(30, 0));
 			GameObject modelObj = Obj("RobossModel", V(30, 0), body);
 			roboss = body.AddComponent<Roboss>();
-			roboss.anim = Animated(modelObj, new[] { EventClip("Sleep", 1, true), EventClip("WakeUp", 3.5f, false, 3.5f, "EndAnim"), EventClip("Idle", 2, true) },
-				"Sleep>WakeUp:Awake", "WakeUp>Idle");
+			// the fight's clip lowers the model's life: 2, 1 after 6 s, 0 after 7 s
+			AnimationClip fight = EventClip("Fight", 8, false);
+			fight.SetCurve("", typeof(Roboss_Receiver_CS), "life", new AnimationCurve(new Keyframe(0, 2), new Keyframe(6, 2), new Keyframe(6, 1), new Keyframe(7, 1), new Keyframe(7, 0)));
+			roboss.anim = Animated(modelObj, new[] { EventClip("Sleep", 1, true), EventClip("WakeUp", 3.5f, false, 3.5f, "EndAnim"), fight },
+				"Sleep>WakeUp:Awake", "WakeUp>Fight");
 			roboss.eyeColor = new Renderer[] { Mesh(Obj("Eye", V(30, 0), body)) };
 			roboss.colorOn = Color.red;
 			roboss.waitEffects = roboss.waitRumble = 1;
@@ -380,13 +383,11 @@ public class BossTests
 		Go(0, 0);
 		Seconds(2);
 		GameObject one = colliders.collider1Transf.gameObject, two = colliders.collider2Transf.gameObject;
-		Assert.True(one.activeSelf && !two.activeSelf);
-		model.life = 1;
-		Engine.Step();
-		Assert.True(!one.activeSelf && two.activeSelf);
-		model.life = 0;
-		Seconds(1.1f);
-		Assert.Equal(Color.black, fade.GetComponent<MeshRenderer>().materials[1].color);
+		Assert.True(one.activeSelf && !two.activeSelf && model.life == 2);
+		StepUntil(() => two.activeSelf, 1.5f);
+		Assert.True(!one.activeSelf && model.life == 1);
+		StepUntil(() => fade.GetComponent<MeshRenderer>().materials[1].color == Color.black, 2.5f);
+		Assert.Equal(0, model.life);
 
 		frana.SendMessage("Activate");
 		Assert.Equal(1, SaveClass.GetInt("RobossDead"));
