@@ -163,6 +163,6 @@ public class SmokeEffect : MonoBehaviour
 
 	public virtual void FadeOut()
 	{
-		StartCoroutine(ColorLerp(colorStart, colorEnd, 1));
+		StartCoroutine(ColorLerp(colorStart, colorEnd, duration));
 	}
 }
