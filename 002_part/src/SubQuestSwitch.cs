@@ -140,7 +140,7 @@ public class SubQuestSwitch : MonoBehaviour {
   			if(step) step.SendMessage("OpenDoor");
   		}
 		changed = true;
-		linkToStateSaver.SaveState(1);
+		if(linkToStateSaver) linkToStateSaver.SaveState(1);
 	}
 	
 	

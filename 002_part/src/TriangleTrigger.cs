@@ -102,7 +102,8 @@ public class TriangleTrigger : MonoBehaviour
 		
 		changed = true;
 		
-		linkToStateSaver.SaveState(1);
+		if(linkToStateSaver)
+			linkToStateSaver.SaveState(1);
 	
 		yield return new WaitForSeconds(0.2f);
 		
