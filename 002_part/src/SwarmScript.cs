@@ -190,6 +190,8 @@ public class SwarmScript : MonoBehaviour
         lightningTwo.SendMessage("SetActive", false);
         lightningThree.SendMessage("SetActive", false);
         lightningFour.SendMessage("SetActive", false);
+        lightningFive.SendMessage("SetActive", false);
+        CancelInvoke();
         lightningOne.gameObject.SetActive(false);
         lightningTwo.gameObject.SetActive(false);
         lightningThree.gameObject.SetActive(false);
@@ -213,6 +215,7 @@ public class SwarmScript : MonoBehaviour
             tempPos = FindPointOnCircle();
             dir = tempPos - thisTransform.position;
             dir = dir.normalized;
+            hits[0] = new RaycastHit2D();
             Physics2D.RaycastNonAlloc(thisTransform.position, dir.normalized, hits, dist, layerToTest);
             if ((bool) hits[0]) trans.position = new Vector3(hits[0].point.x, hits[0].point.y, (float) (-10));
             yield return new WaitForSeconds(timing);
@@ -226,6 +229,7 @@ public class SwarmScript : MonoBehaviour
         tempPos = FindPointOnCircle();
         dir = tempPos - thisTransform.position;
         dir = dir.normalized;
+        hits[0] = new RaycastHit2D();
         Physics2D.RaycastNonAlloc(thisTransform.position, dir.normalized, hits, dist, layerToTest);
         if ((bool) hits[0]) trans.position = new Vector3(hits[0].point.x, hits[0].point.y, (float) (-10));
     }
@@ -257,6 +261,7 @@ public class SwarmScript : MonoBehaviour
         tempPos = FindPointOnCircle();
         dir = tempPos - thisTransform.position;
         dir = dir.normalized;
+        hits[0] = new RaycastHit2D();
         Physics2D.RaycastNonAlloc(thisTransform.position, dir.normalized, hits, dist, layerToTest);
         if ((bool) hits[0]) lightningTargetOne.position = new Vector3(hits[0].point.x, hits[0].point.y, (float) (-10));
     }
@@ -268,6 +273,7 @@ public class SwarmScript : MonoBehaviour
         tempPos = FindPointOnCircle();
         dir = tempPos - thisTransform.position;
         dir = dir.normalized;
+        hits[0] = new RaycastHit2D();
         Physics2D.RaycastNonAlloc(thisTransform.position, dir.normalized, hits, dist, layerToTest);
         if ((bool) hits[0]) lightningTargetTwo.position = new Vector3(hits[0].point.x, hits[0].point.y, (float) (-10));
     }
@@ -279,6 +285,7 @@ public class SwarmScript : MonoBehaviour
         tempPos = FindPointOnCircle();
         dir = tempPos - thisTransform.position;
         dir = dir.normalized;
+        hits[0] = new RaycastHit2D();
         Physics2D.RaycastNonAlloc(thisTransform.position, dir.normalized, hits, dist, layerToTest);
         if ((bool) hits[0]) lightningTargetThree.position = new Vector3(hits[0].point.x, hits[0].point.y, (float) (-10));
     }
@@ -290,6 +297,7 @@ public class SwarmScript : MonoBehaviour
         tempPos = FindPointOnCircle();
         dir = tempPos - thisTransform.position;
         dir = dir.normalized;
+        hits[0] = new RaycastHit2D();
         Physics2D.RaycastNonAlloc(thisTransform.position, dir.normalized, hits, dist, layerToTest);
         if ((bool) hits[0]) lightningTargetFour.position = new Vector3(hits[0].point.x, hits[0].point.y, (float) (-10));
     }
@@ -301,6 +309,7 @@ public class SwarmScript : MonoBehaviour
         tempPos = FindPointOnCircle();
         dir = tempPos - thisTransform.position;
         dir = dir.normalized;
+        hits[0] = new RaycastHit2D();
         Physics2D.RaycastNonAlloc(thisTransform.position, dir.normalized, hits, dist, layerToTest);
         if ((bool) hits[0]) lightningTargetFive.position = new Vector3(hits[0].point.x, hits[0].point.y, (float) (-10));
     }
