@@ -3,17 +3,18 @@ using UnityEngine;
 public class EnergyRecharger : MonoBehaviour {
 
 public PlayerController linkToPlayerScript;
+private int inside;
 
 public void Start () {
 	linkToPlayerScript = (PlayerController)GameObject.Find("Player").GetComponent("PlayerController");
 }
 
 public void OnTriggerEnter2D () {
-	InvokeRepeating("GiveEnergy",0, 0.5f);
+	if (inside++ == 0) InvokeRepeating("GiveEnergy",0, 0.5f);
 }
 
 public void OnTriggerExit2D () {
-	CancelInvoke();
+	if (--inside == 0) CancelInvoke();
 }
 
 public void GiveEnergy () {
