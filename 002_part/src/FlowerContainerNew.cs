@@ -69,7 +69,7 @@ public class FlowerContainerNew : MonoBehaviour
 		while (i < 1.0f) 
 		{
 			i += Time.deltaTime * rate;
-			glowMaterial.material.color = Color.Lerp(colorBase, colorFull, i);
+			glowMaterial.material.color = Color.Lerp(colorBase, colorOff, i);
 			yield return null;
 		}
 	}
