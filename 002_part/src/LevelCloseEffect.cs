@@ -24,8 +24,8 @@ public class LevelCloseEffect : MonoBehaviour
 						end = trans.TransformPoint(-enddistance, 0, -20);
 				}
 				if (direction == 2) {
-						trans.localPosition = new Vector3(0, -enddistance, -20);
-						end = trans.TransformPoint(0, enddistance, -20);
+						trans.localPosition = new Vector3(0, enddistance, -20);
+						end = trans.TransformPoint(0, -enddistance, -20);
 				}
 				if (direction == 3) {
 						trans.localPosition = new Vector3(-enddistance, 0, -20);
