@@ -35,7 +35,7 @@ public class Lightning : MonoBehaviour
 
 		public virtual void  Update()
 		{
-				if (lightningActive)
+				if (lightningActive && target)
 						RenderLightning();
 		}
 
