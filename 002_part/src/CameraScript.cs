@@ -344,9 +344,9 @@ public class CameraScript : MonoBehaviour
 	public virtual void OnDrawGizmos()
 	{
 		Gizmos.color = new Color(0f, 0f, 0.7f, 0.7f);
-		Gizmos.DrawLine(new Vector3(base.transform.position.x - limitleft, base.transform.position.y + limitup, 0f), new Vector3(base.transform.position.x + limitright, base.transform.position.y + limitup, 0f));
-		Gizmos.DrawLine(new Vector3(base.transform.position.x - limitleft, base.transform.position.y - limitdown, 0f), new Vector3(base.transform.position.x + limitright, base.transform.position.y - limitdown, 0f));
-		Gizmos.DrawLine(new Vector3(base.transform.position.x + limitright, base.transform.position.y + limitup, 0f), new Vector3(base.transform.position.x + limitright, base.transform.position.y - limitdown, 0f));
-		Gizmos.DrawLine(new Vector3(base.transform.position.x - limitleft, base.transform.position.y + limitup, 0f), new Vector3(base.transform.position.x - limitleft, base.transform.position.y - limitdown, 0f));
+		Gizmos.DrawLine(new Vector3(limitleft, limitup, 0f), new Vector3(limitright, limitup, 0f));
+		Gizmos.DrawLine(new Vector3(limitleft, limitdown, 0f), new Vector3(limitright, limitdown, 0f));
+		Gizmos.DrawLine(new Vector3(limitright, limitup, 0f), new Vector3(limitright, limitdown, 0f));
+		Gizmos.DrawLine(new Vector3(limitleft, limitup, 0f), new Vector3(limitleft, limitdown, 0f));
 	}
 }
