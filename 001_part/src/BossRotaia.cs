@@ -494,6 +494,8 @@ public class BossRotaia : MonoBehaviour {
 					LanleLia.LanleLiaManager.trophyManagerInstance.UnlockTrophy(10);
 					base.gameObject.SendMessage("AddGamePercentage");
 					bossMusic.SendMessage("StopMusic");
+					awakeRails = false;
+					awakeBoss = false;
 					
 					this.death = true;
 				}
@@ -744,7 +746,7 @@ public class BossRotaia : MonoBehaviour {
 	}
 	
 	public void SetWheelsRotation(float x_old, float x_new, float y_old, float y_new, float deltaTime, float moveTime){
-		if(x_old >= x_new || y_old >= y_new){
+		if(x_old > x_new || y_old > y_new){
 			firstWheelsOrientation = 1;
 			secondWheelsOrientation = -1;
 			thirdWheelsOrientation = 1;
