@@ -44,21 +44,25 @@ public class FadeEffect : MonoBehaviour
 
 	public virtual void FadeIn()
 	{
+		StopAllCoroutines();
 		StartCoroutine_Auto(ColorLerp(true, 1f));
 	}
 
 	public virtual void FadeOut()
 	{
+		StopAllCoroutines();
 		StartCoroutine_Auto(ColorLerp(false, 1f));
 	}
 
 	public virtual void FadeOutEnd()
 	{
+		StopAllCoroutines();
 		StartCoroutine_Auto(ColorLerp(false, 24f));
 	}
 
 	public virtual void FadeOutRoboss()
 	{
+		StopAllCoroutines();
 		StartCoroutine_Auto(ColorLerp(false, 2.5f));
 	}
 
