@@ -35,7 +35,8 @@ public class FlingScript : MonoBehaviour {
 		
 		thisTransform = transform;
 		
-		linktoPlayerController = (PlayerController)targetTrans.GetComponent("PlayerController");
+		if(targetTrans)
+			linktoPlayerController = (PlayerController)targetTrans.GetComponent("PlayerController");
 
 	}
 	
