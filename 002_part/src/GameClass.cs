@@ -156,7 +156,7 @@ public static class GameClass
 			}
 	
 	public static  void OnGameClosed () {
-			if (Application.platform != RuntimePlatform.WindowsEditor || Application.platform != RuntimePlatform.OSXEditor) {
+			if (Application.platform != RuntimePlatform.WindowsEditor && Application.platform != RuntimePlatform.OSXEditor) {
 					SaveClass.SetInt ("ReloadFromDead", 1);
 					SaveClass.SetFloat ("playTime", playTime);
 					LanleLia.LanleLiaManager.saveManagerInstance.Save ();
