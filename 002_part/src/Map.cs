@@ -109,7 +109,7 @@ public class Map : MonoBehaviour
 												(zones [i].GetComponent (typeof(Renderer)) as Renderer).material.color = inZoneColor;
 												if (GameClass.subQuestObj == 6) {
 														if(linktoSceneManager.levelCompleted[j] != 1) {
-																ChangeChildren(zones[i], incompleteColor);
+																ChangeChildren(zones[i], incompleteColorInZone);
 																}
 														}
 												}
