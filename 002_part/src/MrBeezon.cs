@@ -128,7 +128,8 @@ public class MrBeezon: MonoBehaviour
 			}
 		}
 		
-		linktoEnemyScript.thisRigidbody.AddForce(new Vector2(relativeForce.x * movSpeed, relativeForce.y * movSpeed));
+		if (canMove)
+			linktoEnemyScript.thisRigidbody.AddForce(new Vector2(relativeForce.x * movSpeed, relativeForce.y * movSpeed));
 		
 
 		
