@@ -36,7 +36,7 @@ public class PlayerBomb : MonoBehaviour
 		{
 			linkToControllerManager.DoVibrate(vibrationExplosionBig,0.4f);
 			explosionRange = bombRange;
-			PoolManager.Pools["PlayerPool"].Spawn(playerBombExplosion, spawnPoint, Quaternion.EulerAngles(-90,0,0));
+			PoolManager.Pools["PlayerPool"].Spawn(playerBombExplosion, spawnPoint, Quaternion.Euler(-90,0,0));
 			PoolManager.Pools["PlayerPool"].Spawn(playerBombExplosionAudio, spawnPoint, spawnRotation);
 			PoolManager.Pools["EssentialParticlePool"].Spawn(effectColliderBig, thisTransform.position, Quaternion.identity);
 		}
@@ -136,7 +136,7 @@ public class PlayerBomb : MonoBehaviour
 			Vector3 dir = new Vector3();
 			Vector3 dirnormalized = new Vector3();
 			if(thisTransform.position == playerTransform.position)
-				dir = (thisTransform.position-Vector3.up);
+				dir = Vector3.up;
 			else
 				dir = thisTransform.position-playerTransform.position;
 			dirnormalized = dir.normalized;
@@ -243,9 +243,9 @@ public class PlayerBomb : MonoBehaviour
 		{
 			Vector3 fwd = playerTransform.position - thisTransform.position;
 			Vector3 fwdnormalized = fwd.normalized;
-			Physics2D.RaycastNonAlloc(thisTransform.position, -fwdnormalized, hitsLaser, 20, layerToTest);
+			int hitsCount = Physics2D.RaycastNonAlloc(thisTransform.position, -fwdnormalized, hitsLaser, 20, layerToTest);
 			aimLine.SetPosition(0, new Vector3(0,0,0));
-			if(hitsLaser[0])
+			if(hitsCount > 0)
 				aimLine.SetPosition(1, -fwdnormalized*hitsLaser[0].distance);
 			else
 				aimLine.SetPosition(1, -fwdnormalized*20);
