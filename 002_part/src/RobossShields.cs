@@ -43,7 +43,7 @@ public class RobossShields: MonoBehaviour
 		startTime += Time.deltaTime;
 		
 		if (continueAttack){
-			if (startTime > canFollowAttackInterval){
+			if (startTime > canFollowAttackInterval * 6){
 				StartCoroutine(FollowExplosions());
 				startTime = 0;
 			}
