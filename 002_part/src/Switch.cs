@@ -45,7 +45,7 @@ public class Switch : MonoBehaviour
                 GameObject targetObj = (GameObject) objCollection[i];
                 if ((bool) (UnityEngine.Object) targetObj)
                 {
-                    if (sendActivateObj) targetObj.SendMessage("Deactivate", SendMessageOptions.DontRequireReceiver);
+                    if (sendDeactivateObj) targetObj.SendMessage("Deactivate", SendMessageOptions.DontRequireReceiver);
                     targetObj.SetActive(false);
                 }
             }
