@@ -103,7 +103,7 @@ public class WallEnemyScript : MonoBehaviour {
 			}
 			else
 			{
-				eyeMaterial.material.color = colorStart;
+				eyeMaterial.material.SetColor("_TintColor",colorStart);
 			}
 			
 			if(dist <= attackDistance)
