@@ -116,7 +116,7 @@ public class WallEnemyScriptShooter : MonoBehaviour {
 			}
 			else
 			{
-				eyeMaterial.material.color = colorStart;
+				eyeMaterial.material.SetColor("_TintColor",colorStart);
 			}
 			
 			if(dist <= attackDistance)
