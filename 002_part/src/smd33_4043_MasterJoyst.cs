@@ -104,7 +104,7 @@ public class LastForma : MonoBehaviour {
 	
 	public virtual IEnumerator SpecialEffects () {
 		yield return new WaitForSeconds(UnityEngine.Random.Range(((float)1), ((float)4)));
-		int	rnd = UnityEngine.Random.Range(1, 6);
+		int	rnd = UnityEngine.Random.Range(0, 6);
 		if (rnd==0) StartCoroutine_Auto(EyeOffOneFrame());
 		if (rnd==1) StartCoroutine_Auto(DoMoreSparks());
 		if (rnd==2)
@@ -341,6 +341,7 @@ public class LavaCola : MonoBehaviour {
 	}
 	
 	public virtual void DoorOpen () {
+		StopAllCoroutines();
 		this.particleUp.Play();
 		this.lavaColumnParticle.Play();
 		this.opening = true;
@@ -349,6 +350,7 @@ public class LavaCola : MonoBehaviour {
 	}
 	
 	public virtual void DoorClose () {
+		StopAllCoroutines();
 		this.particleUp.Play();
 		this.lavaColumnParticle.Play();
 		this.opening = false;
@@ -364,6 +366,7 @@ public class LavaCola : MonoBehaviour {
 	
 	public virtual void ChangeDirection () {
 		bool	trueValue = true;
+		StopAllCoroutines();
 		this.particleUp.Play();
 		this.lavaColumnParticle.Play();
 		bool	wasOpening = this.opening;
