@@ -34,6 +34,7 @@ public class ClawBot : MonoBehaviour
 		if (linktoEnemyScript.CheckDistance() > 25 && near) {
 			clawAnim.CrossFade ("Close", 0.2f);
 			near = false;
+			closed = false;
 		}
 
 		if (linktoEnemyScript.CheckDistance() <= 5 && !closed) {
