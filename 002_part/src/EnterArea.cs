@@ -17,7 +17,7 @@ public void OnTriggerStay2D (Collider2D other) {
 	}
 }
 
-public void OnTriggerExit () {
+public void OnTriggerExit2D () {
 	Destroy(gameObject);
 }
 }
