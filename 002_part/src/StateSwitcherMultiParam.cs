@@ -15,7 +15,7 @@ public class StateSwitcherMultiParam : MonoBehaviour
 		
 		for (int j = 0; j < paramsName.Length; j++)
 		{
-			paramsVal[j] = SaveClass.GetInt(Application.loadedLevelName+paramsName[j]);
+			paramsVal[j] = SaveClass.GetInt(Application.loadedLevelName.Replace("night", string.Empty)+paramsName[j]);
 		}
 	}
 	

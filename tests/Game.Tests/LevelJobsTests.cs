@@ -595,6 +595,18 @@ public class LevelJobsTests
 		Assert.True(level.gate.cantOpen && level.button.changed);
 		Assert.False(level.wall);
 		Assert.False(level.rock);
+
+		// the night variant of the level reads the same saved states
+		Reload("1_2night");
+		StateSwitcherMultiParam nightWall = null;
+		Engine.Build(() =>
+		{
+			nightWall = Obj("GateWallNight").AddComponent<StateSwitcherMultiParam>();
+			nightWall.paramsName = new[] { "Gate" };
+			nightWall.isDifferentFromZero = true;
+		});
+		Engine.Step();
+		Assert.False(nightWall);
 	}
 
 	[Fact]
