@@ -36,8 +36,8 @@ public class LaserShooterTimed : MonoBehaviour {
 	public RaycastHit2D[] hits;
 
 	public void Start () {
-	linkToLightning.SetActive(false);
-	linkToLightning.enabled = false;
+	linkToLightning.SetActive(isShooting);
+	linkToLightning.enabled = isShooting;
 	hits = new RaycastHit2D[2];
 	
 		thisTransform = GetComponent<Transform>();
@@ -126,7 +126,6 @@ public class LaserShooterTimed : MonoBehaviour {
 			StopShoot();
 			
 			
-		else
 		CancelInvoke();
 	}
 }

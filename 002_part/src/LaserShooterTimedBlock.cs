@@ -47,8 +47,8 @@ public class LaserShooterTimedBlock : MonoBehaviour {
 	
 
 	public void Start () {
-	linkToLightning.SetActive(false);
-	linkToLightning.enabled = false;
+	linkToLightning.SetActive(isShooting);
+	linkToLightning.enabled = isShooting;
 	hits = new RaycastHit2D[2];
 	
 		thisTransform = GetComponent<Transform>();
@@ -153,7 +153,6 @@ public class LaserShooterTimedBlock : MonoBehaviour {
 			StopShoot();
 			
 			
-		else
 		CancelInvoke();
 	}
 }

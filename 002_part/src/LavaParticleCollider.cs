@@ -21,6 +21,7 @@ public class LavaParticleCollider : MonoBehaviour
 		public virtual void  DespawnThis()
 		{
 				PoolManager.Pools["EssentialParticlePool"].Spawn(spawnEffect, thisTransform.position, Quaternion.identity);
+				PoolManager.Pools[poolName].Despawn(thisTransform);
 		}
 
 		public virtual void  Main()

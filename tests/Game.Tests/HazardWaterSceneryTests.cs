@@ -169,6 +169,48 @@ public class HazardWaterSceneryTests
 	}
 
 	[Fact]
+	public void J21_always_on_lasers_light_their_bolt_and_a_lava_drop_goes_back_to_its_pool_once_its_timer_ends()
+	{
+		Level();
+		LaserShooterTimed timed = null;
+		LaserShooterTimedBlock block = null;
+		Transform drop = null;
+		Engine.Build(() =>
+		{
+			timed = Laser(-10, -6, 0, true);
+			GameObject g = Go("BlockLaser", 10, -6, typeof(AudioSource), typeof(LineRenderer));
+			block = g.AddComponent<LaserShooterTimedBlock>();
+			block.line = g.GetComponent<LineRenderer>();
+			block.laserparticle = Child<ParticleSystem>(g, "Particle");
+			block.laserparticleBegin = Child<ParticleSystem>(g, "Begin");
+			block.linkToLightning = Bolt(g);
+			block.linkToLightning.target = block.laserparticle.transform;
+			block.targetTag = "Player";
+			block.layerToTest = Mask;
+			block.dist = 20;
+			block.alwaysShot = true;
+			block.colliderOneColl = Box(Go("Beam", 10, 0), 1, 1, true);
+			block.colliderOneColl.gameObject.layer = 9; // out of the beam's own mask
+			block.colliderOne = block.colliderOneColl.transform;
+			GameObject lava = Go("LavaDrop", 0, 0, typeof(ParticleSystem), typeof(LavaParticleCollider));
+			LavaParticleCollider c = lava.GetComponent<LavaParticleCollider>();
+			c.timer = 0.5f;
+			c.poolName = "LavaPool";
+			c.spawnEffect = Burst("LavaSplash").transform;
+			drop = Engine.MakePrefab(lava).transform;
+		});
+		drop = PoolManager.Pools["LavaPool"].Spawn(drop, new Vector3(20, 0, 0), Quaternion.identity);
+		Engine.Step(3);
+		Assert.True(timed.isShooting && timed.linkToLightning.lightningActive && timed.linkToLightning.enabled);
+		Assert.True(block.isShooting && block.linkToLightning.lightningActive && block.linkToLightning.enabled);
+		Assert.True(drop.gameObject.activeSelf);
+		Engine.Step(30);
+		Assert.False(drop.gameObject.activeSelf);
+		Assert.Contains(Engine.All<ParticleSystem>(), p => p.name.StartsWith("LavaSplash") && p.gameObject.activeSelf);
+		NoErrors();
+	}
+
+	[Fact]
 	public void Timed_lasers_fire_on_their_timings_light_their_bolt_stop_at_walls_and_stop_hurting_once_the_beam_leaves()
 	{
 		PlayerController player = Level();
