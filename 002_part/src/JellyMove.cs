@@ -193,6 +193,7 @@ public class JellyMove : MonoBehaviour {
 			CancelInvoke();
 			
 			linktoEnemyScript.thisRigidbody.velocity = new Vector2(0,0);
+			return;
 		}
 		var currentDistance = linktoEnemyScript.CheckDistance();
 	
@@ -217,7 +218,7 @@ public class JellyMove : MonoBehaviour {
 			 	
 			 	
 				}
-				if(chance == 4){
+				if(chance == 4 && currentDistance > shockDistance){
 					
 					
 			 		StartCoroutine (Shock(shockCharge,shockDuration));
@@ -308,7 +309,7 @@ public class JellyMove : MonoBehaviour {
 	}
 	public IEnumerator ChangeTargetPos(float timing){
 		timing = timing/300;
-		for(var i=0;i<300;i++){
+		for(var i=0;i<300 && shockObj.activeSelf;i++){
 			lightningTargetOne.position = FindPointOnCircle();
 			lightningTargetTwo.position = FindPointOnCircle();
 			lightningTargetThree.position = FindPointOnCircle();

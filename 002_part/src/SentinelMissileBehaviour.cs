@@ -118,7 +118,7 @@ public class SentinelMissileBehaviour : MonoBehaviour
 				StartCoroutine(DeSpawn());
 			}
 
-		else if(((EnemyScript)collision.gameObject.GetComponent(typeof(EnemyScript))) &&reverted == true && ((RepelShot)collision.gameObject.GetComponent(typeof(RepelShot)))){
+		else if(((EnemyScript)collision.gameObject.GetComponent(typeof(EnemyScript))) &&reverted == true){
 				if(((RepelShot)collision.gameObject.GetComponent(typeof(RepelShot))) == null)
 					{
 

@@ -322,6 +322,57 @@ public class EnemyTests
 		NoErrors();
 	}
 
+	[Fact]
+	public void J26_a_sentinel_shot_sent_back_at_an_enemy_without_a_repel_shield_hurts_it()
+	{
+		World.InLevel();
+		GameClass.shield = true;
+		Transform sent = null;
+		EnemyScript plain = null;
+		Engine.Build(() =>
+		{
+			sent = Missile<SentinelMissileBehaviour>("SentinelShot", "EnemyMissile");
+			Set(sent.GetComponent<SentinelMissileBehaviour>(), "revertPool", "EssentialParticlePool", "revertParticle", Burst("Revert"), "missileSound", Asset("MissileSound").transform,
+				"revertVel", new[] { 8f, 8f, 8f }, "flingTotal", 2, "layerNormal", 11, "layerReverted", 23);
+			plain = Enemy("Plain", V(0, 8), 9);
+		});
+		Engine.Step(3);
+		SentinelMissileBehaviour shot = PoolManager.Pools["EnemyMissile"].Spawn(sent, V(0, 2), Quaternion.LookRotation(Vector3.down)).GetComponent<SentinelMissileBehaviour>();
+		shot.AssignOrigin(plain.thisTransform);
+		Commands.Press("Cross");
+		Assert.True(shot.reverted);
+		Engine.Step(90);
+		Assert.True(plain.healthCurrent < 9);
+		Assert.False(shot.gameObject.activeSelf);
+		NoErrors();
+	}
+
+	[Fact]
+	public void J27_a_jelly_the_player_leaves_while_it_pushes_off_the_ground_stays_still()
+	{
+		PlayerController p = World.InLevel();
+		JellyMove jelly = null;
+		Engine.Build(() =>
+		{
+			Block("Ground", 20, -2, 20, 1);
+			jelly = Jelly(Enemy("Jelly", V(20, -0.9f)));
+			jelly.underWaterGravity = 1;
+			jelly.layerToTest = 1;
+		});
+		Place(p, 20, 3);
+		for (int i = 0; i < 60 && jelly.canCast; i++) Engine.Step();
+		Assert.False(jelly.canCast);
+		Place(p, 60, 3);
+		Engine.Step(5);
+		Assert.False(jelly.linktoEnemyScript.isactive);
+		Vector3 at = jelly.transform.position;
+		bool shocked = false;
+		for (int i = 0; i < 300; i++) { Engine.Step(); shocked |= jelly.shockObj.activeSelf || jelly.chargeShock.isPlaying; }
+		Assert.False(shocked);
+		Assert.Equal(at, jelly.transform.position);
+		NoErrors();
+	}
+
 	static EnemyScript E(string name) { return Engine.All<EnemyScript>().FirstOrDefault(e => e.name == name); }
 
 	[Fact]
@@ -505,18 +556,7 @@ public class EnemyTests
 	{
 		EnemyScript j = Enemy("Jelly", V(160, 2.5f)), sa = Enemy("Sasha", V(200, 0)), bz = Enemy("MrBeezon", V(243, 0)),
 			fi = Enemy("Filippodon", V(280, -1)), punch = Enemy("Punch", V(243, 0), 1, "", "Enemy", typeof(CircleCollider2D));
-		GameObject g = j.gameObject;
-		Transform[] bolts = new Transform[3], ends = new Transform[3];
-		for (int i = 0; i < 3; i++)
-		{
-			LineRenderer line = Part<LineRenderer>(g, "Bolt" + i);
-			bolts[i] = Set(line.gameObject.AddComponent<Lightning>(), "lineRenderer", line, "length", 4, "target", ends[i] = Part<Transform>(g, "BoltEnd" + i)).transform;
-		}
-		CircleCollider2D shock = Set(Part<CircleCollider2D>(g, "Shock"), "isTrigger", true, "radius", 4f);
-		Set(shock.gameObject.AddComponent<TriggerDamage>(), "playerDamage", 0.1f, "linktoLightning", bolts[0].GetComponent<Lightning>());
-		Add<JellyMove>(g, "linktoEnemyScript", j, "shockObj", shock.gameObject, "lightningOne", bolts[0], "lightningTwo", bolts[1], "lightningThree", bolts[2],
-			"lightningTargetOne", ends[0], "lightningTargetTwo", ends[1], "lightningTargetThree", ends[2], "moveDistance", 10f, "shockDistance", 4f, "vel", 3f,
-			"flyTime", 1f, "timeCast", 1f, "shockCharge", 0.2f, "shockDuration", 0.5f);
+		Jelly(j);
 
 		sa.thisRigidbody.isKinematic = true;
 		CircleCollider2D suck = Set(Part<CircleCollider2D>(sa.gameObject, "Suck"), "isTrigger", true, "radius", 4f);
@@ -536,6 +576,23 @@ public class EnemyTests
 		fi.underWaterMass = fi.startMass = 1;
 		Add<FilippodonReceiver>(fi.gameObject, "linkToFilippodon", Add<Filippodon>(fi.gameObject, "linktoEnemyScript", fi, "layerToTest", (LayerMask)(-1),
 			"moveVel", 5f, "vel", 100f, "flyTime", 1f, "sidestepDistance", 3f, "rotSpeed", 5f, "rotLook", -3f, "overWaterGravity", 1f));
+	}
+
+	/// <summary>A jelly: its shock trigger and three lightning bolts with their ends.</summary>
+	static JellyMove Jelly(EnemyScript j)
+	{
+		GameObject g = j.gameObject;
+		Transform[] bolts = new Transform[3], ends = new Transform[3];
+		for (int i = 0; i < 3; i++)
+		{
+			LineRenderer line = Part<LineRenderer>(g, "Bolt" + i);
+			bolts[i] = Set(line.gameObject.AddComponent<Lightning>(), "lineRenderer", line, "length", 4, "target", ends[i] = Part<Transform>(g, "BoltEnd" + i)).transform;
+		}
+		CircleCollider2D shock = Set(Part<CircleCollider2D>(g, "Shock"), "isTrigger", true, "radius", 4f);
+		Set(shock.gameObject.AddComponent<TriggerDamage>(), "playerDamage", 0.1f, "linktoLightning", bolts[0].GetComponent<Lightning>());
+		return Add<JellyMove>(g, "linktoEnemyScript", j, "shockObj", shock.gameObject, "lightningOne", bolts[0], "lightningTwo", bolts[1], "lightningThree", bolts[2],
+			"lightningTargetOne", ends[0], "lightningTargetTwo", ends[1], "lightningTargetThree", ends[2], "moveDistance", 10f, "shockDistance", 4f, "vel", 3f,
+			"flyTime", 1f, "timeCast", 1f, "shockCharge", 0.2f, "shockDuration", 0.5f);
 	}
 
 	static void Lurkers()
