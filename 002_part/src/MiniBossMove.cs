@@ -108,7 +108,8 @@ public class MiniBossMove : MonoBehaviour
 		((Renderer) GetComponent(typeof(Renderer))).material.color = Color.red;
 		linktoEnemyScript.noDamage = false;
 
-		yield return new WaitForSeconds(12);
+		for(float wait = 0; wait < 12 && !gotHit; wait += Time.deltaTime)
+		yield return null;
 		InvokeRepeating("Shot", 2, 5);
 		if(!gotHit)
 		{

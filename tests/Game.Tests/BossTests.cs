@@ -431,6 +431,52 @@ public class BossTests
 	}
 
 	// ---- J31 mini bosses ----
+	/// <summary>The mini boss on its ring of eight move points around (0,30).</summary>
+	static EnemyScript MiniBoss()
+	{
+		EnemyScript mini = null;
+		Engine.Build(() =>
+		{
+			mini = Enemy(Obj("MiniBoss", V(5, 30)), 4);
+			mini.triggerActivated = true;
+			mini.tag = "Enemy";
+			Collider<CircleCollider2D>(mini.gameObject, false, 1);
+			Mesh(mini.gameObject);
+			MiniBossMove move = Add<MiniBossMove>(mini.gameObject);
+			move.pool = "EnemyHomeMissile";
+			move.movePoints = Many(8, i => Obj("MovePoint", V(0, 30) + Quaternion.Euler(0, 0, i * 45) * Vector3.right * 5).transform);
+			move.missileStartingPoint = Many(5, i => Obj("MissilePoint", V(0, 30 + i)).transform);
+		});
+		return mini;
+	}
+
+	/// <summary>A sentinel between a ceiling and a floor (its ropes' layer 14) that sees only the player, with its repulse shot.</summary>
+	static SentinelMove Sentinel()
+	{
+		SentinelMove guard = null;
+		Engine.Build(() =>
+		{
+			GameObject root = Obj("SentinelRoot", V(8, 60));
+			foreach (float y in new[] { 68f, 52f }) Collider<BoxCollider2D>(Obj("Wall", V(8, y)), false, 1).gameObject.layer = 14;
+			EnemyScript sentinel = Enemy(Obj("Sentinel", V(8, 60), root), 2);
+			guard = Add<SentinelMove>(Collider<CircleCollider2D>(sentinel.gameObject, false, 1).gameObject);
+			guard.sentinelRoot = root;
+			guard.pool = "EnemyMissile";
+			guard.layerToTest = 1 << LevelScene.PlayerLayer;
+			guard.ropeLayerToTest = 1 << 14;
+			guard.colliderOneColl = guard.colliderOne.gameObject.AddComponent<BoxCollider2D>();
+			guard.colliderTwoColl = guard.colliderTwo.gameObject.AddComponent<BoxCollider2D>();
+			GameObject missile = new GameObject("repulse");
+			missile.AddComponent<Rigidbody2D>().gravityScale = 0;
+			SentinelMissileBehaviour shot = missile.AddComponent<SentinelMissileBehaviour>();
+			shot.targetTag = "Player";
+			shot.pool = "EnemyMissile";
+			shot.killTime = 3;
+			guard.projectile = Engine.MakePrefab(missile).transform;
+		});
+		return guard;
+	}
+
 	[Fact]
 	public void J31_the_ice_moth_the_mini_boss_and_the_sentinel_run_their_attacks_and_are_beaten()
 	{
@@ -458,18 +504,7 @@ public class BossTests
 		Assert.False(moth);
 		Clean();
 
-		Engine.Build(() =>
-		{
-			mini = Enemy(Obj("MiniBoss", V(5, 30)), 4);
-			mini.triggerActivated = true;
-			mini.tag = "Enemy";
-			Collider<CircleCollider2D>(mini.gameObject, false, 1);
-			Mesh(mini.gameObject);
-			MiniBossMove move = Add<MiniBossMove>(mini.gameObject);
-			move.pool = "EnemyHomeMissile";
-			move.movePoints = Many(8, i => Obj("MovePoint", V(0, 30) + Quaternion.Euler(0, 0, i * 45) * Vector3.right * 5).transform);
-			move.missileStartingPoint = Many(5, i => Obj("MissilePoint", V(0, 30 + i)).transform);
-		});
+		mini = MiniBoss();
 		Go(0, 30);
 		Engine.Step(3);
 		Assert.True(mini.isactive);
@@ -483,26 +518,8 @@ public class BossTests
 		Assert.True(!mini && Spawned("EnemyHomeMissile", "projectileHome") > 0);
 		Clean();
 
-		Engine.Build(() =>
-		{
-			GameObject root = Obj("SentinelRoot", V(8, 60));
-			foreach (float y in new[] { 68f, 52f }) Collider<BoxCollider2D>(Obj("Wall", V(8, y)), false, 1).gameObject.layer = 14;
-			sentinel = Enemy(Obj("Sentinel", V(8, 60), root), 2);
-			guard = Add<SentinelMove>(Collider<CircleCollider2D>(sentinel.gameObject, false, 1).gameObject);
-			guard.sentinelRoot = root;
-			guard.pool = "EnemyMissile";
-			guard.layerToTest = 1 << LevelScene.PlayerLayer;
-			guard.ropeLayerToTest = 1 << 14;
-			guard.colliderOneColl = guard.colliderOne.gameObject.AddComponent<BoxCollider2D>();
-			guard.colliderTwoColl = guard.colliderTwo.gameObject.AddComponent<BoxCollider2D>();
-			GameObject missile = new GameObject("repulse");
-			missile.AddComponent<Rigidbody2D>().gravityScale = 0;
-			SentinelMissileBehaviour shot = missile.AddComponent<SentinelMissileBehaviour>();
-			shot.targetTag = "Player";
-			shot.pool = "EnemyMissile";
-			shot.killTime = 3;
-			guard.projectile = Engine.MakePrefab(missile).transform;
-		});
+		guard = Sentinel();
+		sentinel = guard.linktoEnemyScript;
 		Go(0, 60);
 		Engine.Step(30);
 		Assert.True(guard.isActive && guard.ropeOn);
@@ -512,6 +529,37 @@ public class BossTests
 		Bomb(sentinel);
 		Seconds(1);
 		Assert.False(guard.sentinelRoot);
+		Clean();
+	}
+
+	[Fact]
+	public void J31_the_mini_boss_hit_early_in_its_window_runs_one_sequence_of_actions_after_it()
+	{
+		World.InLevel("2_HUB_B");
+		EnemyScript mini = MiniBoss();
+		Go(0, 30);
+		Engine.Step(3);
+		StepUntil(() => !mini.noDamage, 120);
+		Bomb(mini);
+		// the next window keeps its whole time: the hit window's own routine starts no second sequence that closes it
+		StepUntil(() => !mini.noDamage, 120);
+		for (int i = 0; i < 660; i++) { Engine.Step(); Assert.False(mini.noDamage); }
+		Clean();
+	}
+
+	[Fact]
+	public void J31_a_sentinel_that_wakes_with_the_player_behind_cover_attacks_once_it_sees_him()
+	{
+		World.InLevel("2_HUB_B");
+		SentinelMove guard = Sentinel();
+		Engine.Build(() => Collider<BoxCollider2D>(Obj("Cover", V(4, 60)), false, 2).gameObject.layer = 15);
+		guard.layerToTest |= 1 << 15;
+		Go(0, 60);
+		Seconds(5);
+		Assert.True(guard.isActive);
+		Assert.Equal(0, Spawned("EnemyMissile", "repulse"));
+		Go(12, 60);
+		StepUntil(() => Spawned("EnemyMissile", "repulse") > 0, 15);
 		Clean();
 	}
 
