@@ -219,7 +219,8 @@ public class SentinelMove : MonoBehaviour
 
     public virtual void Shot()
     {
-        hits[0] = new RaycastHit2D(); Physics2D.LinecastNonAlloc(linktoEnemyScript.thisTransform.position, linktoEnemyScript.playerTrans.position, hits, layerToTest);
+        hits[0] = new RaycastHit2D();
+        Physics2D.LinecastNonAlloc(linktoEnemyScript.thisTransform.position, linktoEnemyScript.playerTrans.position, hits, layerToTest);
 
         int shootWhat = UnityEngine.Random.Range(0, 3);
 
