@@ -128,6 +128,10 @@ public class dualpad : MonoBehaviour
 			{
 				KeyboardControl();
 			}
+			else if(m_controlStatus == ControlStatus.Touch)
+			{
+				TouchControl();
+			}
 		}
 	}
 

@@ -120,5 +120,18 @@ public class LevelFlowTests
 		Engine.Press(Rewired.ReInput.keyMap["Cross"]);
 		Engine.Step();
 		Assert.True(player.shieldActive);
+
+		// a thumb put on the left stick's area of the screen and moved right moves the ship too
+		Object.FindObjectOfType<dualpad>().leftStickBounds = new Rect(0, 0, Screen.width / 2, Screen.height);
+		x = player.transform.position.x;
+		try
+		{
+			Input.touches = new[] { new Touch { fingerId = 1, position = new Vector2(100, 100), phase = TouchPhase.Began } };
+			Engine.Step();
+			Input.touches = new[] { new Touch { fingerId = 1, position = new Vector2(200, 100), phase = TouchPhase.Moved } };
+			Engine.Step(15);
+		}
+		finally { Input.touches = new Touch[0]; }
+		Assert.True(player.transform.position.x > x + 0.5f);
 	}
 }
