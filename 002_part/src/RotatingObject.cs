@@ -27,12 +27,12 @@ public class RotatingObject : MonoBehaviour
 	public virtual void  Update (){
 
 
-		if(thisRigidBody.angularVelocity <0.05f && particlesActive == true)		{ParticlesOff ();}
-		if(thisRigidBody.angularVelocity >0.05f && particlesActive == false)	{ParticlesOn ();}
+		if(Mathf.Abs(thisRigidBody.angularVelocity) <0.05f && particlesActive == true)		{ParticlesOff ();}
+		if(Mathf.Abs(thisRigidBody.angularVelocity) >0.05f && particlesActive == false)	{ParticlesOn ();}
 
-		if(audioPlay == true)	{((AudioSource)GetComponent(typeof(AudioSource))).volume = soundVolume * thisRigidBody.angularVelocity;}
-		if(audioPlay == true && thisRigidBody.angularVelocity > 0.01f && ((AudioSource)GetComponent(typeof(AudioSource))).isPlaying == false)	{((AudioSource)GetComponent(typeof(AudioSource))).Play();}
-		if(audioPlay == true && thisRigidBody.angularVelocity < 0.005f && ((AudioSource)GetComponent(typeof(AudioSource))).isPlaying == true)	{((AudioSource)GetComponent(typeof(AudioSource))).Stop();}
+		if(audioPlay == true)	{((AudioSource)GetComponent(typeof(AudioSource))).volume = soundVolume * Mathf.Abs(thisRigidBody.angularVelocity);}
+		if(audioPlay == true && Mathf.Abs(thisRigidBody.angularVelocity) > 0.01f && ((AudioSource)GetComponent(typeof(AudioSource))).isPlaying == false)	{((AudioSource)GetComponent(typeof(AudioSource))).Play();}
+		if(audioPlay == true && Mathf.Abs(thisRigidBody.angularVelocity) < 0.005f && ((AudioSource)GetComponent(typeof(AudioSource))).isPlaying == true)	{((AudioSource)GetComponent(typeof(AudioSource))).Stop();}
 
 	}
 	

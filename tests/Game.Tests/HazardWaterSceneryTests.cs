@@ -480,6 +480,7 @@ public class HazardWaterSceneryTests
 		TextureScroll scroll = null;
 		HeatEffect heat = null;
 		RageSpline spline = null;
+		RotatingObject wheel = null;
 		Engine.Build(() =>
 		{
 			rotate = Go("Rotate", 0, 5, typeof(Rotate)).transform;
@@ -515,6 +516,12 @@ public class HazardWaterSceneryTests
 			c.colorTime_1 = 2;
 			c.color1_Start = Color.red;
 			c.color1_End = Color.blue;
+			wheel = Go("Wheel", 18, 5, typeof(Rigidbody2D), typeof(AudioSource), typeof(ParticleSystem), typeof(RotatingObject)).GetComponent<RotatingObject>();
+			wheel.particles = new[] { wheel.GetComponent<ParticleSystem>() };
+			wheel.audioPlay = true;
+			wheel.soundVolume = 0.01f;
+			wheel.GetComponent<Rigidbody2D>().isKinematic = true;
+			wheel.GetComponent<Rigidbody2D>().angularVelocity = -90; // spinning clockwise
 		});
 		Engine.Step(60);
 		// Rotate: 5 degrees a second about its own right axis and about the world's up axis
@@ -528,6 +535,9 @@ public class HazardWaterSceneryTests
 		Assert.Equal(30f, gear.eulerAngles.z, 1); // a gear turns the other way from the one it follows
 		Assert.Equal(World.Player.transform.position, follow.position);
 		Assert.InRange(magma.rotation, 44f, 46f);
+		// RotatingObject: its particles and its sound follow the spin, whichever way it turns
+		Assert.True(wheel.particlesActive);
+		Assert.Equal(0.9f, wheel.GetComponent<AudioSource>().volume, 3);
 		// scrolling by the clock: offset = time x speed (TextureScroll's vertical speed is varied by up to 0.3 at wake)
 		Vector2 offset = scroll.rend.material.GetTextureOffset("_Texture");
 		Assert.Equal(Time.time * 0.5f, offset.x, 4);
