@@ -12,7 +12,7 @@ public static class Commands
 
 	public static void Run(string line)
 	{
-		if (line.Length == 0) return;
+		if (line.Trim().Length == 0) return;
 		string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		switch (w[0])
 		{

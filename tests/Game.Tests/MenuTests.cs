@@ -33,7 +33,7 @@ public class MenuTests
 	{
 		Start();
 		Assert.Contains("Press: Press", Commands.Show());
-		Go("Cross");
+		Go("   ", "Cross"); // a line of only spaces is no step
 		Assert.Contains("> Play: Play", Commands.Show());
 		Assert.DoesNotContain("Press:", Commands.Show());
 		Go("Down", "Down", "Cross", "wait 60");
