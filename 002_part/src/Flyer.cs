@@ -78,7 +78,7 @@ public class Flyer : MonoBehaviour
                 forceDirection = targetTrans.position - thisTransform.position;
                 forceDirectionNormalized = forceDirection.normalized;
 
-                thisRigidbody.AddRelativeForce((forceDirectionNormalized.x * vel * Time.deltaTime), forceDirectionNormalized.y * vel * Time.deltaTime, 0, ForceMode.Impulse);
+                thisRigidbody.AddForce(new Vector3(forceDirectionNormalized.x * vel * Time.deltaTime, forceDirectionNormalized.y * vel * Time.deltaTime, 0), ForceMode.Impulse);
 
 				timeFly = 0;
 			}

@@ -311,6 +311,7 @@ public class EnemyTests
 		Vector3 toPlayer = (p.transform.position - aiming.transform.position).normalized;
 		Assert.True(Vector3.Dot(aiming.transform.forward, toPlayer) > 0.9f);
 		Assert.Equal(2, Engine.All<Flyer>().Count(f => f.isactive && f.transform.position != V(5, 3)));
+		Assert.All(Engine.All<Flyer>(), f => Assert.True(f.transform.position.x < 5)); // pushed towards the player, at its left
 		Assert.True(follower.isactive && Vector3.Distance(follower.transform.position, p.transform.position) < Vector3.Distance(V(-5, 4), p.transform.position) - 1);
 		Assert.True(Engine.All<EnemyHomeMissileBehaviour>().Any() && Spawned("Missile0"));
 		foreach (Flyer f in Engine.All<Flyer>()) f.DoDamage(1);
