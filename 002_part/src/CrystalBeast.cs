@@ -67,7 +67,11 @@ public class CrystalBeast : MonoBehaviour
 	{
 		this.StopAllCoroutines();
 		this.CancelInvoke();
-		if (this.awake)
+		if (this.upsideDown)
+		{
+			this.StartCoroutine_Auto(this.TurnBackUp());
+		}
+		else if (this.awake)
 		{
 			this.InvokeRepeating("Attack", this.attackTime, this.attackTime);
 		}

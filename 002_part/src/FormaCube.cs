@@ -180,9 +180,9 @@ void  Start (){
 
 public  void  CheckSeePlayer  ()  {
 			
-	Physics2D.RaycastNonAlloc(linktoEnemyScript.thisTransform.position,relativeForce,hitsCast,20,layerToTestPlayer.value);
+	int n = Physics2D.RaycastNonAlloc(linktoEnemyScript.thisTransform.position,relativeForce,hitsCast,20,layerToTestPlayer.value);
 			
-		if (hitsCast[0] && hitsCast[0].collider.CompareTag("Player") && !PlayerController.isDisguised){
+		if (n > 0 && hitsCast[0] && hitsCast[0].collider.CompareTag("Player") && !PlayerController.isDisguised){
 			followPlayerFriendly = false;
 			Alert();												
 		}

@@ -45,6 +45,7 @@ public class Sasha : MonoBehaviour
 
 	public void Deactivate ()
 	{
+		StopAllCoroutines();
 		if (!dead)
 		{
 			sashaAnim.Play("Closed");

@@ -449,6 +449,56 @@ public class EnemyTests
 		NoErrors();
 	}
 
+	[Fact]
+	public void J27_sent_to_sleep_and_woken_again_they_carry_on_and_a_cube_is_alerted_only_by_what_it_sees()
+	{
+		PlayerController p = World.InLevel();
+		Engine.Build(() =>
+		{
+			Block("Ground", 0, -2, 1000, 1);
+			Swimmers();
+			Lurkers();
+		});
+		// Sasha, left before its first suck, stays closed while asleep and eats once woken again
+		Sasha sasha = Engine.All<Sasha>().Single();
+		Place(p, 194, 0);
+		Engine.Step(5);
+		Place(p, 188, 0);
+		Engine.Step(60);
+		Assert.True(!sasha.canEat && !sasha.suckEffector.enabled && E("Food"));
+		Place(p, 194, 0);
+		Engine.Step(180);
+		Assert.True(sasha.dead);
+
+		// the crystal beast, turned upside down, left and woken again, still turns back up
+		CrystalBeast beast = Engine.All<CrystalBeast>().Single();
+		Place(p, 355, 0);
+		Engine.Step(5);
+		beast.SendMessage("TurboHit");
+		Place(p, 345, 0);
+		Engine.Step(5);
+		Place(p, 355, 0);
+		Engine.Step(150);
+		Assert.False(beast.upsideDown);
+
+		// the cube: the player in reach of its wide look but off its line of sight is not seen; on it, he is
+		FormaCube cube = Engine.All<FormaCube>().Single();
+		Place(p, 400, 20);
+		Engine.Step(60);
+		for (int i = 0; i < 10; i++)
+		{
+			Vector2 f = ((Vector2)cube.formaTransform.forward).normalized, c = cube.transform.position;
+			Place(p, c.x - f.y * 3, c.y + f.x * 3);
+			Engine.Step();
+		}
+		Assert.False(cube.alerted);
+		Vector2 ahead = (Vector2)cube.transform.position + ((Vector2)cube.formaTransform.forward).normalized * 3;
+		Place(p, ahead.x, ahead.y);
+		Engine.Step();
+		Assert.True(cube.alerted);
+		NoErrors();
+	}
+
 	static void Walkers()
 	{
 		foreach (bool isNew in new[] { false, true })
