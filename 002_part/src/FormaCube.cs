@@ -198,7 +198,8 @@ public  void  CheckSeePlayer  ()  {
 			navPointNumber = 1;
 			alerted = false;										
 			goingBack = true;
-			StartCoroutine(WaitToTeleport());
+			StopCoroutine("WaitToTeleport");
+			StartCoroutine("WaitToTeleport");
 		}
 	}
 
@@ -217,7 +218,7 @@ public  void  CheckSeePlayer  ()  {
 
 			if (goingBack) {															
 				if (navPointNumber == 1) {											
-					CancelInvoke("WaitToTeleport");										
+					StopCoroutine("WaitToTeleport");										
 					goingBack = false;										
 				}
 			}
