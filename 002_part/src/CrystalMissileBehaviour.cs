@@ -48,7 +48,7 @@ public class CrystalMissileBehaviour : MonoBehaviour {
 		if(g)targetTrans = g.transform;
 		missilerigid = (Rigidbody2D)GetComponent(typeof(Rigidbody2D));
 		thisTransform = transform;
-		linktoPlayerController = (PlayerController)targetTrans.GetComponent("PlayerController");
+		if(targetTrans)linktoPlayerController = (PlayerController)targetTrans.GetComponent("PlayerController");
 
 		if(audioPlay)audioS = (AudioSource)GetComponent(typeof(AudioSource));
 		if(GetComponent(typeof(ParticleSystem)))thisParticle = (ParticleSystem)GetComponent(typeof(ParticleSystem)); 

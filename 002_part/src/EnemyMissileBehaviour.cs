@@ -50,7 +50,8 @@ public class EnemyMissileBehaviour : MonoBehaviour
 			targetTrans = obj.transform;
 		missilerigid = GetComponent(typeof(Rigidbody2D))as Rigidbody2D;
 		thisTransform = transform;
-		linktoPlayerController =(targetTrans. GetComponent("PlayerController")as PlayerController);
+		if (targetTrans)
+			linktoPlayerController =(targetTrans. GetComponent("PlayerController")as PlayerController);
 		if (explosionPool == String.Empty)
 			explosionPool = "EssentialParticlePool";
 		if (soundPool == String.Empty)
