@@ -284,7 +284,7 @@ public class EnemyScript : MonoBehaviour {
 			linktoPlayerController.DoDamage(playerDamage, thisTransform.position, playerStun, playerStunTime, playerFling, playerFlingForce);
 			if(screenShakeIntensity > 0) linktoPlayerController.CameraShake(screenShakeIntensity, screenShakeAttenuation, true);
 			SendMessage("PlayerHit",SendMessageOptions.DontRequireReceiver);
-			if(killOnCollisionPlayer) {
+			if(killOnCollisionPlayer && !killed) {
 				killed = true;
 				yield return new WaitForSeconds(killDelay);
 				StartCoroutine(KillFunction());
@@ -300,7 +300,7 @@ public class EnemyScript : MonoBehaviour {
 			var spawnPoint = new Vector3(pos.x, pos.y, -9.5f);
 			if(blackCollisionParticle) PoolManager.Pools["EssentialParticlePool"].Spawn(blackCollisionParticle, spawnPoint, spawnRotation);
 			if(blackCollisionSound) PoolManager.Pools["PlayerPool"].Spawn(blackCollisionSound, spawnPoint, spawnRotation);
-			if(blackCollisionDestroy) {
+			if(blackCollisionDestroy && !killed) {
 				killed = true;
 				yield return new WaitForSeconds(killDelay);
 				StartCoroutine(KillFunction());
@@ -316,12 +316,11 @@ public class EnemyScript : MonoBehaviour {
 		
 		if(speedDamage) {
 			if(collision.relativeVelocity.magnitude >= speedMin) {
-				DoDamageFast(speedDamageAmount);
 				DoDamage(speedDamageAmount,collision.contacts[0].point,false,0,false,0,0);
 			}
 		}
 		
-		if(killOnCollision) {
+		if(killOnCollision && !killed) {
 			killed = true;
 			yield return new WaitForSeconds(killDelay);
 			StartCoroutine(KillFunction());
@@ -620,14 +619,14 @@ public class EnemyScript : MonoBehaviour {
 	}
 	
 	public virtual void Blast (float dist,LayerMask coll, bool playerDmg,bool enemyDmg,float damage, bool stun, float stuntime, bool fling, float flingForce, int type) {
-	 	var hitColliders = Physics.OverlapSphere(thisTransform.position, dist, coll);
+	 	var hitColliders = Physics2D.OverlapCircleAll(thisTransform.position, dist, coll);
 		foreach (var col in hitColliders) {
 			if(col) {
 				if(col && col.transform != thisTransform) { 
 					if(col.CompareTag("Player") && playerDmg==true) {
 						linktoPlayerController.DoDamage (damage,thisTransform.position,stun,stuntime,fling,flingForce);
-					} else {
-						(col.GetComponent(typeof(Collider)) as Collider).gameObject.SendMessage("DoDamageFast",damage,SendMessageOptions.DontRequireReceiver);
+					} else if(enemyDmg && !col.CompareTag("Player")) {
+						(col.GetComponent(typeof(Collider2D)) as Collider2D).gameObject.SendMessage("DoDamageFast",damage,SendMessageOptions.DontRequireReceiver);
 					}
 				}
 			}

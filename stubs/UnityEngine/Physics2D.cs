@@ -471,6 +471,10 @@ namespace UnityEngine
 			Array.Copy(found, results, n);
 			return n;
 		}
+		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
+		{
+			return OverlapShape(new Shape2D { c = point, r = radius }, layerMask);
+		}
 		public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB, int layerMask = DefaultRaycastLayers)
 		{
 			Vector2 lo = Physics2D.Min(pointA, pointB), hi = Physics2D.Max(pointA, pointB);

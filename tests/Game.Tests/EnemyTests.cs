@@ -121,6 +121,40 @@ public class EnemyTests
 	}
 
 	[Fact]
+	public void J24_a_blast_hurts_only_what_it_is_told_to_a_fast_hit_costs_its_damage_once_and_an_enemy_dies_once()
+	{
+		PlayerController p = World.InLevel();
+		EnemyScript blaster = null, near = null, ram = null, rock = null;
+		Engine.Build(() =>
+		{
+			blaster = Enemy("Blaster", V(0, -40));
+			near = Enemy("Near", V(1.5f, -40), 3);
+			Block("Wall", 10, -50, 1, 20);
+			ram = Set(Enemy("Ram", V(7, -45), 3), "speedDamage", true, "speedMin", 2f, "speedDamageAmount", 1f);
+			rock = Set(Enemy("Rock", V(7, -55), 1), "speedDamage", true, "speedMin", 2f, "speedDamageAmount", 1f, "killOnCollision", true,
+				"killDelay", 0.1f, "deadDelay", 0.2f, "dontDestroy", true, "deadParticle", Burst("RockDead"));
+		});
+		Place(p, -1.5f, -40);
+		Engine.Step(2);
+		LayerMask mask = (1 << LevelScene.EnemyLayer) | (1 << LevelScene.PlayerLayer);
+		float energy = GameClass.energyActual;
+		blaster.Blast(3, mask, false, true, 1, false, 0, false, 0, 2);
+		Assert.Equal(2, near.healthCurrent);
+		Assert.Equal(energy, GameClass.energyActual);
+		blaster.Blast(3, mask, true, false, 0.1f, false, 0, false, 0, 2);
+		Assert.Equal(2, near.healthCurrent);
+		Assert.Equal(energy - 0.1f, GameClass.energyActual, 3);
+
+		ram.thisRigidbody.velocity = rock.thisRigidbody.velocity = new Vector2(10, 0);
+		int dead = 0;
+		for (int i = 0; i < 60; i++) { Engine.Step(); dead = System.Math.Max(dead, Engine.All<ParticleSystem>().Count(x => x.name.StartsWith("RockDead") && x.gameObject.activeSelf)); }
+		Assert.Equal(2, ram.healthCurrent);
+		Assert.True(rock.killed);
+		Assert.Equal(1, dead);
+		NoErrors();
+	}
+
+	[Fact]
 	public void J25_bats_fly_at_the_player_hurt_it_fly_back_to_their_spawn_and_are_killed()
 	{
 		PlayerController p = World.InLevel();
