@@ -83,6 +83,7 @@ public class EnemySpawnTrigger : MonoBehaviour {
 			}
 				
 		}
+			if(spawnAtStart) SpawnObjects();
 	}
 	
 	public void Activate () {

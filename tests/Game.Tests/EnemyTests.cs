@@ -155,6 +155,23 @@ public class EnemyTests
 	}
 
 	[Fact]
+	public void J24_a_spawn_trigger_set_to_spawn_at_start_spawns_its_enemies_at_once()
+	{
+		World.InLevel();
+		Engine.Build(() =>
+		{
+			Transform guard = Engine.MakePrefab(Enemy("Guard", Vector3.zero, 1, "EnemyPool").gameObject).transform;
+			GameObject g = Block("SpawnTrigger", 60, -40, 2, 2);
+			g.GetComponent<BoxCollider2D>().isTrigger = true;
+			Set(g.AddComponent<EnemySpawnTrigger>(), "objCollection", new Transform[1], "objSpawnPoint", new[] { At("A", 65, -40) }, "objTarget", new GameObject[0],
+				"objSpawnPools", new[] { "EnemyPool" }, "objSpawnPrefab", new[] { guard }, "spawnAtStart", true, "spawnOnce", true);
+		});
+		Engine.Step(2);
+		Assert.Equal(1, Engine.All<EnemyScript>().Count(e => e.name.StartsWith("Guard") && e.gameObject.activeSelf));
+		NoErrors();
+	}
+
+	[Fact]
 	public void J25_bats_fly_at_the_player_hurt_it_fly_back_to_their_spawn_and_are_killed()
 	{
 		PlayerController p = World.InLevel();
