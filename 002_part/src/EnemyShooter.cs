@@ -13,7 +13,7 @@ public class EnemyShooter : MonoBehaviour
 
 	public void Start () {
 	
-		InvokeRepeating("Shot",0,2);
+		InvokeRepeating("Shot",startfire,firerate);
 		
 	}
 	

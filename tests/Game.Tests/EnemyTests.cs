@@ -373,6 +373,24 @@ public class EnemyTests
 		NoErrors();
 	}
 
+	[Fact]
+	public void J26_a_ceiling_shooter_fires_after_its_start_delay_at_its_own_rate()
+	{
+		PlayerController p = World.InLevel();
+		Engine.Build(() =>
+		{
+			EnemyScript e = Enemy("CeilingShooter", V(0, -44));
+			Add<EnemyShooter>(e.gameObject, "linkToEnemyScript", e, "enemymissileprefab", Missile<EnemyMissileBehaviour>("Missile", "EnemyPool", true),
+				"layerToTest", (LayerMask)(1 << LevelScene.PlayerLayer), "startfire", 1f, "firerate", 0.5f);
+		});
+		Place(p, 0, -40);
+		Engine.Step(30);
+		Assert.False(Spawned("Missile"));
+		Engine.Step(62);
+		Assert.Equal(2, Engine.All<EnemyMissileBehaviour>().Count(m => m.gameObject.activeSelf));
+		NoErrors();
+	}
+
 	static EnemyScript E(string name) { return Engine.All<EnemyScript>().FirstOrDefault(e => e.name == name); }
 
 	[Fact]
