@@ -32,7 +32,7 @@ public class GasBombScript : MonoBehaviour {
 		{
 		if (hit)
 			{
-			if (( hit.GetComponent(typeof(Collider)) as Collider).name == "GasBomb" || ( hit.GetComponent(typeof(Collider)) as Collider).name == "GasBomb(clone)") {
+			if (( hit.GetComponent(typeof(Collider)) as Collider).name == "GasBomb" || ( hit.GetComponent(typeof(Collider)) as Collider).name == "GasBomb(Clone)") {
 				( hit.GetComponent(typeof(Collider)) as Collider).SendMessage ("KillFast", 0.4f, SendMessageOptions.DontRequireReceiver);	
 			}			
 			}

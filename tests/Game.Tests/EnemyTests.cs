@@ -454,6 +454,7 @@ public class EnemyTests
 				Add<GasBombScript>(gas.gameObject, "linkToEnemyScript", gas, "gasEmitter", Burst("Gas"));
 			}
 		});
+		Object.Instantiate(E("GasBomb").gameObject, V(126, 5), Quaternion.identity); // one made at run time: GasBomb(Clone)
 		Engine.Step(2);
 		Hit(E("GasBomb"), 2);
 		Engine.Step(60);
