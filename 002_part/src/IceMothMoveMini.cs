@@ -102,7 +102,7 @@ public class IceMothMoveMini : MonoBehaviour{
 	
 	void Update () {	
 		if(linktoEnemyScript.isactive){
-			linktoEnemyScript.thisTransform.LookAt(new Vector3(linktoEnemyScript.targetTrans.position.x, Mathf.Clamp(-10, 10, linktoEnemyScript.thisTransform.position.y - linktoEnemyScript.targetTrans.position.y), -4));
+			linktoEnemyScript.thisTransform.LookAt(new Vector3(linktoEnemyScript.targetTrans.position.x, Mathf.Clamp(linktoEnemyScript.thisTransform.position.y - linktoEnemyScript.targetTrans.position.y, -10, 10), -4));
 
 			linktoEnemyScript.thisTransform.eulerAngles = new Vector3(linktoEnemyScript.thisTransform.eulerAngles.x, linktoEnemyScript.thisTransform.eulerAngles.y + Mathf.PingPong(Time.time * 10, 40) - 20, linktoEnemyScript.thisTransform.eulerAngles.z);
 			

@@ -448,6 +448,7 @@ public class BossTests
 		});
 		Seconds(1);
 		Assert.True(moth.isactive && player.blockTimer > 0);
+		Assert.Equal(0, moth.transform.forward.y, 2); // level with the player, the moth aims level
 		Assert.Equal(2, Spawned("IcePool", "iceSpike"));
 		Seconds(3);
 		Assert.Equal(3, mothMove.target.position.x, 2);
