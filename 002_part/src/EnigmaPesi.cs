@@ -144,6 +144,8 @@ public class EnigmaPesi : MonoBehaviour {
 	
 	public IEnumerator OpenDoor (int doorNum, float timer) {
 		
+		doorOpened[doorNum] = true;
+		
                 if(doorNum == 0) {
                 
                    PlayParticlesDoorOne(true);
@@ -164,6 +166,7 @@ public class EnigmaPesi : MonoBehaviour {
 		float i = 0.0f;
 		float startPos = doors[doorNum].position.y;
 		while (i < 1.0f) {
+			if(!doorOpened[doorNum]) yield break;
 			i += Time.deltaTime * rate;
 			Vector3 doorPos = doors[doorNum].position;
 			doorPos.y = Mathf.Lerp(startPos, doorsOpen[doorNum].y, i);
@@ -193,12 +196,12 @@ public class EnigmaPesi : MonoBehaviour {
                 }
                 
 		
-		doorOpened[doorNum] = true;
-		
 
 	}
 	
 	public IEnumerator CloseDoor (int doorNum, float timer) {
+		
+		doorOpened[doorNum] = false;
 		
                 if(doorNum == 0) {
                 
@@ -220,6 +223,7 @@ public class EnigmaPesi : MonoBehaviour {
 		float i = 0.0f;
 		float startPos = doors[doorNum].position.y;
 		while (i < 1.0f) {
+			if(doorOpened[doorNum]) yield break;
 			i += Time.deltaTime * rate;
 			Vector3 doorPos = doors[doorNum].position;
 			doorPos.y = Mathf.Lerp(startPos, doorsClosed[doorNum].y, i);
@@ -248,8 +252,6 @@ public class EnigmaPesi : MonoBehaviour {
                     PlayParticlesDoorThree(false);
                 }
 		
-		
-		doorOpened[doorNum] = false;
 		
 
 	}

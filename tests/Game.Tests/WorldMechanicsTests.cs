@@ -579,6 +579,19 @@ public class WorldMechanicsTests
 	}
 
 	[Fact]
+	public void J20_a_scale_at_its_weight_opens_its_door_once_in_its_time()
+	{
+		World.InLevel();
+		Engine.Build(() => Weight(Weights(100), 2, 100));
+		Transform door = GameObject.Find("Door120").transform;
+		for (int i = 0; i < 120 && door.position.y == 0; i++) Engine.Step();
+		Engine.Step(33);
+		Opened(120);
+		Engine.Step(60);
+		Opened(120);
+	}
+
+	[Fact]
 	public void Temple_is_lost_when_the_clock_runs_out_and_can_be_tried_again()
 	{
 		PlayerController p = World.InLevel();
