@@ -59,10 +59,12 @@ public class BilanciaScript : MonoBehaviour {
 	}
 	
 	public IEnumerator IndicatoreOk (float timer) {
+		indicatoreinPos = true;
 		float rate = 1.0f/timer;
 		float i = 0.0f;
 		float startPos = indicatoreTrans.localPosition.y;
 		while (i < 1.0f) {
+			if(!indicatoreinPos) yield break;
 			i += Time.deltaTime * rate;
 			Vector3 pos = indicatoreTrans.localPosition;
 			pos.y = Mathf.Lerp(startPos, indicatoreEnd.y, i);
@@ -70,14 +72,15 @@ public class BilanciaScript : MonoBehaviour {
 			if(i >= 1.0f) break;
 			yield return null;
 		}
-		indicatoreinPos = true;
 	}
 	
 	public IEnumerator IndicatoreNo (float timer) {
+		indicatoreinPos = false;
 		float rate = 1.0f/timer;
 		float i = 0.0f;
 		float startPos = indicatoreTrans.localPosition.y;
 		while (i < 1.0f) {
+			if(indicatoreinPos) yield break;
 			i += Time.deltaTime * rate;
 			Vector3 pos = indicatoreTrans.localPosition;
 			pos.y = Mathf.Lerp(startPos, indicatoreStart.y, i);
@@ -85,7 +88,6 @@ public class BilanciaScript : MonoBehaviour {
 			if(i >= 1.0f) break;
 			yield return null;
 		}
-		indicatoreinPos = false;
 	}
 	
 	public void EndPuzzle(){
