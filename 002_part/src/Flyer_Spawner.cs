@@ -25,6 +25,7 @@ public class Flyer_Spawner : MonoBehaviour
         {
             ((ParticleSystem)GetComponent(typeof(ParticleSystem))).Play();
 
+            CancelInvoke("spawnObject");
             InvokeRepeating("spawnObject", spawnStart, spawnTime);
         }
     }
@@ -37,6 +38,7 @@ public class Flyer_Spawner : MonoBehaviour
     {
         ((ParticleSystem)GetComponent(typeof(ParticleSystem))).Play();
 
+        CancelInvoke("spawnObject");
         InvokeRepeating("spawnObject", spawnStart, spawnTime);
     }
 
