@@ -151,7 +151,7 @@ public void Activate () {
 		
 		yield return new WaitForSeconds(spawnWait);
 		
-		if(!linktoEnemyScript.killed) {
+		if(!linktoEnemyScript.killed && (spawnNumber > 0 || !limitNumber)) {
 			
 		if(spawnParticle) {
 		spawnParticle.Play();
@@ -184,7 +184,7 @@ public void Activate () {
 				
 				yield return new WaitForSeconds(spawnWait);
 				
-				if(!linktoEnemyScript.killed) { 
+				if(!linktoEnemyScript.killed && (spawnNumber > 0 || !limitNumber)) { 
 					
 				if(spawnParticle) {
 		spawnParticle.Play();
