@@ -121,6 +121,57 @@ public class EnemyTests
 	}
 
 	[Fact]
+	public void J24_a_blast_hurts_only_what_it_is_told_to_a_fast_hit_costs_its_damage_once_and_an_enemy_dies_once()
+	{
+		PlayerController p = World.InLevel();
+		EnemyScript blaster = null, near = null, ram = null, rock = null;
+		Engine.Build(() =>
+		{
+			blaster = Enemy("Blaster", V(0, -40));
+			near = Enemy("Near", V(1.5f, -40), 3);
+			Block("Wall", 10, -50, 1, 20);
+			ram = Set(Enemy("Ram", V(7, -45), 3), "speedDamage", true, "speedMin", 2f, "speedDamageAmount", 1f);
+			rock = Set(Enemy("Rock", V(7, -55), 1), "speedDamage", true, "speedMin", 2f, "speedDamageAmount", 1f, "killOnCollision", true,
+				"killDelay", 0.1f, "deadDelay", 0.2f, "dontDestroy", true, "deadParticle", Burst("RockDead"));
+		});
+		Place(p, -1.5f, -40);
+		Engine.Step(2);
+		LayerMask mask = (1 << LevelScene.EnemyLayer) | (1 << LevelScene.PlayerLayer);
+		float energy = GameClass.energyActual;
+		blaster.Blast(3, mask, false, true, 1, false, 0, false, 0, 2);
+		Assert.Equal(2, near.healthCurrent);
+		Assert.Equal(energy, GameClass.energyActual);
+		blaster.Blast(3, mask, true, false, 0.1f, false, 0, false, 0, 2);
+		Assert.Equal(2, near.healthCurrent);
+		Assert.Equal(energy - 0.1f, GameClass.energyActual, 3);
+
+		ram.thisRigidbody.velocity = rock.thisRigidbody.velocity = new Vector2(10, 0);
+		int dead = 0;
+		for (int i = 0; i < 60; i++) { Engine.Step(); dead = System.Math.Max(dead, Engine.All<ParticleSystem>().Count(x => x.name.StartsWith("RockDead") && x.gameObject.activeSelf)); }
+		Assert.Equal(2, ram.healthCurrent);
+		Assert.True(rock.killed);
+		Assert.Equal(1, dead);
+		NoErrors();
+	}
+
+	[Fact]
+	public void J24_a_spawn_trigger_set_to_spawn_at_start_spawns_its_enemies_at_once()
+	{
+		World.InLevel();
+		Engine.Build(() =>
+		{
+			Transform guard = Engine.MakePrefab(Enemy("Guard", Vector3.zero, 1, "EnemyPool").gameObject).transform;
+			GameObject g = Block("SpawnTrigger", 60, -40, 2, 2);
+			g.GetComponent<BoxCollider2D>().isTrigger = true;
+			Set(g.AddComponent<EnemySpawnTrigger>(), "objCollection", new Transform[1], "objSpawnPoint", new[] { At("A", 65, -40) }, "objTarget", new GameObject[0],
+				"objSpawnPools", new[] { "EnemyPool" }, "objSpawnPrefab", new[] { guard }, "spawnAtStart", true, "spawnOnce", true);
+		});
+		Engine.Step(2);
+		Assert.Equal(1, Engine.All<EnemyScript>().Count(e => e.name.StartsWith("Guard") && e.gameObject.activeSelf));
+		NoErrors();
+	}
+
+	[Fact]
 	public void J25_bats_fly_at_the_player_hurt_it_fly_back_to_their_spawn_and_are_killed()
 	{
 		PlayerController p = World.InLevel();
@@ -374,6 +425,24 @@ public class EnemyTests
 		NoErrors();
 	}
 
+	[Fact]
+	public void J26_a_ceiling_shooter_fires_after_its_start_delay_at_its_own_rate()
+	{
+		PlayerController p = World.InLevel();
+		Engine.Build(() =>
+		{
+			EnemyScript e = Enemy("CeilingShooter", V(0, -44));
+			Add<EnemyShooter>(e.gameObject, "linkToEnemyScript", e, "enemymissileprefab", Missile<EnemyMissileBehaviour>("Missile", "EnemyPool", true),
+				"layerToTest", (LayerMask)(1 << LevelScene.PlayerLayer), "startfire", 1f, "firerate", 0.5f);
+		});
+		Place(p, 0, -40);
+		Engine.Step(30);
+		Assert.False(Spawned("Missile"));
+		Engine.Step(62);
+		Assert.Equal(2, Engine.All<EnemyMissileBehaviour>().Count(m => m.gameObject.activeSelf));
+		NoErrors();
+	}
+
 	static EnemyScript E(string name) { return Engine.All<EnemyScript>().FirstOrDefault(e => e.name == name); }
 
 	[Fact]
@@ -437,6 +506,7 @@ public class EnemyTests
 				Add<GasBombScript>(gas.gameObject, "linkToEnemyScript", gas, "gasEmitter", Burst("Gas"));
 			}
 		});
+		Object.Instantiate(E("GasBomb").gameObject, V(126, 5), Quaternion.identity); // one made at run time: GasBomb(Clone)
 		Engine.Step(2);
 		Hit(E("GasBomb"), 2);
 		Engine.Step(60);
