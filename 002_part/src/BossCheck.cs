@@ -21,7 +21,7 @@ public class BossCheck : MonoBehaviour {
 	}
 	
 	public void OnTriggerStay2D (Collider2D other){
-		if(other.tag == "Bat" && linkToBossHead.eating){
+		if(other.tag == "Bat" && linkToBossHead.eating && !linkToBossScript.targetBat){
 			if((other.GetComponent(typeof(Collider2D)) as Collider2D).GetComponent(typeof(EnemyScript)) as EnemyScript){
 				EnemyScript tempenemy = null;
 				tempenemy = (other.GetComponent(typeof(Collider2D)) as Collider2D).GetComponent(typeof(EnemyScript)) as EnemyScript;

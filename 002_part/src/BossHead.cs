@@ -230,7 +230,7 @@ public class BossHead : MonoBehaviour {
 		}
 	}
 	public virtual void OnTriggerStay2D (Collider2D other) {
-		if (other.tag == "Bat" && eating) {
+		if (other.tag == "Bat" && eating && !linkToBossScript.targetBat) {
 			if ((EnemyScript)other.GetComponent(typeof(Collider2D)).GetComponent(typeof(EnemyScript))) {
 				EnemyScript TargetScript = null;
 				TargetScript = ((EnemyScript)other.GetComponent(typeof(Collider2D)).GetComponent(typeof(EnemyScript)));

@@ -196,6 +196,27 @@ public class BossTests
 	}
 
 	[Fact]
+	public void J28_a_bat_lingering_in_the_open_mouths_reach_holds_the_plant_only_for_its_wait()
+	{
+		World.InLevel("1_3");
+		Plant p = BuildPlant();
+		Go(3, 0);
+		StepUntil(() => p.head.eating, 60);
+		Engine.Build(() =>
+		{
+			EnemyScript bat = Enemy(Obj("Bat", V(23, 2)), 1);
+			bat.tag = "Bat";
+			Collider<CircleCollider2D>(bat.gameObject, false, 0.4f);
+		});
+		Engine.Step(2);
+		Assert.True(p.boss.targetBat);
+		int waits = Engine.Log.Count(l => l.EndsWith("Phase 1 attack 2"));
+		Seconds(16);
+		Assert.Equal(waits + 1, Engine.Log.Count(l => l.EndsWith("Phase 1 attack 2")));
+		Clean();
+	}
+
+	[Fact]
 	public void A_bomb_on_its_mouth_wakes_the_plant_whose_mouth_eats_the_player_and_a_beaten_plant_sleeps_on()
 	{
 		World.InLevel("1_3");
