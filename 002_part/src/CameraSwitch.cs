@@ -42,6 +42,8 @@ public class CameraSwitch : MonoBehaviour
 	public bool depthOnly;
 	public float cameraFov;
 	public Color cameraColor;
+	private static Coroutine zoomCoroutine;
+	private static Coroutine limitCoroutine;
 
 	public virtual void Awake()
 	{
@@ -91,7 +93,8 @@ public class CameraSwitch : MonoBehaviour
 		Debug.Log("CameraTrigger Entered");
 		if (!linkToCameraScript.sceneStart)
 		{
-			linkToCameraScript.StopAllCoroutines();
+			if (zoomCoroutine != null) linkToCameraScript.StopCoroutine(zoomCoroutine);
+			if (limitCoroutine != null) linkToCameraScript.StopCoroutine(limitCoroutine);
 			Debug.Log("CameraTrigger Scene Start");
 			if (cameraStaticX)
 			{
@@ -124,12 +127,13 @@ public class CameraSwitch : MonoBehaviour
 			{
 				linkToCameraScript.SetSmoothTime(smoothTime);
 			}
-			linkToCameraScript.StopAllCoroutines();
-			linkToCameraScript.StartCoroutine(linkToCameraScript.SetCameraZoom(ortoZoom, zoomSpeed));
+			if (zoomCoroutine != null) linkToCameraScript.StopCoroutine(zoomCoroutine);
+			if (limitCoroutine != null) linkToCameraScript.StopCoroutine(limitCoroutine);
+			zoomCoroutine = linkToCameraScript.StartCoroutine(linkToCameraScript.SetCameraZoom(ortoZoom, zoomSpeed));
 			linkToCameraScript.SetCameraFollow(cameraFollowX, cameraFollowY);
 			if (cameraLimit)
 			{
-				linkToCameraScript.StartCoroutine(linkToCameraScript.SetCameraLimit(limitright, limitleft, limitup, limitdown, zoomSpeed));
+				limitCoroutine = linkToCameraScript.StartCoroutine(linkToCameraScript.SetCameraLimit(limitright, limitleft, limitup, limitdown, zoomSpeed));
 			}
 		}
 	}

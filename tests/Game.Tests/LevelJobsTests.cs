@@ -284,10 +284,12 @@ public class LevelJobsTests
 		Assert.Equal(start.limitright, Cam.transform.position.x, 2);
 		Assert.Equal(start.limitup, Cam.transform.position.y, 2);
 
+		player.CameraShake(1, 2, false); // a shake running as the player enters the next zone ends as it should
 		Go(300, 0, 90);
 		Assert.Equal(9f, camera.orthographicSize);
 		Assert.Equal(next.limitright, Cam.limitright);
 		Assert.Equal(300f, Cam.transform.position.x, 1);
+		Assert.Equal(Vector2.zero, Cam.newPosition);
 	}
 
 	[Fact]
