@@ -54,13 +54,13 @@ public class DoorSwitchMechanical : MonoBehaviour
 		switch (wheelPosition)
 		{
 			case 1:
-				wheelPart.eulerAngles = new Vector3(0, 0, 90);
+				wheelPart.eulerAngles = new Vector3(0, 0, 270);
 				break;
 			case 2:
 				wheelPart.eulerAngles = new Vector3(0, 0, 180);
 				break;
 			case 3:
-				wheelPart.eulerAngles = new Vector3(0, 0, 270);
+				wheelPart.eulerAngles = new Vector3(0, 0, 90);
 				break;
 			case 4:
 				wheelPart.eulerAngles = new Vector3(0, 0, 0);

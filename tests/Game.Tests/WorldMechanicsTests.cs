@@ -152,6 +152,8 @@ public class WorldMechanicsTests
 		Bomb(100);
 		Opened(102);
 
+		Assert.Equal(270f, One<DoorSwitchMechanical>().wheelPart.eulerAngles.z, 1); // wheels at positions 1 and 3 stand where their turns start
+		Assert.Equal(90f, One<DoorSwitchMechaSimple>().wheelPart.eulerAngles.z, 1);
 		Bomb(120);
 		Bomb(120);
 		Opened(122, false);
