@@ -72,13 +72,13 @@ public class DoorKeyScript : MonoBehaviour {
 	 * Opens the door
 	 * */
 	public virtual void OpenDoor(){
-		trans.position = Vector3.Slerp(start, end, Time.deltaTime);
+		opening = true;
 	}
 	
 	/**
 	 * CLoses the door
 	 * */
 	public virtual void CloseDoor(){
-		trans.position = Vector3.Slerp(end, start, Time.deltaTime);
+		opening = false;
 	}
 }
