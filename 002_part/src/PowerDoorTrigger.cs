@@ -42,13 +42,13 @@ public class PowerDoorTrigger : MonoBehaviour
 			{
 				doorAudioYes.Play();
 				linkToPlayerController.ShowHUD(5f, 2);
+				changed = true;
 				
 				yield return new WaitForSeconds(1f);
 				
 				GameClass.doorKeys -= numberOfKeys;
 				linkToPlayerController.UpdateKeyHUD();
 				
-				changed = true;
 				StartCoroutine(OpenDoor());
 			}
 			else
