@@ -22,8 +22,8 @@ public class DoorKeyLights : MonoBehaviour {
 		{
 			GameObject red = redIndicator[ii];
 			GameObject green = greenIndicator[ii];
-			red.SetActive(false);
-			green.SetActive(false);
+			if(red) red.SetActive(false);
+			if(green) green.SetActive(false);
 			if(red && ii<=totalLights) red.SetActive(true);
 			if(green && ii<=totalLights) green.SetActive(false);
 		}
@@ -108,8 +108,8 @@ public class DoorKeyLights : MonoBehaviour {
 			for(int hh=1;hh<redIndicator.Length;hh++){
 				GameObject red2 = redIndicator[hh];
 				GameObject green2 = greenIndicator[hh];
-				red2.SetActive(false);
-				green2.SetActive(false);
+				if(red2) red2.SetActive(false);
+				if(green2) green2.SetActive(false);
 				if(red2 && hh<=totalLights) red2.SetActive(true);
 				if(green2 && hh<=totalLights) green2.SetActive(false);
 			

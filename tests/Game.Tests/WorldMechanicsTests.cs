@@ -379,6 +379,48 @@ public class WorldMechanicsTests
 		Assert.Equal(0, GameClass.doorKeys);
 	}
 
+	[Fact]
+	public void J18_a_power_door_coming_back_within_its_second_spends_the_keys_once_and_opens_its_key_door()
+	{
+		PlayerController p = World.InLevel("1_2");
+		Engine.Build(() =>
+		{
+			PowerDoorTrigger power = Trigger<PowerDoorTrigger>(140);
+			power.numberOfKeys = 2;
+			power.doorAudioYes = Part<AudioSource>(power, "Yes");
+			power.doorAudioNo = Part<AudioSource>(power, "No");
+			DoorKeyScript ruin = Make<DoorKeyScript>("Door142", 142, 0);
+			ruin.vel = ruin.enddistance = 3;
+			ruin.openUp = true;
+			power.doorCollection = new[] { ruin.transform };
+		});
+		GameClass.doorKeys = 2;
+		Go(p, 140, 0, 10);
+		Go(p, 140, -20, 10);
+		Go(p, 140, 0, 240);
+		Assert.Equal(0, GameClass.doorKeys);
+		Assert.InRange(GameObject.Find("Door142").transform.position.y, 2.9f, 3);
+	}
+
+	[Fact]
+	public void J18_a_pillar_with_an_empty_light_slot_shows_and_resets_its_lights()
+	{
+		PlayerController p = World.InLevel("1_2");
+		DoorKeyLights lights = null;
+		Engine.Build(() =>
+		{
+			lights = Pillar(100, 2);
+			lights.redIndicator[1] = null;
+		});
+		Assert.Equal(new[] { false, false, false }, Lit(lights));
+		GameClass.doorKeys = 1;
+		Go(p, 100, 0, 45);
+		Assert.Equal(new[] { false, true, false }, Lit(lights));
+		Engine.Step(60);
+		Assert.Equal(new[] { false, false, false }, Lit(lights));
+		Assert.DoesNotContain(Engine.Log, l => l.Contains("Exception"));
+	}
+
 	// ---- puzzles ----
 	static EnigmaPesi Weights(float x)
 	{
