@@ -27,6 +27,7 @@ public class EnemyHomeMissileBehaviour : MonoBehaviour
 		GameObject obj = GameObject.FindWithTag(targetTag);
 		if (obj)
 			targetTrans = obj.transform;
+		sqrMaxVelocity = maxVelocity*maxVelocity;
 	}
 
 
@@ -54,7 +55,8 @@ public class EnemyHomeMissileBehaviour : MonoBehaviour
 
 	public void FixedUpdate ()
 	{
-		SmoothRotation(targetTrans.position, rotSpeed);
+		if (targetTrans)
+			SmoothRotation(targetTrans.position, rotSpeed);
 		missilerigid.AddRelativeForce(Vector3.forward*4, ForceMode.Impulse);
 	}
 
