@@ -52,6 +52,7 @@ public class EnemyMissileBehaviourHome : MonoBehaviour
 		if (soundPool == String.Empty)
 			soundPool = "EnemySound";
 		linktoPlayerController =(targetTrans. GetComponent("PlayerController")as PlayerController);
+		sqrMaxVelocity = maxVelocity*maxVelocity;
 	}
 
 
