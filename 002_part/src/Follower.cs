@@ -39,6 +39,7 @@ public class Follower : MonoBehaviour
         trans = transform;
         boom = GameObject.Find("Explosion");
         vel = 10;
+        sqrMaxVelocity = maxVelocity * maxVelocity;
 	}
 
     public void OnEnable()

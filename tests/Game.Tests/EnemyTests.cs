@@ -322,6 +322,36 @@ public class EnemyTests
 		NoErrors();
 	}
 
+	[Fact]
+	public void J26_homing_missiles_and_followers_below_their_top_speed_are_not_driven_up_to_it()
+	{
+		World.InLevel();
+		Transform home = null, launched = null;
+		Follower follower = null;
+		Engine.Build(() =>
+		{
+			new GameObject("Explosion", typeof(ParticleEmitter));
+			home = Missile<EnemyMissileBehaviourHome>("Home", "EnemyMissile");
+			Set(home.GetComponent<EnemyMissileBehaviourHome>(), "rotSpeed", 5f, "maxVelocity", 20f, "vel", 2f, "killTime", 6f);
+			System.Type[] body = { typeof(Rigidbody), typeof(SphereCollider), typeof(MeshRenderer) };
+			launched = Asset("HomeMissile", body).transform;
+			Set(launched.gameObject.AddComponent<EnemyHomeMissileBehaviour>(), "targetTag", "Player", "rotSpeed", 5f, "maxVelocity", 100f, "trail", Tr(launched.gameObject, "Trail").gameObject);
+			follower = Set(new GameObject("Follower", body).AddComponent<Follower>(), "targetTag", "Player", "rotSpeed", 5f, "maxVelocity", 20f, "life", 1f);
+			follower.transform.position = V(-5, 4);
+			follower.GetComponent<Rigidbody>().drag = 20; // slowed by its drag below its top speed
+			foreach (Rigidbody r in new[] { launched.GetComponent<Rigidbody>(), follower.GetComponent<Rigidbody>() }) r.useGravity = false;
+		});
+		Rigidbody2D homing = PoolManager.Pools["EnemyMissile"].Spawn(home, V(6, -6), Quaternion.LookRotation(Vector3.right)).GetComponent<Rigidbody2D>();
+		Rigidbody missile = PoolManager.Pools["EnemyHomeMissile"].Spawn(launched, V(10, 0), Quaternion.LookRotation(Vector3.left)).GetComponent<Rigidbody>();
+		Engine.Step(2);
+		Assert.InRange(homing.velocity.magnitude, 1, 5);
+		Assert.InRange(missile.velocity.magnitude, 1, 20);
+		Engine.Step(30);
+		Assert.True(follower.isactive);
+		Assert.InRange(follower.GetComponent<Rigidbody>().velocity.magnitude, 1, 15);
+		NoErrors();
+	}
+
 	static EnemyScript E(string name) { return Engine.All<EnemyScript>().FirstOrDefault(e => e.name == name); }
 
 	[Fact]
