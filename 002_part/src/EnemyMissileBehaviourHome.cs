@@ -51,7 +51,8 @@ public class EnemyMissileBehaviourHome : MonoBehaviour
 			explosionPool = "EssentialParticlePool";
 		if (soundPool == String.Empty)
 			soundPool = "EnemySound";
-		linktoPlayerController =(targetTrans. GetComponent("PlayerController")as PlayerController);
+		if (targetTrans)
+			linktoPlayerController =(targetTrans. GetComponent("PlayerController")as PlayerController);
 		sqrMaxVelocity = maxVelocity*maxVelocity;
 	}
 
@@ -76,8 +77,11 @@ public class EnemyMissileBehaviourHome : MonoBehaviour
 	{
 		relativeForce = (Vector2)thisTransform.TransformDirection(Vector3.forward);
 		missilerigid.AddForce(new Vector2(relativeForce.x*10, relativeForce.y*10));
-		targetRot = Quaternion.LookRotation(new Vector3(targetTrans.position.x, targetTrans.position.y,(-3))-thisTransform.position);
-		thisTransform.rotation = Quaternion.Slerp(thisTransform.rotation, targetRot, Time.deltaTime*rotSpeed);
+		if (targetTrans)
+		{
+			targetRot = Quaternion.LookRotation(new Vector3(targetTrans.position.x, targetTrans.position.y,(-3))-thisTransform.position);
+			thisTransform.rotation = Quaternion.Slerp(thisTransform.rotation, targetRot, Time.deltaTime*rotSpeed);
+		}
 	}
 
 
