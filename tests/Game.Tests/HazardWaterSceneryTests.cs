@@ -169,29 +169,14 @@ public class HazardWaterSceneryTests
 	}
 
 	[Fact]
-	public void J21_always_on_lasers_light_their_bolt_and_a_lava_drop_goes_back_to_its_pool_once_its_timer_ends()
+	public void J21_an_always_on_laser_lights_its_bolt_and_a_lava_drop_goes_back_to_its_pool_once_its_timer_ends()
 	{
 		Level();
 		LaserShooterTimed timed = null;
-		LaserShooterTimedBlock block = null;
 		Transform drop = null;
 		Engine.Build(() =>
 		{
 			timed = Laser(-10, -6, 0, true);
-			GameObject g = Go("BlockLaser", 10, -6, typeof(AudioSource), typeof(LineRenderer));
-			block = g.AddComponent<LaserShooterTimedBlock>();
-			block.line = g.GetComponent<LineRenderer>();
-			block.laserparticle = Child<ParticleSystem>(g, "Particle");
-			block.laserparticleBegin = Child<ParticleSystem>(g, "Begin");
-			block.linkToLightning = Bolt(g);
-			block.linkToLightning.target = block.laserparticle.transform;
-			block.targetTag = "Player";
-			block.layerToTest = Mask;
-			block.dist = 20;
-			block.alwaysShot = true;
-			block.colliderOneColl = Box(Go("Beam", 10, 0), 1, 1, true);
-			block.colliderOneColl.gameObject.layer = 9; // out of the beam's own mask
-			block.colliderOne = block.colliderOneColl.transform;
 			GameObject lava = Go("LavaDrop", 0, 0, typeof(ParticleSystem), typeof(LavaParticleCollider));
 			LavaParticleCollider c = lava.GetComponent<LavaParticleCollider>();
 			c.timer = 0.5f;
@@ -202,7 +187,6 @@ public class HazardWaterSceneryTests
 		drop = PoolManager.Pools["LavaPool"].Spawn(drop, new Vector3(20, 0, 0), Quaternion.identity);
 		Engine.Step(3);
 		Assert.True(timed.isShooting && timed.linkToLightning.lightningActive && timed.linkToLightning.enabled);
-		Assert.True(block.isShooting && block.linkToLightning.lightningActive && block.linkToLightning.enabled);
 		Assert.True(drop.gameObject.activeSelf);
 		Engine.Step(30);
 		Assert.False(drop.gameObject.activeSelf);
@@ -282,6 +266,7 @@ public class HazardWaterSceneryTests
 			Box(Go("Wall", 0, 4), 4, 1, false);
 		});
 		Engine.Step(3);
+		Assert.True(l.linkToLightning.lightningActive && l.linkToLightning.enabled);
 		Assert.Equal(new Vector2(0.5f, 9.5f), l.colliderOneColl.size);
 		Assert.Equal(new Vector3(0, -1.25f, 0), l.colliderOne.position);
 		Assert.Equal(180f, l.colliderOne.eulerAngles.z, 2);
