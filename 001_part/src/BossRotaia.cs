@@ -173,7 +173,7 @@ public class BossRotaia : MonoBehaviour {
 	public Status bossStatus;
 
 	void Start () {
-		playerTransform = (Transform) GameObject.Find("Player").GetComponent<Transform>();
+		playerTransform = GameObject.Find("Player").GetComponent<Transform>();
 		
 		position_nodes = new Transform[nodes.Length];
 		
@@ -184,11 +184,11 @@ public class BossRotaia : MonoBehaviour {
 			directions = new List<int>();
 			
 			if( (i / size) > 0 ){
-				directions.Add(i - 4);
+				directions.Add(i - size);
 			}
 			
 			if( (i / size) < 3 ){
-				directions.Add(i + 4);
+				directions.Add(i + size);
 			}
 			
 			if( (i % size) != 0 ){
@@ -686,12 +686,12 @@ public class BossRotaia : MonoBehaviour {
 		}else{//against y axis
 			if(dir.y > 0 ){ //Up Side
 				if( (index / size) > 0 ){
-					return nodes[index - 4];
+					return nodes[index - size];
 				}
 			}
 			else{ //Down Side
 				if( (index / size) < 3 ){
-					return nodes[index + 4];
+					return nodes[index + size];
 				}
 			}
 		}
