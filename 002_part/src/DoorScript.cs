@@ -78,9 +78,9 @@ public class DoorScript : MonoBehaviour
 		{
 			Opened();
 		}
-		if ((bool)(UnityEngine.Object)((Component)base.transform).GetComponent(typeof(StateSaver)))
+		if (this.transform.GetComponent(typeof(StateSaver)))
 		{
-			linkToStateSaver = (StateSaver)((Component)((Component)this).transform).GetComponent(typeof(StateSaver));
+			linkToStateSaver = (StateSaver)this.transform.GetComponent(typeof(StateSaver));
 			if (linkToStateSaver.state == 1)
 			{
 				if ((bool)glowRed && (bool)glowGreen)

@@ -35,9 +35,9 @@ public class DoorSwitch : MonoBehaviour
 	public virtual void Start()
 	{
 		ColorSet(colorOff);
-		if ((bool)(UnityEngine.Object)((Component)base.transform).GetComponent(typeof(StateSaver)))
+		if (this.transform.GetComponent(typeof(StateSaver)))
 		{
-			linkToStateSaver = (StateSaver)((Component)((Component)this).transform).GetComponent(typeof(StateSaver));
+			linkToStateSaver = (StateSaver)this.transform.GetComponent(typeof(StateSaver));
 			if (linkToStateSaver.state == 1)
 			{
 				ColorSet(colorOn);

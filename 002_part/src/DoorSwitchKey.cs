@@ -40,9 +40,9 @@ public class DoorSwitchKey : MonoBehaviour
 	{
 		linkToPlayerController = (PlayerController)GameObject.Find("Player").GetComponent("PlayerController");
 		ColorSet(colorOff);
-		if ((bool)(UnityEngine.Object)((Component)base.transform).GetComponent(typeof(StateSaver)))
+		if (this.transform.GetComponent(typeof(StateSaver)))
 		{
-			linkToStateSaver = (StateSaver)((Component)((Component)this).transform).GetComponent(typeof(StateSaver));
+			linkToStateSaver = (StateSaver)this.transform.GetComponent(typeof(StateSaver));
 			if (linkToStateSaver.state == 1)
 			{
 				keyObj.SetActive(value: true);

@@ -43,9 +43,9 @@ public class DoorSwitchMechanical : MonoBehaviour
 	{
 		wheelPosition = wheelStartPosition;
 		energyColor.material.SetColor("_Color", colorOff);
-		if ((bool)((StateSaver)((Transform)((Component)this).transform).GetComponent(typeof(StateSaver))))
+		if (this.transform.GetComponent(typeof(StateSaver)))
 		{
-			linkToStateSaver = (StateSaver)((Transform)((Component)this).transform).GetComponent(typeof(StateSaver));
+			linkToStateSaver = (StateSaver)this.transform.GetComponent(typeof(StateSaver));
 			if (linkToStateSaver.state != 0)
 			{
 				wheelPosition = linkToStateSaver.state;

@@ -34,9 +34,9 @@ public class DoorSwitchMechanicalTwoPos : MonoBehaviour
 	public virtual void Start()
 	{
 		energyColor.material.SetColor("_Color", colorOff);
-		if ((bool)((StateSaver)((Transform)((Component)this).transform).GetComponent(typeof(StateSaver))))
+		if (this.transform.GetComponent(typeof(StateSaver)))
 		{
-			linkToStateSaver = (StateSaver)((Transform)((Component)this).transform).GetComponent(typeof(StateSaver));
+			linkToStateSaver = (StateSaver)this.transform.GetComponent(typeof(StateSaver));
 			if (linkToStateSaver.state == 1)
 			{
 				actor.Play("Done");
