@@ -114,13 +114,11 @@ public class DoorScript : MonoBehaviour
 
 	public virtual void ChangeDirection()
 	{
-		bool flag = true;
 		if (cantOpen)
 		{
 			return;
 		}
-		bool flag2 = opening;
-		if (flag2 == flag)
+		if (opening)
 		{
 			if (playAudio)
 			{
@@ -134,7 +132,7 @@ public class DoorScript : MonoBehaviour
 				glowGreen.SetActive(value: false);
 			}
 		}
-		else if (!(bool)flag2)
+		else
 		{
 			if (playAudio)
 			{
