@@ -102,10 +102,10 @@ public class DoorSwitch : MonoBehaviour
 		StartCoroutine_Auto(ColorChange(colorOn, colorOff, colorTime));
 		for (int i = 0; i < doorCollection.Length; i++)
 		{
-			Transform transform = doorCollection[i];
-			if ((bool)transform)
+			Transform door = doorCollection[i];
+			if ((bool)door)
 			{
-				transform.SendMessage("ChangeDirection");
+				door.SendMessage("ChangeDirection");
 			}
 		}
 	}
