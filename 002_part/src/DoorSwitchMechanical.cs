@@ -154,7 +154,7 @@ public class DoorSwitchMechanical : MonoBehaviour
 
 	public virtual void Door()
 	{
-		for (int i = 0; i < ((System.Array)doorCollection).Length; i++)
+		for (int i = 0; i < doorCollection.Length; i++)
 		{
 			var newDoor = doorCollection[i];
 			if ((bool)newDoor)

@@ -59,7 +59,7 @@ public class DoorSwitchMechanicalTwoPos : MonoBehaviour
 			}
 			if (playAudio)
 			{
-				((AudioSource)((Component)this).GetComponent(typeof(AudioSource))).Play();
+				((AudioSource)GetComponent(typeof(AudioSource))).Play();
 			}
 			if (changeOneTime)
 			{
@@ -96,7 +96,7 @@ public class DoorSwitchMechanicalTwoPos : MonoBehaviour
 
 	public virtual void Door()
 	{
-		for (int i = 0; i < ((System.Array)doorCollection).Length; i++)
+		for (int i = 0; i < doorCollection.Length; i++)
 		{
 			var newDoor = doorCollection[i];
 			if ((bool)newDoor)

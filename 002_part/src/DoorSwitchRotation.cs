@@ -41,7 +41,7 @@ public class DoorSwitchRotation : MonoBehaviour
 			moved = true;
 			print("hit");
 			ChangeColor();
-			for (int i = 0; i < ((System.Array)doorCollection).Length; i++)
+			for (int i = 0; i < doorCollection.Length; i++)
 			{
 				var newDoor = doorCollection[i];
 				if ((bool)newDoor)

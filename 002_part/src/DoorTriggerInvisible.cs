@@ -26,7 +26,7 @@ public class DoorTriggerInvisible : MonoBehaviour
 	{
 		if (!changed)
 		{
-			if (((Component)trigger).CompareTag("Player"))
+			if (trigger.CompareTag("Player"))
 			{
 				DoorTriggerOpen();
 				if (changeOneTime)
@@ -39,7 +39,7 @@ public class DoorTriggerInvisible : MonoBehaviour
 
 	public virtual void DoorTriggerOpen()
 	{
-		for (int i = 0; i < ((System.Array)doorCollection).Length; i++)
+		for (int i = 0; i < doorCollection.Length; i++)
 		{
 			if ((bool)doorCollection[i])
 			{
