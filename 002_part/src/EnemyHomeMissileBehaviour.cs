@@ -24,9 +24,9 @@ public class EnemyHomeMissileBehaviour : MonoBehaviour
 
 	public void Start ()
 	{
-		GameObject obj = GameObject.FindWithTag(targetTag);
-		if (obj)
-			targetTrans = obj.transform;
+		GameObject target = GameObject.FindWithTag(targetTag);
+		if (target)
+			targetTrans = target.transform;
 		sqrMaxVelocity = maxVelocity*maxVelocity;
 	}
 

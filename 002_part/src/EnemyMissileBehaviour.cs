@@ -45,9 +45,9 @@ public class EnemyMissileBehaviour : MonoBehaviour
 
 	public void Awake ()
 	{
-		GameObject obj = GameObject.FindWithTag(targetTag);
-		if (obj)
-			targetTrans = obj.transform;
+		GameObject target = GameObject.FindWithTag(targetTag);
+		if (target)
+			targetTrans = target.transform;
 		missilerigid = GetComponent(typeof(Rigidbody2D))as Rigidbody2D;
 		thisTransform = transform;
 		if (targetTrans)

@@ -44,9 +44,9 @@ public class EnemyMissileBehaviourHome : MonoBehaviour
 
 	public void Awake ()
 	{
-		GameObject obj = GameObject.FindWithTag(targetTag);
-		if (obj)
-			targetTrans = obj.transform;
+		GameObject target = GameObject.FindWithTag(targetTag);
+		if (target)
+			targetTrans = target.transform;
 		if (explosionPool == String.Empty)
 			explosionPool = "EssentialParticlePool";
 		if (soundPool == String.Empty)
