@@ -104,9 +104,7 @@ public class EnemyMissileBehaviourHome : MonoBehaviour
 		if ((collision.gameObject. GetComponent(typeof(EnemyScript))as EnemyScript))
 			if (reverted == true || ((collision.gameObject. GetComponent(typeof(EnemyScript))as EnemyScript))&& damageEnemy == true)
 			{
-				EnemyScript dts = null;
-				dts =(collision.collider. GetComponent(typeof(EnemyScript))as EnemyScript);
-				dts.DoDamage(playerDamage, thisTransform.position, playerStun, playerStunTime, playerFling, playerFlingForce, damageType);
+				(collision.collider. GetComponent(typeof(EnemyScript))as EnemyScript).DoDamage(playerDamage, thisTransform.position, playerStun, playerStunTime, playerFling, playerFlingForce, damageType);
 			}
 		StartCoroutine(DeSpawn());
 	}
