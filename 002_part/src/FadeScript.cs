@@ -20,7 +20,7 @@ public class FadeScript : MonoBehaviour
 
 	public virtual IEnumerator Start()
 	{
-		if ((int)SaveClass.GetInt("NewStart") == 1)
+		if (SaveClass.GetInt("NewStart") == 1)
 		{
 			UnityEngine.Object.Destroy(gameObject);
 		}
