@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class DoorScript : MonoBehaviour
@@ -80,9 +78,9 @@ public class DoorScript : MonoBehaviour
 		{
 			Opened();
 		}
-		if ((bool)(UnityEngine.Object)((Component)base.transform).GetComponent(typeof(StateSaver)))
+		if (this.transform.GetComponent(typeof(StateSaver)))
 		{
-			linkToStateSaver = (StateSaver)((Component)((Component)this).transform).GetComponent(typeof(StateSaver));
+			linkToStateSaver = (StateSaver)this.transform.GetComponent(typeof(StateSaver));
 			if (linkToStateSaver.state == 1)
 			{
 				if ((bool)glowRed && (bool)glowGreen)
@@ -116,13 +114,11 @@ public class DoorScript : MonoBehaviour
 
 	public virtual void ChangeDirection()
 	{
-		bool flag = true;
 		if (cantOpen)
 		{
 			return;
 		}
-		bool flag2 = opening;
-		if (flag2 == flag)
+		if (opening)
 		{
 			if (playAudio)
 			{
@@ -136,7 +132,7 @@ public class DoorScript : MonoBehaviour
 				glowGreen.SetActive(value: false);
 			}
 		}
-		else if (!(bool)flag2)
+		else
 		{
 			if (playAudio)
 			{

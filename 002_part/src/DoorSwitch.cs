@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class DoorSwitch : MonoBehaviour
@@ -37,9 +35,9 @@ public class DoorSwitch : MonoBehaviour
 	public virtual void Start()
 	{
 		ColorSet(colorOff);
-		if ((bool)(UnityEngine.Object)((Component)base.transform).GetComponent(typeof(StateSaver)))
+		if (this.transform.GetComponent(typeof(StateSaver)))
 		{
-			linkToStateSaver = (StateSaver)((Component)((Component)this).transform).GetComponent(typeof(StateSaver));
+			linkToStateSaver = (StateSaver)this.transform.GetComponent(typeof(StateSaver));
 			if (linkToStateSaver.state == 1)
 			{
 				ColorSet(colorOn);
@@ -104,10 +102,10 @@ public class DoorSwitch : MonoBehaviour
 		StartCoroutine_Auto(ColorChange(colorOn, colorOff, colorTime));
 		for (int i = 0; i < doorCollection.Length; i++)
 		{
-			Transform transform = doorCollection[i];
-			if ((bool)transform)
+			Transform door = doorCollection[i];
+			if ((bool)door)
 			{
-				transform.SendMessage("ChangeDirection");
+				door.SendMessage("ChangeDirection");
 			}
 		}
 	}

@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class DoorSwitchKey : MonoBehaviour
@@ -42,9 +40,9 @@ public class DoorSwitchKey : MonoBehaviour
 	{
 		linkToPlayerController = (PlayerController)GameObject.Find("Player").GetComponent("PlayerController");
 		ColorSet(colorOff);
-		if ((bool)(UnityEngine.Object)((Component)base.transform).GetComponent(typeof(StateSaver)))
+		if (this.transform.GetComponent(typeof(StateSaver)))
 		{
-			linkToStateSaver = (StateSaver)((Component)((Component)this).transform).GetComponent(typeof(StateSaver));
+			linkToStateSaver = (StateSaver)this.transform.GetComponent(typeof(StateSaver));
 			if (linkToStateSaver.state == 1)
 			{
 				keyObj.SetActive(value: true);

@@ -34,9 +34,9 @@ public class DoorSwitchMechanicalTwoPos : MonoBehaviour
 	public virtual void Start()
 	{
 		energyColor.material.SetColor("_Color", colorOff);
-		if ((bool)((StateSaver)((Transform)((Component)this).transform).GetComponent(typeof(StateSaver))))
+		if (this.transform.GetComponent(typeof(StateSaver)))
 		{
-			linkToStateSaver = (StateSaver)((Transform)((Component)this).transform).GetComponent(typeof(StateSaver));
+			linkToStateSaver = (StateSaver)this.transform.GetComponent(typeof(StateSaver));
 			if (linkToStateSaver.state == 1)
 			{
 				actor.Play("Done");
@@ -59,7 +59,7 @@ public class DoorSwitchMechanicalTwoPos : MonoBehaviour
 			}
 			if (playAudio)
 			{
-				((AudioSource)((Component)this).GetComponent(typeof(AudioSource))).Play();
+				((AudioSource)GetComponent(typeof(AudioSource))).Play();
 			}
 			if (changeOneTime)
 			{
@@ -96,7 +96,7 @@ public class DoorSwitchMechanicalTwoPos : MonoBehaviour
 
 	public virtual void Door()
 	{
-		for (int i = 0; i < ((System.Array)doorCollection).Length; i++)
+		for (int i = 0; i < doorCollection.Length; i++)
 		{
 			var newDoor = doorCollection[i];
 			if ((bool)newDoor)

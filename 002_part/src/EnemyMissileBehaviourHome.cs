@@ -44,9 +44,9 @@ public class EnemyMissileBehaviourHome : MonoBehaviour
 
 	public void Awake ()
 	{
-		GameObject obj = GameObject.FindWithTag(targetTag);
-		if (obj)
-			targetTrans = obj.transform;
+		GameObject target = GameObject.FindWithTag(targetTag);
+		if (target)
+			targetTrans = target.transform;
 		if (explosionPool == String.Empty)
 			explosionPool = "EssentialParticlePool";
 		if (soundPool == String.Empty)
@@ -104,9 +104,7 @@ public class EnemyMissileBehaviourHome : MonoBehaviour
 		if ((collision.gameObject. GetComponent(typeof(EnemyScript))as EnemyScript))
 			if (reverted == true || ((collision.gameObject. GetComponent(typeof(EnemyScript))as EnemyScript))&& damageEnemy == true)
 			{
-				EnemyScript dts = null;
-				dts =(collision.collider. GetComponent(typeof(EnemyScript))as EnemyScript);
-				dts.DoDamage(playerDamage, thisTransform.position, playerStun, playerStunTime, playerFling, playerFlingForce, damageType);
+				(collision.collider. GetComponent(typeof(EnemyScript))as EnemyScript).DoDamage(playerDamage, thisTransform.position, playerStun, playerStunTime, playerFling, playerFlingForce, damageType);
 			}
 		StartCoroutine(DeSpawn());
 	}
