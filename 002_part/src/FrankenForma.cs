@@ -338,15 +338,15 @@ public class FrankenForma : UnityEngine.MonoBehaviour
 	{
 		boostSound.Play();
 		float dist = linktoEnemyScript.CheckDistance();
-		int var = UnityEngine.Random.Range(0, 5);
+		int roll = UnityEngine.Random.Range(0, 5);
 		relativeForce = linktoEnemyScript.thisTransform.TransformDirection(UnityEngine.Vector3.forward);
 		if (!(dist >= sidestepDistance))
 		{
-			if (var >= 3)
+			if (roll >= 3)
 			{
 				StartCoroutine_Auto(Attack());
 			}
-			if (var < 3)
+			if (roll < 3)
 			{
 				linktoEnemyScript.thisRigidbody.AddForce(new UnityEngine.Vector2(relativeForce.x * vel * -0.7f, relativeForce.y * vel * -0.7f));
 			}
@@ -408,17 +408,17 @@ public class FrankenForma : UnityEngine.MonoBehaviour
 	public virtual void  CheckAction()
 	{
 		float dist = linktoEnemyScript.CheckDistance();
-		int var = UnityEngine.Random.Range(0, 5);
+		int roll = UnityEngine.Random.Range(0, 5);
 		if (combatPhase == 0)
 		{
 			relativeForce = linktoEnemyScript.thisTransform.TransformDirection(UnityEngine.Vector3.forward);
 			if (!(dist >= sidestepDistance))
 			{
-				if (var >= 3)
+				if (roll >= 3)
 				{
 					StartCoroutine_Auto(Attack());
 				}
-				if (var < 3)
+				if (roll < 3)
 				{
 					linktoEnemyScript.thisRigidbody.AddForce(new UnityEngine.Vector2(relativeForce.x * -vel, relativeForce.y * -vel));
 				}
