@@ -64,8 +64,7 @@ public class LavaJet1 : MonoBehaviour
 
 		public virtual void  FixedUpdate()
 		{
-				bool flag = true;
-				if (atBottom == flag) {
+				if (atBottom) {
 						downTimeProg += 1;
 						if (downTimeProg == downTime) {
 								atBottom = false;
@@ -73,7 +72,7 @@ public class LavaJet1 : MonoBehaviour
 								GoUp();
 						}
 				}
-				if (atTop == flag) {
+				if (atTop) {
 						upTimeProg += 1;
 						if (upTimeProg == upTime) {
 								atTop = false;
