@@ -56,8 +56,7 @@ public class LavaScript : MonoBehaviour
 				if (hit.gameObject.tag == "Player")
 						linktoPlayerController.DoDamage(playerDamage, thisTransform.position, playerStun, playerStunTime, playerFling, playerFlingForce);
 				if (((EnemyScript)((Collider)hit.GetComponent(typeof(Collider))).GetComponent(typeof(EnemyScript)))) {
-						EnemyScript enemy1 = null;
-						enemy1 = (EnemyScript)((Collider)hit.GetComponent(typeof(Collider))).GetComponent(typeof(EnemyScript));
+						EnemyScript enemy1 = (EnemyScript)((Collider)hit.GetComponent(typeof(Collider))).GetComponent(typeof(EnemyScript));
 						enemy1.DoDamage(playerDamage, thisTransform.position, playerStun, playerStunTime, playerFling, playerFlingForce, 5);
 				}
 		}

@@ -42,8 +42,7 @@ public class LavaScriptNew : MonoBehaviour
 				else  if (hit.CompareTag("PlayerBomb"))
 						hit.GetComponent<Collider2D>().gameObject.SendMessage("ExplodeLava", SendMessageOptions.DontRequireReceiver);
 				else if (((EnemyScript)hit.GetComponent<Collider2D>().GetComponent(typeof(EnemyScript)))) {
-						EnemyScript enemy1 = null;
-						enemy1 = (EnemyScript)hit.GetComponent<Collider2D>().GetComponent(typeof(EnemyScript));
+						EnemyScript enemy1 = (EnemyScript)hit.GetComponent<Collider2D>().GetComponent(typeof(EnemyScript));
 						enemy1.StartDOT(playerDamage, thisTransform.position, playerStun, playerStunTime, playerFling, playerFlingForce, 5, timer);
 				}
 		}
@@ -53,8 +52,7 @@ public class LavaScriptNew : MonoBehaviour
 				if (hit.CompareTag("Player"))
 						linktoPlayerController.CancelDOT();
 				else if (((EnemyScript)hit.GetComponent<Collider2D>().GetComponent(typeof(EnemyScript)))) {
-						EnemyScript enemy1 = null;
-						enemy1 = (EnemyScript)hit.GetComponent<Collider2D>().GetComponent(typeof(EnemyScript));
+						EnemyScript enemy1 = (EnemyScript)hit.GetComponent<Collider2D>().GetComponent(typeof(EnemyScript));
 						enemy1.CancelDOT();
 				}
 		}
