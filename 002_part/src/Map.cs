@@ -79,7 +79,7 @@ public class Map : MonoBehaviour
 				zones = new Transform[map.childCount];
 				int i = 0;
 				foreach (Transform child in map) {
-						zones[i++] = child.transform as Transform;
+						zones[i++] = child.transform;
 						}
 				HideMap();
 				}
@@ -120,8 +120,7 @@ public class Map : MonoBehaviour
 				}
 
 		public virtual void ChangeChildren (Transform zn, Color col) {
-				Renderer[] myRends = null;
-				myRends = zn.GetComponentsInChildren<Renderer> ();
+				Renderer[] myRends = zn.GetComponentsInChildren<Renderer> ();
 				for (int r=0;r<myRends.Length;r++) {
 						myRends [r].material.color = col;
 						
