@@ -626,8 +626,7 @@ public class MainMenuManager : MonoBehaviour {
 			
 			if(copyCanvasGroup.name.Equals(name_Canvas)) {
 				if(copy_phase) {
-					object check = null;
-					check = false;
+					bool check = false;
 					int index_selected = 1;
 	
 					if(SaveClass.CheckStatusSlot(1)) {
@@ -636,7 +635,7 @@ public class MainMenuManager : MonoBehaviour {
 	
 					} else {
 						StartCoroutine(hideCanvas((CanvasGroup) copy_slotNumber1FromButtonText.transform.parent.gameObject.GetComponent(typeof(CanvasGroup))));
-						if(Convert.ToBoolean(check) != true) index_selected++;
+						if(!check) index_selected++;
 
 					}
 					
@@ -646,7 +645,7 @@ public class MainMenuManager : MonoBehaviour {
 
 					} else {
 						StartCoroutine(hideCanvas((CanvasGroup) copy_slotNumber2FromButtonText.transform.parent.gameObject.GetComponent(typeof(CanvasGroup))));
-						if(Convert.ToBoolean(check) != true) index_selected++;
+						if(!check) index_selected++;
 					}
 					
 					if(SaveClass.CheckStatusSlot(3)) {
@@ -654,7 +653,7 @@ public class MainMenuManager : MonoBehaviour {
 						check = true;
 					} else {
 						StartCoroutine(hideCanvas((CanvasGroup) copy_slotNumber3FromButtonText.transform.parent.gameObject.GetComponent(typeof(CanvasGroup))));
-						if(Convert.ToBoolean(check) != true) index_selected++;
+						if(!check) index_selected++;
 					}
 					
 					if(SaveClass.CheckStatusSlot(4)) {
@@ -662,7 +661,7 @@ public class MainMenuManager : MonoBehaviour {
 						check = true;
 					} else {
 						StartCoroutine(hideCanvas((CanvasGroup) copy_slotNumber4FromButtonText.transform.parent.gameObject.GetComponent(typeof(CanvasGroup))));
-						if(Convert.ToBoolean(check) != true) index_selected++;
+						if(!check) index_selected++;
 					}
 					
 					copy_phase = false;
@@ -855,8 +854,7 @@ public class MainMenuManager : MonoBehaviour {
 		
 		switchCanvas(playCanvasGroup,copyCanvasGroup);
 		
-		object check = null;
-		check = false;
+		bool check = false;
 		int index_selected = 1;
 		
 		if(SaveClass.CheckStatusSlot(1)) {
@@ -864,7 +862,7 @@ public class MainMenuManager : MonoBehaviour {
 			check = true;
 		} else {
 			StartCoroutine(hideCanvas((CanvasGroup) copy_slotNumber1FromButtonText.transform.parent.gameObject.GetComponent(typeof(CanvasGroup))));
-			if(Convert.ToBoolean(check) != true) index_selected++;
+			if(!check) index_selected++;
 		}
 		
 		if(SaveClass.CheckStatusSlot(2)) {
@@ -872,7 +870,7 @@ public class MainMenuManager : MonoBehaviour {
 			check = true;
 		} else {
 			StartCoroutine(hideCanvas((CanvasGroup) copy_slotNumber2FromButtonText.transform.parent.gameObject.GetComponent(typeof(CanvasGroup))));
-			if(Convert.ToBoolean(check) != true) index_selected++;
+			if(!check) index_selected++;
 		}
 		
 		if(SaveClass.CheckStatusSlot(3)) {
@@ -880,7 +878,7 @@ public class MainMenuManager : MonoBehaviour {
 			check = true;
 		} else {
 			StartCoroutine(hideCanvas((CanvasGroup) copy_slotNumber3FromButtonText.transform.parent.gameObject.GetComponent(typeof(CanvasGroup))));
-			if(Convert.ToBoolean(check) != true) index_selected++;
+			if(!check) index_selected++;
 		}
 		
 		if(SaveClass.CheckStatusSlot(4)) {
@@ -888,7 +886,7 @@ public class MainMenuManager : MonoBehaviour {
 			check = true;
 		} else {
 			StartCoroutine(hideCanvas((CanvasGroup) copy_slotNumber4FromButtonText.transform.parent.gameObject.GetComponent(typeof(CanvasGroup))));
-			if(Convert.ToBoolean(check) != true) index_selected++;
+			if(!check) index_selected++;
 		}
 		
 		copy_phase = false;
@@ -1353,8 +1351,7 @@ public class MainMenuManager : MonoBehaviour {
 				break;
 				
 			case MenuStatus.copy:
-				object check = null;
-				check = false;
+				bool check = false;
 				int index_selected = 1;
 
 				if(SaveClass.CheckStatusSlot(1)) {
@@ -1362,7 +1359,7 @@ public class MainMenuManager : MonoBehaviour {
 					check = true;
 				} else {
 					StartCoroutine(hideCanvas((CanvasGroup) copy_slotNumber1FromButtonText.transform.parent.gameObject.GetComponent(typeof(CanvasGroup))));
-					if(Convert.ToBoolean(check) != true) index_selected++;
+					if(!check) index_selected++;
 				}
 				
 				if(SaveClass.CheckStatusSlot(2)) {
@@ -1370,7 +1367,7 @@ public class MainMenuManager : MonoBehaviour {
 					check = true;
 				} else {
 					StartCoroutine(hideCanvas((CanvasGroup) copy_slotNumber2FromButtonText.transform.parent.gameObject.GetComponent(typeof(CanvasGroup))));
-					if(Convert.ToBoolean(check) != true) index_selected++;
+					if(!check) index_selected++;
 				}
 				
 				if(SaveClass.CheckStatusSlot(3)) {
@@ -1378,7 +1375,7 @@ public class MainMenuManager : MonoBehaviour {
 					check = true;
 				} else {
 					StartCoroutine(hideCanvas((CanvasGroup) copy_slotNumber3FromButtonText.transform.parent.gameObject.GetComponent(typeof(CanvasGroup))));
-					if(Convert.ToBoolean(check) != true) index_selected++;
+					if(!check) index_selected++;
 				}
 				
 				if(SaveClass.CheckStatusSlot(4)) {
@@ -1386,7 +1383,7 @@ public class MainMenuManager : MonoBehaviour {
 					check = true;
 				} else {
 					StartCoroutine(hideCanvas((CanvasGroup) copy_slotNumber4FromButtonText.transform.parent.gameObject.GetComponent(typeof(CanvasGroup))));
-					if(Convert.ToBoolean(check) != true) index_selected++;
+					if(!check) index_selected++;
 				}
 				
 				copy_phase = false;
