@@ -371,7 +371,7 @@ public class MainMenuManager : MonoBehaviour {
 		
 		
 		//Risoluzione
-		Resolution[] resol_try = Screen.resolutions as Resolution[];
+		Resolution[] resol_try = Screen.resolutions;
 		resolutions = new string[resol_try.Length];
 		int i = 0;
 		
@@ -1080,13 +1080,10 @@ public class MainMenuManager : MonoBehaviour {
 	/// <param name="eventData">Event data.</param>
 	public virtual void MoveMenu(AxisEventData eventData)
 	{
-		string selectedButton = null;
-		
-		selectedButton = eventData.selectedObject.name;
+		string selectedButton = eventData.selectedObject.name;
 		
 		//where an arrow is pressed
-		int incr;
-		incr = 0;
+		int incr = 0;
 		if(eventData.moveDir == MoveDirection.Left) incr = -1;
 		else if(eventData.moveDir == MoveDirection.Right) incr = 1;
 		
