@@ -49,13 +49,11 @@ public class MiniTank : MonoBehaviour
 		constantSpeed = speed/splineLength;
 		if(dir == -1)
 		{
-		int angleY = 180;
-		Vector3 statY = linkToEnemyScript.thisTransform.eulerAngles; statY.y = angleY; linkToEnemyScript.thisTransform.eulerAngles = statY;
+		Vector3 statY = linkToEnemyScript.thisTransform.eulerAngles; statY.y = 180; linkToEnemyScript.thisTransform.eulerAngles = statY;
 		}
 		else
 		{
-		int angleY = 0;
-		Vector3 statY = linkToEnemyScript.thisTransform.eulerAngles; statY.y = angleY; linkToEnemyScript.thisTransform.eulerAngles = statY;
+		Vector3 statY = linkToEnemyScript.thisTransform.eulerAngles; statY.y = 0; linkToEnemyScript.thisTransform.eulerAngles = statY;
 		}
 	}
 	
@@ -80,19 +78,17 @@ public class MiniTank : MonoBehaviour
 		}
 		if(linkToEnemyScript.isactive)
 		{
-		Quaternion targetRotation;
-		
-		targetRotation = Quaternion.LookRotation (new Vector3((linkToEnemyScript.targetTrans.position.x), (linkToEnemyScript.targetTrans.position.y), 0) - turret.position);
+		Quaternion targetRotation = Quaternion.LookRotation (new Vector3((linkToEnemyScript.targetTrans.position.x), (linkToEnemyScript.targetTrans.position.y), 0) - turret.position);
 		turret.rotation = Quaternion.Slerp( turret.rotation, targetRotation, Time.deltaTime * damping );
-		var x = 0; Vector3 statX = turret.localEulerAngles; statX.x = x; turret.localEulerAngles = statX;
-		var z = 0; Vector3 statZ = turret.localEulerAngles; statZ.z = z; turret.localEulerAngles = statZ;
+		Vector3 statX = turret.localEulerAngles; statX.x = 0; turret.localEulerAngles = statX;
+		Vector3 statZ = turret.localEulerAngles; statZ.z = 0; turret.localEulerAngles = statZ;
 
 		float currentDistance = linkToEnemyScript.CheckDistance();
 
 		if(!inTurn)
 		{
 		splineNormal = spline.GetNormal(splinePos);
-		splinePos += (float)dir*Time.deltaTime*constantSpeed/spline.GetSegmentLength (splinePos);
+		splinePos += dir*Time.deltaTime*constantSpeed/spline.GetSegmentLength (splinePos);
 		splineVect = spline.GetPositionWorldSpace(splinePos);
 		linkToEnemyScript.thisTransform.position = new Vector3(splineVect.x, splineVect.y + splineNormal.y*splineDistance, 0);
 		}
@@ -136,8 +132,7 @@ public class MiniTank : MonoBehaviour
 		{
 		yield return StartCoroutine(Rotate(360, 1));
 		stopRotation = false;
-		int angleY = 360;
-		Vector3 statY = linkToEnemyScript.thisTransform.eulerAngles; statY.y = angleY; linkToEnemyScript.thisTransform.eulerAngles = statY;
+		Vector3 statY = linkToEnemyScript.thisTransform.eulerAngles; statY.y = 360; linkToEnemyScript.thisTransform.eulerAngles = statY;
 		inTurn = false;
 		canTurn = true;
 		yield break;
@@ -147,8 +142,7 @@ public class MiniTank : MonoBehaviour
 		{
 		yield return StartCoroutine(Rotate(180, 1));
 		stopRotation = false;
-		int angleY = 180;
-		Vector3 statY = linkToEnemyScript.thisTransform.eulerAngles; statY.y = angleY; linkToEnemyScript.thisTransform.eulerAngles = statY;
+		Vector3 statY = linkToEnemyScript.thisTransform.eulerAngles; statY.y = 180; linkToEnemyScript.thisTransform.eulerAngles = statY;
 		inTurn = false;
 		canTurn = true;
 		yield break;
