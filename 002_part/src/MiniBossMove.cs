@@ -50,8 +50,7 @@ public class MiniBossMove : MonoBehaviour
 		laserParticleHit.Play();
 
 		Vector3 dir = linktoEnemyScript.thisTransform.TransformDirection(Vector3.forward);
-		RaycastHit hit;
-		hit = new RaycastHit();
+		RaycastHit hit = new RaycastHit();
 	 	
 		if (Physics.Raycast (linktoEnemyScript.thisTransform.position, dir,out hit, 200, layerToTest)) 
 		{
@@ -60,8 +59,7 @@ public class MiniBossMove : MonoBehaviour
 		laserParticleHit.transform.position = new Vector3(hit.point.x, hit.point.y, -3);
 		}
 		
-		RaycastHit[] hits;
-		hits = Physics.SphereCastAll(new Vector3(linktoEnemyScript.thisTransform.position.x, linktoEnemyScript.thisTransform.position.y, 0), 1, dir, 200, layerToTestPlayer);
+		RaycastHit[] hits = Physics.SphereCastAll(new Vector3(linktoEnemyScript.thisTransform.position.x, linktoEnemyScript.thisTransform.position.y, 0), 1, dir, 200, layerToTestPlayer);
 		for(int i = 0; i<hits.Length; i++)
 		{
 		hit = hits[i];
