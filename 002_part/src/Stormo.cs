@@ -6,7 +6,7 @@ public class Stormo : UnityEngine.MonoBehaviour
 	public bool played = false;
 	public UnityEngine.Animation anim = null;
 	public Stormo() {}
-	public virtual void Start() => anim = (UnityEngine.Animation)((UnityEngine.Component)this).GetComponent(typeof(UnityEngine.Animation));
+	public virtual void Start() => anim = (UnityEngine.Animation)this.GetComponent(typeof(UnityEngine.Animation));
 	public virtual void OnTriggerEnter2D()
 	{
 		if (!(played))
