@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityScript.Lang;
 using UnityEngine;
 
 [Serializable]
@@ -40,7 +39,7 @@ public class TeleportDoor : MonoBehaviour
 
 	public virtual void ColorSet(object setColor)
 	{
-		for (int i = 0; i < UnityScript.Lang.Extensions.get_length(energyColor); i++)
+		for (int i = 0; i < energyColor.Length; i++)
 			energyColor[i].material.SetColor("_Color", (Color)setColor);
 	}
 
@@ -50,7 +49,7 @@ public class TeleportDoor : MonoBehaviour
 		float t = default(float);
 		while (t < 1f) {
 			t += Time.deltaTime * rateOfChange;
-			for (int i = 0; i < UnityScript.Lang.Extensions.get_length(energyColor); i++)
+			for (int i = 0; i < energyColor.Length; i++)
 				energyColor[i].material.SetColor("_Color", Color.Lerp(startColor, endColor, t));
 			yield return null;
 		}
