@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class SwitchSoundEffects : MonoBehaviour
@@ -15,8 +13,8 @@ public class SwitchSoundEffects : MonoBehaviour
         int j = default(int);
         for (j = 0; j < audioEffects.Length; j++)
         {
-            AudioSource sfx = (AudioSource) audioEffects[j];
-            if ((bool) (UnityEngine.Object) sfx) sfx.Play();
+            AudioSource sfx = audioEffects[j];
+            if (sfx) sfx.Play();
         }
     }
 
@@ -27,8 +25,8 @@ public class SwitchSoundEffects : MonoBehaviour
             int j = default(int);
             for (j = 0; j < audioEffects.Length; j++)
             {
-                AudioSource sfx = (AudioSource) audioEffects[j];
-                if ((bool) (UnityEngine.Object) sfx) sfx.Stop();
+                AudioSource sfx = audioEffects[j];
+                if (sfx) sfx.Stop();
             }
         }
     }
