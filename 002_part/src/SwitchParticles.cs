@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class SwitchParticles : MonoBehaviour
@@ -14,17 +12,15 @@ public class SwitchParticles : MonoBehaviour
     {
         objCollection = new ParticleSystem[transform.childCount];
         int childNumber = default(int);
-        System.Collections.IEnumerator iterator0 = UnityRuntimeServices.GetEnumerator(transform);
-        while (iterator0.MoveNext())
+        foreach (Transform child in transform)
         {
-            Transform child = (Transform) iterator0.Current;
-            objCollection[childNumber++] = (ParticleSystem) ((Component) child.transform).gameObject.GetComponentInChildren(typeof(ParticleSystem));
+            objCollection[childNumber++] = (ParticleSystem) child.gameObject.GetComponentInChildren(typeof(ParticleSystem));
         }
         int j = default(int);
         for (j = 0; j < objCollection.Length; j++)
         {
-            ParticleSystem part = (ParticleSystem) objCollection[j];
-            if ((bool) (UnityEngine.Object) part) part.Stop(true);
+            ParticleSystem part = objCollection[j];
+            if (part) part.Stop(true);
         }
     }
 
@@ -33,21 +29,20 @@ public class SwitchParticles : MonoBehaviour
         int j = default(int);
         for (j = 0; j < objCollection.Length; j++)
         {
-            ParticleSystem part = (ParticleSystem) objCollection[j];
-            if ((bool) (UnityEngine.Object) part) part.Play(true);
+            ParticleSystem part = objCollection[j];
+            if (part) part.Play(true);
         }
     }
 
     public virtual void OnTriggerExit2D()
     {
-        bool condition0 = true;
-        if (alsodeactivate == condition0)
+        if (alsodeactivate)
         {
             int j = default(int);
             for (j = 0; j < objCollection.Length; j++)
             {
-                ParticleSystem part = (ParticleSystem) objCollection[j];
-                if ((bool) (UnityEngine.Object) part)
+                ParticleSystem part = objCollection[j];
+                if (part)
                 {
                     part.Clear(true);
                     part.Stop(true);
