@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class Switch : MonoBehaviour
@@ -30,11 +28,9 @@ public class Switch : MonoBehaviour
     {
         objCollection = new GameObject[transform.childCount];
         int childNumber = default(int);
-        System.Collections.IEnumerator iterator0 = UnityRuntimeServices.GetEnumerator(transform);
-        while (iterator0.MoveNext())
+        foreach (Transform child in transform)
         {
-            Transform child = (Transform) iterator0.Current;
-            objCollection[childNumber++] = (GameObject) ((Component) child.transform).gameObject;
+            objCollection[childNumber++] = child.gameObject;
         }
         if (deactivateAtStart)
         {
@@ -42,15 +38,15 @@ public class Switch : MonoBehaviour
             int i = default(int);
             for (i = 0; i < objCollection.Length; i++)
             {
-                GameObject targetObj = (GameObject) objCollection[i];
-                if ((bool) (UnityEngine.Object) targetObj)
+                GameObject targetObj = objCollection[i];
+                if (targetObj)
                 {
                     if (sendDeactivateObj) targetObj.SendMessage("Deactivate", SendMessageOptions.DontRequireReceiver);
                     targetObj.SetActive(false);
                 }
             }
         }
-        if (checkForEmpty) InvokeRepeating("CheckForEmpty", (float) 0, (float) 1);
+        if (checkForEmpty) InvokeRepeating("CheckForEmpty", 0f, 1f);
     }
 
     public virtual void OnTriggerEnter2D(Collider2D trigger)
@@ -60,8 +56,8 @@ public class Switch : MonoBehaviour
             int i = default(int);
             for (i = 0; i < objCollection.Length; i++)
             {
-                GameObject targetObj = (GameObject) objCollection[i];
-                if ((bool) (UnityEngine.Object) targetObj)
+                GameObject targetObj = objCollection[i];
+                if (targetObj)
                 {
                     targetObj.SetActive(true);
                     if (sendActivateObj) targetObj.SendMessage("Activate", SendMessageOptions.DontRequireReceiver);
@@ -72,14 +68,13 @@ public class Switch : MonoBehaviour
 
     public virtual void OnTriggerExit2D(Collider2D trigger)
     {
-        bool condition0 = true;
-        if (triggerActivation && alsodeactivate == condition0)
+        if (triggerActivation && alsodeactivate)
         {
             int i = default(int);
             for (i = 0; i < objCollection.Length; i++)
             {
-                GameObject targetObj = (GameObject) objCollection[i];
-                if ((bool) (UnityEngine.Object) targetObj)
+                GameObject targetObj = objCollection[i];
+                if (targetObj)
                 {
                     if (sendDeactivateObj) targetObj.SendMessage("Deactivate", SendMessageOptions.DontRequireReceiver);
                     targetObj.SetActive(false);
@@ -94,7 +89,7 @@ public class Switch : MonoBehaviour
         int i = default(int);
         for (i = 0; i < objCollection.Length; i++)
         {
-            if ((GameObject) objCollection[i] == (UnityEngine.Object) null)
+            if (objCollection[i] == null)
             {
                 numCount++;
                 if (numCount == objCollection.Length && sendActivationMessage)
@@ -102,8 +97,8 @@ public class Switch : MonoBehaviour
                     int j = default(int);
                     for (j = 0; j < objTarget.Length; j++)
                     {
-                        GameObject targetObj = (GameObject) objTarget[j];
-                        if ((bool) (UnityEngine.Object) targetObj)
+                        GameObject targetObj = objTarget[j];
+                        if (targetObj)
                         {
                             targetObj.gameObject.SendMessage("Activate", SendMessageOptions.RequireReceiver);
                         }
@@ -119,8 +114,8 @@ public class Switch : MonoBehaviour
         int i = default(int);
         for (i = 0; i < objCollection.Length; i++)
         {
-            GameObject targetObj = (GameObject) objCollection[i];
-            if ((bool) (UnityEngine.Object) targetObj)
+            GameObject targetObj = objCollection[i];
+            if (targetObj)
             {
                 targetObj.SetActive(true);
                 if (sendActivateObj) targetObj.SendMessage("Activate", SendMessageOptions.DontRequireReceiver);
@@ -133,8 +128,8 @@ public class Switch : MonoBehaviour
         int i = default(int);
         for (i = 0; i < objCollection.Length; i++)
         {
-            GameObject targetObj = (GameObject) objCollection[i];
-            if ((bool) (UnityEngine.Object) targetObj)
+            GameObject targetObj = objCollection[i];
+            if (targetObj)
             {
                 if (sendDeactivateObj) targetObj.SendMessage("Deactivate", SendMessageOptions.DontRequireReceiver);
                 targetObj.SetActive(false);
