@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class SwarmScript : MonoBehaviour
@@ -116,7 +114,7 @@ public class SwarmScript : MonoBehaviour
         while (i < 1f)
         {
             i += Time.deltaTime * rate;
-            thisTransform.position = Vector3.Lerp(startPos, new Vector3(-61.985f, -38.5f, (float) 0), i);
+            thisTransform.position = Vector3.Lerp(startPos, new Vector3(-61.985f, -38.5f, 0f), i);
             if (!(i >= 1f)) yield return null;
         }
         SwarmAnim.Play("SwarmAnimationStart");
@@ -162,7 +160,7 @@ public class SwarmScript : MonoBehaviour
 
     public virtual void OnTriggerEnter2D(Collider2D trigger)
     {
-        if (trigger.CompareTag("Player")) linktoPlayerController.DoDamage((float) 100000, thisTransform.position, true, (float) 1, true, (float) 500);
+        if (trigger.CompareTag("Player")) linktoPlayerController.DoDamage(100000f, thisTransform.position, true, 1f, true, 500f);
     }
 
     public virtual void StartLightning()
@@ -178,7 +176,7 @@ public class SwarmScript : MonoBehaviour
         lightningFour.SendMessage("SetActive", true);
         lightningFive.SendMessage("SetActive", true);
         InvokeRepeating("ChangeTargetPosTransOne", 0.2f, 1f);
-        InvokeRepeating("ChangeTargetPosTransTwo", (float) 0, 0.5f);
+        InvokeRepeating("ChangeTargetPosTransTwo", 0f, 0.5f);
         InvokeRepeating("ChangeTargetPosTransThree", 0.5f, 2f);
         InvokeRepeating("ChangeTargetPosTransFour", 0.1f, 1.5f);
         InvokeRepeating("ChangeTargetPosTransFive", 0.3f, 0.5f);
@@ -217,7 +215,7 @@ public class SwarmScript : MonoBehaviour
             dir = dir.normalized;
             hits[0] = new RaycastHit2D();
             Physics2D.RaycastNonAlloc(thisTransform.position, dir.normalized, hits, dist, layerToTest);
-            if ((bool) hits[0]) trans.position = new Vector3(hits[0].point.x, hits[0].point.y, (float) (-10));
+            if (hits[0]) trans.position = new Vector3(hits[0].point.x, hits[0].point.y, -10f);
             yield return new WaitForSeconds(timing);
         }
     }
@@ -231,7 +229,7 @@ public class SwarmScript : MonoBehaviour
         dir = dir.normalized;
         hits[0] = new RaycastHit2D();
         Physics2D.RaycastNonAlloc(thisTransform.position, dir.normalized, hits, dist, layerToTest);
-        if ((bool) hits[0]) trans.position = new Vector3(hits[0].point.x, hits[0].point.y, (float) (-10));
+        if (hits[0]) trans.position = new Vector3(hits[0].point.x, hits[0].point.y, -10f);
     }
 
     public virtual System.Collections.IEnumerator ChangeTargetPos(float timing)
@@ -250,7 +248,7 @@ public class SwarmScript : MonoBehaviour
     public virtual Vector3 FindPointOnCircle()
     {
         float fi = UnityEngine.Random.Range(0, 360);
-        Vector3 relPos = new Vector3(Mathf.Cos(fi * 0.0174532924f), Mathf.Sin(fi * 0.0174532924f), (float) 0);
+        Vector3 relPos = new Vector3(Mathf.Cos(fi * 0.0174532924f), Mathf.Sin(fi * 0.0174532924f), 0f);
         return thisTransform.TransformPoint(relPos * dist);
     }
 
@@ -263,7 +261,7 @@ public class SwarmScript : MonoBehaviour
         dir = dir.normalized;
         hits[0] = new RaycastHit2D();
         Physics2D.RaycastNonAlloc(thisTransform.position, dir.normalized, hits, dist, layerToTest);
-        if ((bool) hits[0]) lightningTargetOne.position = new Vector3(hits[0].point.x, hits[0].point.y, (float) (-10));
+        if (hits[0]) lightningTargetOne.position = new Vector3(hits[0].point.x, hits[0].point.y, -10f);
     }
 
     public virtual void ChangeTargetPosTransTwo()
@@ -275,7 +273,7 @@ public class SwarmScript : MonoBehaviour
         dir = dir.normalized;
         hits[0] = new RaycastHit2D();
         Physics2D.RaycastNonAlloc(thisTransform.position, dir.normalized, hits, dist, layerToTest);
-        if ((bool) hits[0]) lightningTargetTwo.position = new Vector3(hits[0].point.x, hits[0].point.y, (float) (-10));
+        if (hits[0]) lightningTargetTwo.position = new Vector3(hits[0].point.x, hits[0].point.y, -10f);
     }
 
     public virtual void ChangeTargetPosTransThree()
@@ -287,7 +285,7 @@ public class SwarmScript : MonoBehaviour
         dir = dir.normalized;
         hits[0] = new RaycastHit2D();
         Physics2D.RaycastNonAlloc(thisTransform.position, dir.normalized, hits, dist, layerToTest);
-        if ((bool) hits[0]) lightningTargetThree.position = new Vector3(hits[0].point.x, hits[0].point.y, (float) (-10));
+        if (hits[0]) lightningTargetThree.position = new Vector3(hits[0].point.x, hits[0].point.y, -10f);
     }
 
     public virtual void ChangeTargetPosTransFour()
@@ -299,7 +297,7 @@ public class SwarmScript : MonoBehaviour
         dir = dir.normalized;
         hits[0] = new RaycastHit2D();
         Physics2D.RaycastNonAlloc(thisTransform.position, dir.normalized, hits, dist, layerToTest);
-        if ((bool) hits[0]) lightningTargetFour.position = new Vector3(hits[0].point.x, hits[0].point.y, (float) (-10));
+        if (hits[0]) lightningTargetFour.position = new Vector3(hits[0].point.x, hits[0].point.y, -10f);
     }
 
     public virtual void ChangeTargetPosTransFive()
@@ -311,7 +309,7 @@ public class SwarmScript : MonoBehaviour
         dir = dir.normalized;
         hits[0] = new RaycastHit2D();
         Physics2D.RaycastNonAlloc(thisTransform.position, dir.normalized, hits, dist, layerToTest);
-        if ((bool) hits[0]) lightningTargetFive.position = new Vector3(hits[0].point.x, hits[0].point.y, (float) (-10));
+        if (hits[0]) lightningTargetFive.position = new Vector3(hits[0].point.x, hits[0].point.y, -10f);
     }
 
     public virtual void TriggerParticleOne()
