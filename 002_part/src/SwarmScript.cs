@@ -248,7 +248,7 @@ public class SwarmScript : MonoBehaviour
     public virtual Vector3 FindPointOnCircle()
     {
         float fi = UnityEngine.Random.Range(0, 360);
-        Vector3 relPos = new Vector3(Mathf.Cos(fi * 0.0174532924f), Mathf.Sin(fi * 0.0174532924f), 0f);
+        Vector3 relPos = new Vector3(Mathf.Cos(fi * Mathf.Deg2Rad), Mathf.Sin(fi * Mathf.Deg2Rad), 0f);
         return thisTransform.TransformPoint(relPos * dist);
     }
 
