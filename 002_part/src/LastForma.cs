@@ -49,8 +49,8 @@ public class LastForma : MonoBehaviour {
 		linktoPlayerController = ((PlayerController)(GameObject.Find("Player").GetComponent("PlayerController")));
 		linktoEnemyScript.targetTrans = navPoints[0];
 		this.hitsCast = new RaycastHit2D[3];
-		this.setEyeColor(new Color(((float)40) / ((float)255), ((float)40) / ((float)255), ((float)40) / ((float)255)));
-		((Behaviour)(this.coll)).enabled = false;
+		this.setEyeColor(new Color(40f / 255f, 40f / 255f, 40f / 255f));
+		this.coll.enabled = false;
 		this.formaAura.enabled = false;
 	}
 	
@@ -58,9 +58,9 @@ public class LastForma : MonoBehaviour {
 		yield return StartCoroutine_Auto(StartUpSequence());
 		this.setEyeColorRight(new Color(1f, 1f, 1f));
 		this.formaAura.enabled = true;
-		yield return new WaitForSeconds(((float)1));
+		yield return new WaitForSeconds(1f);
 		SaveClass.SetInt("LastFormaWokeUp", 1);
-		((Behaviour)(this.coll)).enabled = true;
+		this.coll.enabled = true;
 		this.awake = true;
 		this.alerted = true;
 		this.smoke.SetActive(true);
@@ -70,40 +70,40 @@ public class LastForma : MonoBehaviour {
 	public virtual IEnumerator StartUpSequence () {
 		this.DoSparks();
 		this.setEyeColorRight(new Color(1f, 1f, 1f));
-		yield return new WaitForSeconds(((float)0.1f));
-		this.setEyeColorRight(new Color(((float)40) / ((float)255), ((float)40) / ((float)255), ((float)40) / ((float)255)));
-		yield return new WaitForSeconds(((float)0.1f));
+		yield return new WaitForSeconds(0.1f);
+		this.setEyeColorRight(new Color(40f / 255f, 40f / 255f, 40f / 255f));
+		yield return new WaitForSeconds(0.1f);
 		this.setEyeColorLeft(new Color(1f, 1f, 1f));
-		yield return new WaitForSeconds(((float)0.1f));
+		yield return new WaitForSeconds(0.1f);
 		this.setEyeColorRight(new Color(1f, 1f, 1f));
-		yield return new WaitForSeconds(((float)0.5f));
+		yield return new WaitForSeconds(0.5f);
 		this.DoSparks();
 		this.setEyeColorRight(new Color(1f, 1f, 1f));
-		yield return new WaitForSeconds(((float)0.1f));
-		this.setEyeColorRight(new Color(((float)40) / ((float)255), ((float)40) / ((float)255), ((float)40) / ((float)255)));
-		yield return new WaitForSeconds(((float)0.1f));
+		yield return new WaitForSeconds(0.1f);
+		this.setEyeColorRight(new Color(40f / 255f, 40f / 255f, 40f / 255f));
+		yield return new WaitForSeconds(0.1f);
 		this.setEyeColorLeft(new Color(1f, 1f, 1f));
-		yield return new WaitForSeconds(((float)0.1f));
+		yield return new WaitForSeconds(0.1f);
 		this.setEyeColorRight(new Color(1f, 1f, 1f));
 		StartCoroutine_Auto(EyeOffOneFrame());
-		yield return new WaitForSeconds(((float)0.1f));
-		this.setEyeColorRight(new Color(((float)40) / ((float)255), ((float)40) / ((float)255), ((float)40) / ((float)255)));
-		this.setEyeColorLeft(new Color(((float)40) / ((float)255), ((float)40) / ((float)255), ((float)40) / ((float)255)));
-		yield return new WaitForSeconds(((float)0.1f));
+		yield return new WaitForSeconds(0.1f);
+		this.setEyeColorRight(new Color(40f / 255f, 40f / 255f, 40f / 255f));
+		this.setEyeColorLeft(new Color(40f / 255f, 40f / 255f, 40f / 255f));
+		yield return new WaitForSeconds(0.1f);
 		this.setEyeColorRight(new Color(1f, 1f, 1f));
 		this.setEyeColorLeft(new Color(1f, 1f, 1f));
-		yield return new WaitForSeconds(((float)0.1f));
-		this.setEyeColorRight(new Color(((float)40) / ((float)255), ((float)40) / ((float)255), ((float)40) / ((float)255)));
-		yield return new WaitForSeconds(((float)0.1f));
+		yield return new WaitForSeconds(0.1f);
+		this.setEyeColorRight(new Color(40f / 255f, 40f / 255f, 40f / 255f));
+		yield return new WaitForSeconds(0.1f);
 		this.setEyeColorRight(new Color(1f, 1f, 1f));
-		this.setEyeColorLeft(new Color(((float)80) / ((float)255), ((float)80) / ((float)255), ((float)80) / ((float)255)));
+		this.setEyeColorLeft(new Color(80f / 255f, 80f / 255f, 80f / 255f));
 		StartCoroutine_Auto(EyeOffOneFrame());
-		yield return new WaitForSeconds(((float)0.1f));
+		yield return new WaitForSeconds(0.1f);
 		this.formaAura.enabled = true;
 	}
 	
 	public virtual IEnumerator SpecialEffects () {
-		yield return new WaitForSeconds(UnityEngine.Random.Range(((float)1), ((float)4)));
+		yield return new WaitForSeconds(UnityEngine.Random.Range(1f, 4f));
 		int	rnd = UnityEngine.Random.Range(0, 6);
 		if (rnd==0) StartCoroutine_Auto(EyeOffOneFrame());
 		if (rnd==1) StartCoroutine_Auto(DoMoreSparks());
@@ -128,23 +128,23 @@ public class LastForma : MonoBehaviour {
 	
 	public virtual IEnumerator EyeOffOneFrame () {
 		this.formaAura.enabled = false;
-		yield return new WaitForSeconds(((float)0.1f));
+		yield return new WaitForSeconds(0.1f);
 		this.formaAura.enabled = true;
 	}
 	
 	public virtual IEnumerator EyeOffTwoFrames () {
 		this.formaAura.enabled = false;
-		yield return new WaitForSeconds(((float)0.1f));
+		yield return new WaitForSeconds(0.1f);
 		this.formaAura.enabled = true;
-		yield return new WaitForSeconds(((float)0.1f));
+		yield return new WaitForSeconds(0.1f);
 		this.formaAura.enabled = false;
-		yield return new WaitForSeconds(((float)0.1f));
+		yield return new WaitForSeconds(0.1f);
 		this.formaAura.enabled = true;
 	}
 	
 	public virtual IEnumerator EyeOffOneTime () {
 		this.formaAura.enabled = false;
-		yield return new WaitForSeconds(UnityEngine.Random.Range(((float)1), ((float)3)));
+		yield return new WaitForSeconds(UnityEngine.Random.Range(1f, 3f));
 		this.formaAura.enabled = true;
 	}
 	
@@ -154,7 +154,7 @@ public class LastForma : MonoBehaviour {
 	
 	public virtual IEnumerator DoMoreSparks () {
 		this.sparks.Play();
-		yield return new WaitForSeconds(((float)0.2f));
+		yield return new WaitForSeconds(0.2f);
 		this.sparks.Play();
 	}
 	
@@ -170,14 +170,14 @@ public class LastForma : MonoBehaviour {
 	}
 	
 	public virtual IEnumerator NoNo () {
-		((Behaviour)(this.coll)).enabled = false;
+		this.coll.enabled = false;
 		this.nonoState = true;
-		yield return new WaitForSeconds(((float)0.1f));
+		yield return new WaitForSeconds(0.1f);
 		this.anim.Play("nono");
-		yield return new WaitForSeconds(((float)1.5f));
+		yield return new WaitForSeconds(1.5f);
 		this.alerted = false;
-		yield return new WaitForSeconds(((float)3));
-		((Behaviour)(this.coll)).enabled = true;
+		yield return new WaitForSeconds(3f);
+		this.coll.enabled = true;
 		this.nonoState = false;
 		this.alerted = false;
 	}
@@ -187,7 +187,7 @@ public class LastForma : MonoBehaviour {
 		this.relativeForce = this.linktoEnemyScript.thisTransform.TransformDirection(Vector3.forward);
 		if (this.awake && !(this.alerted)) this.CheckPoint();
 		if (this.awake && !(this.alerted) && !(this.nonoState)) this.CheckDist();
-		if (this.awake && this.alerted && !(this.nonoState) && !(((float)this.linktoEnemyScript.CheckDistancePlayer()) <= ((float)3.5f)))
+		if (this.awake && this.alerted && !(this.nonoState) && !(this.linktoEnemyScript.CheckDistancePlayer() <= 3.5f))
 		{
 			this.moveSpeed = this.normalSpeed;
 			this.maxVelocity = this.maxNormalSpeed;
@@ -213,11 +213,11 @@ public class LastForma : MonoBehaviour {
 	}
 	
 	public virtual void CheckDist () {
-		if (!(this.linktoEnemyScript.CheckDistancePlayer() >= ((int)5))) this.alerted = true;
+		if (!(this.linktoEnemyScript.CheckDistancePlayer() >= 5)) this.alerted = true;
 	}
 	
 	public virtual void CheckPoint () {
-		if (!(((float)this.linktoEnemyScript.CheckDistance()) > this.navPointDistance))
+		if (!(this.linktoEnemyScript.CheckDistance() > this.navPointDistance))
 		{
 			if (this.dirBack) this.navPointNumber--; else this.navPointNumber++;
 			if (this.navPointNumber==this.navPoints.Length)
@@ -243,7 +243,7 @@ public class LastForma : MonoBehaviour {
 	public virtual void CheckVel () {
 		this.v = this.linktoEnemyScript.thisRigidbody.velocity;
 		this.vMagnitude = this.v.magnitude;
-		if (!(((float)this.v.sqrMagnitude) <= ((float)this.maxVelocity*this.maxVelocity))) this.linktoEnemyScript.thisRigidbody.velocity = this.v.normalized*this.maxVelocity;
+		if (!(this.v.sqrMagnitude <= this.maxVelocity*this.maxVelocity)) this.linktoEnemyScript.thisRigidbody.velocity = this.v.normalized*this.maxVelocity;
 	}
 	
 	public virtual void setEyeColor (Color newColor) {
@@ -263,12 +263,12 @@ public class LastForma : MonoBehaviour {
 		float	rate = 1f/timer;
 		float	i = default(float);
 		if (curStart) startColor = this.formaEyeLeftRenderer.material.GetColor("_TintColor");
-		while (!(i >= ((float)1)))
+		while (!(i >= 1f))
 		{
 			i += Time.deltaTime*rate;
 			this.formaEyeLeftRenderer.material.SetColor("_TintColor", Color.Lerp(startColor, endColor, i));
 			this.formaEyeRightRenderer.material.SetColor("_TintColor", Color.Lerp(startColor, endColor, i));
-			if (!(i >= ((float)1))) yield return null;
+			if (!(i >= 1f)) yield return null;
 		}
 	}
 }
