@@ -12,7 +12,7 @@ public class LavaBallLauncher : MonoBehaviour {
 	}
 	
 	public virtual void OnSpawned () {
-		this.thisTransform.eulerAngles = new Vector3(((float)270), ((float)0), ((float)0));
+		this.thisTransform.eulerAngles = new Vector3(270f, 0f, 0f);
 		Invoke("Shoot", 3.9f);
 	}
 	

@@ -17,7 +17,7 @@ public class LavaCola : MonoBehaviour {
 	
 	public virtual void Start () {
 		this.startPos = this.lavaTransform.position;
-		this.endPos = this.lavaTransform.TransformPoint(((float)0), this.endDistance, ((float)0));
+		this.endPos = this.lavaTransform.TransformPoint(0f, this.endDistance, 0f);
 		if (this.startOpen) this.Opened();
 	}
 	
@@ -72,11 +72,11 @@ public class LavaCola : MonoBehaviour {
 	public virtual IEnumerator DoorLerp (Vector3 start, Vector3 end, float time) {
 		float	i = 0;
 		float	rate = 1f/time;
-		while (!(i >= ((float)1)))
+		while (!(i >= 1f))
 		{
 			i += Time.deltaTime*rate;
 			this.lavaTransform.position = Vector3.Lerp(start, end, i);
-			if (!(i >= ((float)1))) yield return null;
+			if (!(i >= 1f)) yield return null;
 		}
 	}
 	

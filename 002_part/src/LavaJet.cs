@@ -106,7 +106,7 @@ public class LavaJet : MonoBehaviour {
 				}
 			}
 		}
-		if (!(((float)target.position.y) > (thisTransform.position.y - .5f)) && atBottom == false) {
+		if (!(target.position.y > (thisTransform.position.y - .5f)) && atBottom == false) {
 			targetRigid.velocity = new Vector2 (0, 0);
 			target.position = thisTransform.position;
 			atBottom = true;
