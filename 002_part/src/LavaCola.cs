@@ -50,12 +50,11 @@ public class LavaCola : MonoBehaviour {
 	}
 	
 	public virtual void ChangeDirection () {
-		bool	trueValue = true;
 		StopAllCoroutines();
 		this.particleUp.Play();
 		this.lavaColumnParticle.Play();
 		bool	wasOpening = this.opening;
-		if (wasOpening == trueValue)
+		if (wasOpening == true)
 		{
 			this.opening = false;
 			this.StartCoroutine_Auto(ActivateParticleDown());

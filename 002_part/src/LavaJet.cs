@@ -65,8 +65,7 @@ public class LavaJet : MonoBehaviour {
 	}
 	
 	public virtual void FixedUpdate () {
-		bool	trueValue = true;
-		if (atBottom == trueValue)
+		if (atBottom == true)
 		{
 			this.downTimeProg += 1;
 			if (downTimeProg == downTime)
@@ -76,7 +75,7 @@ public class LavaJet : MonoBehaviour {
 				this.GoUp();
 			}
 		}
-		if (atTop == trueValue)
+		if (atTop == true)
 		{
 			this.upTimeProg += 1;
 			if (upTimeProg == upTime)
