@@ -99,8 +99,7 @@ public class LavaJet : MonoBehaviour {
 				else if (hit.tag == "PlayerBomb") {
 					hit.SendMessage ("ExplodeLava", SendMessageOptions.DontRequireReceiver);
 				} else if (((Collider2D)_hits [i].GetComponent (typeof(Collider2D))).GetComponent (typeof(EnemyScript))) {
-					EnemyScript enemyscript = null;
-					enemyscript = ((EnemyScript)((Collider2D)_hits [i].GetComponent (typeof(Collider2D))).GetComponent (typeof(EnemyScript)));
+					EnemyScript enemyscript = ((EnemyScript)((Collider2D)_hits [i].GetComponent (typeof(Collider2D))).GetComponent (typeof(EnemyScript)));
 					enemyscript.DoDamage (playerDamage, thisTransform.position, playerStun, playerStunTime, playerFling, playerFlingForce, 5);
 				}
 			}

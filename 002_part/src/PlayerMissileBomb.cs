@@ -72,8 +72,7 @@ public class PlayerMissileBomb : MonoBehaviour {
 			}
 			
 			if(h) if(((Collider)h.GetComponent(typeof(Collider))).GetComponent(typeof(EnemyScript))){
-				EnemyScript eScript = null;
-				eScript = (EnemyScript)((Collider)h.GetComponent(typeof(Collider))).GetComponent(typeof(EnemyScript));
+				EnemyScript eScript = (EnemyScript)((Collider)h.GetComponent(typeof(Collider))).GetComponent(typeof(EnemyScript));
 				eScript.DoDamage(2,thisTransform.position,true,60,true,1000,2);
 			} else {
 				((Collider)h.GetComponent(typeof(Collider))).gameObject.SendMessage("DoDamage",2, SendMessageOptions.DontRequireReceiver);
