@@ -73,11 +73,11 @@ public class SentinelMissileBehaviour : MonoBehaviour
 
 		if(searchTarget)
 			{
-				targetTrans = (Transform)searchTarget.transform;
+				targetTrans = searchTarget.transform;
 			}
 
 		missilerigid = (Rigidbody2D)GetComponent(typeof(Rigidbody2D));
-		thisTransform = (Transform)transform;
+		thisTransform = transform;
 		linktoPlayerController = (PlayerController)targetTrans.GetComponent("PlayerController");
 
 
