@@ -79,8 +79,7 @@ public class PowerUp : MonoBehaviour
 
 	public virtual void AssignParticle()
 	{
-		var switchExpr = powerName;
-		switch(switchExpr)
+		switch(powerName)
 		{
 		case "Shield":
 			particleNumber = 4;
@@ -115,8 +114,7 @@ public class PowerUp : MonoBehaviour
 	public virtual void UnlockTrophy()
 	{
 		int trophyNum = default(int);
-		var switchExpr = powerName;
-		switch(switchExpr)
+		switch(powerName)
 		{
 		case "Shield":
 			trophyNum = 15;
