@@ -58,7 +58,7 @@ public class ScreamerEnemy : MonoBehaviour
 		xDiffOne = rayOrigin.position.x - hitPointTempOne.x;
 		yDiffOne = rayOrigin.position.y - hitPointTempOne.y;
 		Quaternion rotation = colliderOne.rotation;
-		rotation.eulerAngles = new Vector3 (0, 0, -Mathf.Atan2(xDiffOne,yDiffOne)*57.29578f);
+		rotation.eulerAngles = new Vector3 (0, 0, -Mathf.Atan2(xDiffOne,yDiffOne)*Mathf.Rad2Deg);
 		colliderOne.rotation = rotation;
 		Vector2 size = new Vector2 (collSize, Vector3.Distance (rayOrigin.position, hitPointTempOne));
 		colliderOneColl.size = size;}

@@ -169,12 +169,12 @@ public class SentinelMove : MonoBehaviour
             xDiffTwo = startRopeTwo.position.x - endRopeTwo.x; //Rope difference.
             yDiffTwo = startRopeTwo.position.y - endRopeTwo.y;
 
-            Vector3 curRotOne = new Vector3(0, 0, -Mathf.Atan2((float)xDiffOne, (float)yDiffOne) * 57.29578f); //Get that rotation.
+            Vector3 curRotOne = new Vector3(0, 0, -Mathf.Atan2((float)xDiffOne, (float)yDiffOne) * Mathf.Rad2Deg); //Get that rotation.
             Quaternion rotOne = colliderOne.rotation;
             rotOne.eulerAngles = curRotOne;
             colliderOne.rotation = rotOne;
 
-            Vector3 curRotTwo = new Vector3(0, 0, -Mathf.Atan2((float)xDiffTwo, (float)yDiffTwo) * 57.29578f); //Get that rotation.
+            Vector3 curRotTwo = new Vector3(0, 0, -Mathf.Atan2((float)xDiffTwo, (float)yDiffTwo) * Mathf.Rad2Deg); //Get that rotation.
             Quaternion rotTwo = colliderTwo.rotation;
             rotTwo.eulerAngles = curRotTwo;
             colliderTwo.rotation = rotTwo;
