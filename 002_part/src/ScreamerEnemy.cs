@@ -48,7 +48,7 @@ public class ScreamerEnemy : MonoBehaviour
 
 
 
-		int x = Physics2D.RaycastNonAlloc (rayOrigin.position, linktoEnemyScript.thisTransform.up, hits, 100 , layerToTest);
+		int hitsCount = Physics2D.RaycastNonAlloc (rayOrigin.position, linktoEnemyScript.thisTransform.up, hits, 100 , layerToTest);
 		if (hits != null) {
 			hitPointTempOne = hits[0].point;
 		}
