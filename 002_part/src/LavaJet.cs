@@ -65,8 +65,7 @@ public class LavaJet : MonoBehaviour {
 	}
 	
 	public virtual void FixedUpdate () {
-		bool	trueValue = true;
-		if (atBottom == trueValue)
+		if (atBottom == true)
 		{
 			this.downTimeProg += 1;
 			if (downTimeProg == downTime)
@@ -76,7 +75,7 @@ public class LavaJet : MonoBehaviour {
 				this.GoUp();
 			}
 		}
-		if (atTop == trueValue)
+		if (atTop == true)
 		{
 			this.upTimeProg += 1;
 			if (upTimeProg == upTime)
@@ -100,13 +99,12 @@ public class LavaJet : MonoBehaviour {
 				else if (hit.tag == "PlayerBomb") {
 					hit.SendMessage ("ExplodeLava", SendMessageOptions.DontRequireReceiver);
 				} else if (((Collider2D)_hits [i].GetComponent (typeof(Collider2D))).GetComponent (typeof(EnemyScript))) {
-					EnemyScript enemyscript = null;
-					enemyscript = ((EnemyScript)((Collider2D)_hits [i].GetComponent (typeof(Collider2D))).GetComponent (typeof(EnemyScript)));
+					EnemyScript enemyscript = ((EnemyScript)((Collider2D)_hits [i].GetComponent (typeof(Collider2D))).GetComponent (typeof(EnemyScript)));
 					enemyscript.DoDamage (playerDamage, thisTransform.position, playerStun, playerStunTime, playerFling, playerFlingForce, 5);
 				}
 			}
 		}
-		if (!(((float)target.position.y) > (thisTransform.position.y - .5f)) && atBottom == false) {
+		if (!(target.position.y > (thisTransform.position.y - .5f)) && atBottom == false) {
 			targetRigid.velocity = new Vector2 (0, 0);
 			target.position = thisTransform.position;
 			atBottom = true;
