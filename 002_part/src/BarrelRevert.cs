@@ -6,7 +6,7 @@ public class BarrelRevert : UnityEngine.MonoBehaviour
 	public PlayerController linktoPlayerController = null;
 	public UnityEngine.Transform thisTransform = null;
 	public BarrelRevert() {}
-	public virtual void Awake() => thisTransform = (UnityEngine.Transform)((UnityEngine.Component)this).GetComponent(typeof(UnityEngine.Transform));
+	public virtual void Awake() => thisTransform = (UnityEngine.Transform)GetComponent(typeof(UnityEngine.Transform));
 	public virtual void Start() => linktoPlayerController = (PlayerController)UnityEngine.GameObject.Find("Player").GetComponent("PlayerController");
 	public virtual void OnTriggerEnter2D()
 	{

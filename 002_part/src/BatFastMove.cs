@@ -32,9 +32,9 @@ public class BatFastMove : UnityEngine.MonoBehaviour
 	
 	public virtual System.Collections.IEnumerator Enter()
 	{
-		((UnityEngine.Rigidbody2D)((UnityEngine.Component)this).GetComponent(typeof(UnityEngine.Rigidbody2D))).gravityScale = 7;
+		((UnityEngine.Rigidbody2D)GetComponent(typeof(UnityEngine.Rigidbody2D))).gravityScale = 7;
 		yield return new UnityEngine.WaitForSeconds(0.5f);
-		((UnityEngine.Rigidbody2D)((UnityEngine.Component)this).GetComponent(typeof(UnityEngine.Rigidbody2D))).gravityScale = 0;
+		((UnityEngine.Rigidbody2D)GetComponent(typeof(UnityEngine.Rigidbody2D))).gravityScale = 0;
 		firstSpawn = false;
 		((UnityEngine.Collider2D)col.GetComponent(typeof(UnityEngine.Collider2D))).enabled = true;
 		Activate();
