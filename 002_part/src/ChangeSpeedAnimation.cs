@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class ChangeSpeedAnimation : MonoBehaviour
@@ -11,17 +10,9 @@ public class ChangeSpeedAnimation : MonoBehaviour
 
 	public virtual void Start()
 	{
-		System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(this.anim);
-		while (enumerator.MoveNext())
+		foreach (AnimationState animationState in this.anim)
 		{
-			object item = enumerator.Current;
-			if (!(item is AnimationState))
-			{
-				item = Boo.Lang.Runtime.RuntimeServices.Coerce(item, typeof(AnimationState));
-			}
-			AnimationState animationState = (AnimationState)item;
 			animationState.speed = this.vel;
-			UnityRuntimeServices.Update(enumerator, animationState);
 		}
 	}
 
