@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class CheckPoint : MonoBehaviour
@@ -15,7 +14,7 @@ public class CheckPoint : MonoBehaviour
 
 	public virtual void Start()
 	{
-		this.linkToPlayerController = (PlayerController)(object)UnityEngine.GameObject.Find("Player").GetComponent("PlayerController");
+		this.linkToPlayerController = (PlayerController)UnityEngine.GameObject.Find("Player").GetComponent("PlayerController");
 	}
 
 	public virtual void OnTriggerEnter2D(Collider2D trigger)

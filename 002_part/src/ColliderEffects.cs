@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class ColliderEffects : MonoBehaviour
@@ -17,7 +16,7 @@ public class ColliderEffects : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		this.thisRigidbody = (Rigidbody2D)(object)this.GetComponent(typeof(Rigidbody2D));
+		this.thisRigidbody = (Rigidbody2D)this.GetComponent(typeof(Rigidbody2D));
 		this.thisTransform = this.transform;
 	}
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class ColliderEffectsWithCallback : MonoBehaviour
@@ -18,7 +17,7 @@ public class ColliderEffectsWithCallback : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		this.thisRigidbody = (Rigidbody)(object)this.GetComponent(typeof(Rigidbody));
+		this.thisRigidbody = (Rigidbody)this.GetComponent(typeof(Rigidbody));
 		this.thisTransform = this.transform;
 	}
 
