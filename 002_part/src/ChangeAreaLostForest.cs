@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class ChangeAreaLostForest : MonoBehaviour
@@ -24,20 +23,20 @@ public class ChangeAreaLostForest : MonoBehaviour
 
 	public virtual void Start()
 	{
-		if ((UnityEngine.Object)this.GetComponent(typeof(StateSaver)))
+		if (this.GetComponent(typeof(StateSaver)))
 		{
-			this.linkToStateSaver = (StateSaver)(object)this.transform.GetComponent(typeof(StateSaver));
+			this.linkToStateSaver = (StateSaver)this.transform.GetComponent(typeof(StateSaver));
 		}
-		this.linkToPlayerScript = (PlayerController)(object)UnityEngine.GameObject.Find("Player").GetComponent("PlayerController");
+		this.linkToPlayerScript = (PlayerController)UnityEngine.GameObject.Find("Player").GetComponent("PlayerController");
 		this.cameraObj = UnityEngine.GameObject.Find("mainCamera");
-		this.linkToCameraScript = (CameraScript)(object)this.cameraObj.transform.GetComponent("CameraScript");
+		this.linkToCameraScript = (CameraScript)this.cameraObj.transform.GetComponent("CameraScript");
 	}
 
 	public virtual IEnumerator OnTriggerEnter2D(Collider2D trigger)
 	{
 		if (trigger.CompareTag("Player"))
 		{
-			if ((UnityEngine.Object)this.linkToLostForestManager)
+			if (this.linkToLostForestManager)
 			{
 				this.linkToLostForestManager.ChangeRoom(this.xRoadExit);
 				this.spawnPointNumber = this.linkToLostForestManager.spawnPoint;
@@ -47,7 +46,7 @@ public class ChangeAreaLostForest : MonoBehaviour
 			this.linkToCameraScript.sceneStart = false;
 			this.linkToCameraScript.SendMessage("CloseCamera");
 			yield return new UnityEngine.WaitForSeconds(0.8f);
-			if ((UnityEngine.Object)this.linkToLostForestManager)
+			if (this.linkToLostForestManager)
 			{
 				this.linkToLostForestManager.NewEnter(this.xRoadExit);
 			}
