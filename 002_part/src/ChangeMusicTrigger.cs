@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class ChangeMusicTrigger : MonoBehaviour
@@ -30,8 +29,8 @@ public class ChangeMusicTrigger : MonoBehaviour
 
 	public virtual void Start()
 	{
-		this.linkToMusicScript = (MusicScript)(object)UnityEngine.GameObject.Find("BackgroundMusic(Clone)").GetComponent("MusicScript");
-		this.musicSource = (AudioSource)(object)UnityEngine.GameObject.Find("BackgroundMusic(Clone)").GetComponent("AudioSource");
+		this.linkToMusicScript = (MusicScript)UnityEngine.GameObject.Find("BackgroundMusic(Clone)").GetComponent("MusicScript");
+		this.musicSource = (AudioSource)UnityEngine.GameObject.Find("BackgroundMusic(Clone)").GetComponent("AudioSource");
 		if (this.disableAfterOneFrame)
 		{
 			this.Invoke("Disable", 0.5f);
@@ -49,7 +48,7 @@ public class ChangeMusicTrigger : MonoBehaviour
 		{
 			if (this.changeTrack)
 			{
-				if ((UnityEngine.Object)this.musicSource.clip != (UnityEngine.Object)this.track)
+				if (this.musicSource.clip != this.track)
 				{
 					this.StartCoroutine_Auto(this.linkToMusicScript.FadeOutMusicTime(this.delay));
 					yield return new UnityEngine.WaitForSeconds(this.delay);
