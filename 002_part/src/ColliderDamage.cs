@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class ColliderDamage : MonoBehaviour
@@ -37,8 +36,8 @@ public class ColliderDamage : MonoBehaviour
 	public virtual void Start()
 	{
 		this.thisTransform = this.transform;
-		this.linktoPlayerController = (PlayerController)(object)UnityEngine.GameObject.Find("Player").GetComponent("PlayerController");
-		if ((UnityEngine.Object)this.linktoLightning)
+		this.linktoPlayerController = (PlayerController)UnityEngine.GameObject.Find("Player").GetComponent("PlayerController");
+		if (this.linktoLightning)
 		{
 			this.linktoLightning.SetActive(false);
 			this.linktoLightning.enabled = false;
@@ -57,14 +56,14 @@ public class ColliderDamage : MonoBehaviour
 		}
 		if (this.damageEnemy)
 		{
-			if ((UnityEngine.Object)(EnemyScript)(object)collision.collider.GetComponent(typeof(EnemyScript)))
+			if ((EnemyScript)collision.collider.GetComponent(typeof(EnemyScript)))
 			{
-				((EnemyScript)(object)collision.collider.GetComponent(typeof(EnemyScript))).DoDamage(this.playerDamage, this.thisTransform.position, this.playerStun, this.playerStunTime, this.playerFling, this.playerFlingForce, 5);
+				((EnemyScript)collision.collider.GetComponent(typeof(EnemyScript))).DoDamage(this.playerDamage, this.thisTransform.position, this.playerStun, this.playerStunTime, this.playerFling, this.playerFlingForce, 5);
 			}
 		}
 		ContactPoint2D[] contacts = collision.contacts;
 		int i = 0;
-		int length = Extensions.get_length(contacts);
+		int length = contacts.Length;
 		while (i < length)
 		{
 			ContactPoint2D contactPoint = contacts[i];
@@ -75,7 +74,7 @@ public class ColliderDamage : MonoBehaviour
 
 	public virtual void SpawnParticle(Vector2 pos)
 	{
-		if ((UnityEngine.Object)this.collisionParticle)
+		if (this.collisionParticle)
 		{
 			PoolManager.Pools[this.effectsPool].Spawn(this.collisionParticle, new Vector3(pos.x, pos.y, -1f), Quaternion.identity);
 		}
