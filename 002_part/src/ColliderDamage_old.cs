@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class ColliderDamage_old : MonoBehaviour
@@ -29,7 +27,7 @@ public class ColliderDamage_old : MonoBehaviour
 	public virtual void Start()
 	{
 		this.thisTransform = this.transform;
-		this.linktoPlayerController = (PlayerController)(object)GameObject.FindWithTag("Player").GetComponent("PlayerController");
+		this.linktoPlayerController = (PlayerController)GameObject.FindWithTag("Player").GetComponent("PlayerController");
 	}
 
 	public virtual void OnCollisionEnter(Collision collision)
@@ -42,10 +40,10 @@ public class ColliderDamage_old : MonoBehaviour
 				this.linktoPlayerController.Block(this.playerBlock);
 			}
 		}
-		if ((UnityEngine.Object)(EnemyScript)(object)collision.gameObject.GetComponent(typeof(EnemyScript)) && this.damageEnemy)
+		if ((EnemyScript)collision.gameObject.GetComponent(typeof(EnemyScript)) && this.damageEnemy)
 		{
 			EnemyScript enemyScript = null;
-			enemyScript = (EnemyScript)(object)collision.collider.GetComponent(typeof(EnemyScript));
+			enemyScript = (EnemyScript)collision.collider.GetComponent(typeof(EnemyScript));
 			enemyScript.DoDamage(this.playerDamage, this.thisTransform.position, this.playerStun, this.playerStunTime, this.playerFling, this.playerFlingForce, this.damageType);
 		}
 	}
