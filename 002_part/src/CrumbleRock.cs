@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class CrumbleRock : MonoBehaviour
@@ -34,7 +32,7 @@ public class CrumbleRock : MonoBehaviour
 	public virtual void Awake()
 	{
 		this.levelName = UnityEngine.Application.loadedLevelName.Replace("night", string.Empty);
-		if (SaveClass.Check(RuntimeServices.op_Addition(this.levelName, this.gameObject.transform.name)))
+		if (SaveClass.Check(this.levelName + this.gameObject.transform.name))
 		{
 			UnityEngine.Object.Destroy(this.gameObject);
 		}
@@ -42,15 +40,15 @@ public class CrumbleRock : MonoBehaviour
 
 	public virtual void Destroy()
 	{
-		if ((UnityEngine.Object)this.destroyParticle)
+		if (this.destroyParticle)
 		{
 			PoolManager.Pools["CrumbleRockPool"].Spawn(this.destroyParticle, this.transformCenter.position, this.transformCenter.rotation);
 		}
-		if ((UnityEngine.Object)this.destroyAudio)
+		if (this.destroyAudio)
 		{
 			PoolManager.Pools["CrumbleRockPool"].Spawn(this.destroyAudio, this.transformCenter.position, this.transformCenter.rotation);
 		}
-		SaveClass.SetInt(RuntimeServices.op_Addition(this.levelName, this.gameObject.transform.name), 1);
+		SaveClass.SetInt(this.levelName + this.gameObject.transform.name, 1);
 		UnityEngine.Object.Destroy(this.gameObject);
 	}
 
