@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class CrystalBeast : MonoBehaviour
@@ -44,7 +43,7 @@ public class CrystalBeast : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		Physics2D.IgnoreCollision((Collider2D)(object)this.spline.GetComponent(typeof(Collider2D)), this.thisCollider);
+		Physics2D.IgnoreCollision((Collider2D)this.spline.GetComponent(typeof(Collider2D)), this.thisCollider);
 	}
 
 	public virtual void Start()
@@ -112,15 +111,15 @@ public class CrystalBeast : MonoBehaviour
 	public virtual void Shoot()
 	{
 		this.shotSound.Play();
-		int num = 0;
-		int length = Extensions.get_length(this.shootPoint);
-		while (num < length)
+		int i = 0;
+		int length = this.shootPoint.Length;
+		while (i < length)
 		{
-			if ((UnityEngine.Object)this.shootPoint[num])
+			if (this.shootPoint[i])
 			{
-				PoolManager.Pools["CrystalPool"].Spawn(this.shotObj, this.shootPoint[num].position, this.shootPoint[num].rotation);
+				PoolManager.Pools["CrystalPool"].Spawn(this.shotObj, this.shootPoint[i].position, this.shootPoint[i].rotation);
 			}
-			num++;
+			i++;
 		}
 	}
 
