@@ -14,7 +14,7 @@ public class ChangeArea : MonoBehaviour
 
 	public virtual void Start()
 	{
-		if ((bool)(StateSaver)transform.GetComponent(typeof(StateSaver)))
+		if ((StateSaver)transform.GetComponent(typeof(StateSaver)))
 		{
 			linkToStateSaver = (StateSaver)transform.GetComponent(typeof(StateSaver));
 		}
@@ -29,7 +29,7 @@ public class ChangeArea : MonoBehaviour
 		{
 			CheckNight();
 			CheckPaguStage();
-			if ((bool)linkToStateSaver)
+			if (linkToStateSaver)
 			{
 				linkToStateSaver.SaveState(1);
 			}
@@ -44,7 +44,7 @@ public class ChangeArea : MonoBehaviour
 
 	public virtual void CheckPaguStage()
 	{
-		if (levelToLoad == "2_HUB_B" && (int)SaveClass.GetInt("paguStage") == 0)
+		if (levelToLoad == "2_HUB_B" && SaveClass.GetInt("paguStage") == 0)
 		{
 			GameClass.paguStage = 1;
 			SaveClass.SetInt("paguStage", 1);
