@@ -74,7 +74,7 @@ public class CameraScript : MonoBehaviour
 		startTarget = player.transform;
 		thisTransform.position = new Vector3(startTarget.position.x, startTarget.position.y, -65f);
 		thisTransform.eulerAngles = new Vector3(0f, 0f, 0f);
-		switch ((int)SaveClass.GetInt("NewStart"))
+		switch (SaveClass.GetInt("NewStart"))
 		{
 		case 0:
 			fadeOut.SendMessage("Hide");
