@@ -232,8 +232,7 @@ public class BossScript : MonoBehaviour
     }
 
 	public float CheckDistance(){
-    	float distance = Vector3.Distance(targetTrans.position,transform.position);
-    	return distance;
+    	return Vector3.Distance(targetTrans.position,transform.position);
 	}
     
     public void  attackNormal (){
