@@ -16,10 +16,9 @@ public class ClawBot : MonoBehaviour
 	// Use this for initialization
 	public virtual void Start ()
 	{
-		var tempZ = 2;
-		Vector3 _temp = linktoEnemyScript.thisTransform.position;
-		_temp.z = tempZ;
-		linktoEnemyScript.thisTransform.position = _temp;
+		Vector3 pos = linktoEnemyScript.thisTransform.position;
+		pos.z = 2;
+		linktoEnemyScript.thisTransform.position = pos;
 	}
 
 	// Update is called once per frame
