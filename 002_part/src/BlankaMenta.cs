@@ -77,15 +77,13 @@ public class BlankaMenta : MonoBehaviour
 		linktoPlayerController = (PlayerController)GameObject.Find("Player").GetComponent("PlayerController");
 
 		if (faceLeft) {
-			var tempY = 0;
-			Vector3 _temp = thisTransform.eulerAngles;
-			_temp.y = tempY;
-			thisTransform.eulerAngles = _temp;
+			Vector3 angles = thisTransform.eulerAngles;
+			angles.y = 0;
+			thisTransform.eulerAngles = angles;
 		} else {
-			var tempY = 180;
-			Vector3 _temp = thisTransform.eulerAngles;
-			_temp.y = tempY;
-			thisTransform.eulerAngles = _temp;
+			Vector3 angles = thisTransform.eulerAngles;
+			angles.y = 180;
+			thisTransform.eulerAngles = angles;
 		}
 		canFollowAttack = true;
 		canTurn = true;
@@ -169,10 +167,9 @@ public class BlankaMenta : MonoBehaviour
 			yield return StartCoroutine (Rotate (360, 77f/30));		//Faccio girare verso destra
 			
 			stopRotation = false;
-			var tempY = 360;
-			Vector3 _temp = thisTransform.eulerAngles;
-			_temp.y = tempY;
-			thisTransform.eulerAngles = _temp;
+			Vector3 angles = thisTransform.eulerAngles;
+			angles.y = 360;
+			thisTransform.eulerAngles = angles;
 			faceLeft = true;
 			inTurn = false;
 			canTurn = true;
@@ -180,10 +177,9 @@ public class BlankaMenta : MonoBehaviour
 			yield return StartCoroutine (Rotate (180, 77f/30));
 			
 			stopRotation = false;
-			var tempY = 180;
-			Vector3 _temp = thisTransform.eulerAngles;
-			_temp.y = tempY;
-			thisTransform.eulerAngles = _temp;
+			Vector3 angles = thisTransform.eulerAngles;
+			angles.y = 180;
+			thisTransform.eulerAngles = angles;
 			faceLeft = false;
 			inTurn = false;
 			canTurn = true;
@@ -198,10 +194,9 @@ public class BlankaMenta : MonoBehaviour
 		while (i < 1) {
 			i += Time.deltaTime * rate;
 			if (!stopRotation) {
-				var tempY = Mathf.LerpAngle (curAngle, endAngle, i);
-				Vector3 _temp = thisTransform.eulerAngles;
-				_temp.y = tempY;
-				thisTransform.eulerAngles = _temp;
+				Vector3 angles = thisTransform.eulerAngles;
+				angles.y = Mathf.LerpAngle (curAngle, endAngle, i);
+				thisTransform.eulerAngles = angles;
 			}
 			if (i >= 1)
 				break;
