@@ -33,15 +33,13 @@ public class DoorRotate : MonoBehaviour {
 			linkToStateSaver=(StateSaver)transform.GetComponent(typeof(StateSaver));
 			if(linkToStateSaver.state==1){
 				if(negative){
-					float _yrot=360-anglesToRotate;
-					Vector3 trans1=trans.eulerAngles;
-					trans1.z=_yrot;
-					trans.eulerAngles=trans1;
+					Vector3 angles=trans.eulerAngles;
+					angles.z=360-anglesToRotate;
+					trans.eulerAngles=angles;
 				} else {
-					float _yrot1 =anglesToRotate ;
-					Vector3 trans2 =trans.eulerAngles;
-					trans2.z=_yrot1;
-					trans.eulerAngles=trans2;
+					Vector3 angles=trans.eulerAngles;
+					angles.z=anglesToRotate;
+					trans.eulerAngles=angles;
 				}
 
 				if(glowRed && glowGreen){
