@@ -9,8 +9,7 @@ public class BossCheck : MonoBehaviour {
 	public void OnTriggerEnter2D (Collider2D other){
 		if(other.tag == "Bat" && linkToBossHead.eating){
 			if((other.GetComponent(typeof(Collider2D)) as Collider2D).GetComponent(typeof(EnemyScript)) as EnemyScript){
-				EnemyScript tempenemy = null;
-				tempenemy = (other.GetComponent(typeof(Collider2D)) as Collider2D).GetComponent(typeof(EnemyScript)) as EnemyScript;
+				EnemyScript tempenemy = (other.GetComponent(typeof(Collider2D)) as Collider2D).GetComponent(typeof(EnemyScript)) as EnemyScript;
 				tempenemy.ChangeTarget(transform);
 			}
 
@@ -23,8 +22,7 @@ public class BossCheck : MonoBehaviour {
 	public void OnTriggerStay2D (Collider2D other){
 		if(other.tag == "Bat" && linkToBossHead.eating && !linkToBossScript.targetBat){
 			if((other.GetComponent(typeof(Collider2D)) as Collider2D).GetComponent(typeof(EnemyScript)) as EnemyScript){
-				EnemyScript tempenemy = null;
-				tempenemy = (other.GetComponent(typeof(Collider2D)) as Collider2D).GetComponent(typeof(EnemyScript)) as EnemyScript;
+				EnemyScript tempenemy = (other.GetComponent(typeof(Collider2D)) as Collider2D).GetComponent(typeof(EnemyScript)) as EnemyScript;
 				tempenemy.ChangeTarget(transform);
 			}
 			

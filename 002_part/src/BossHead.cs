@@ -220,8 +220,7 @@ public class BossHead : MonoBehaviour {
 	public virtual void OnTriggerEnter2D (Collider2D other) {
 		if (other.tag == "Bat" && eating) {
 			if ((EnemyScript)other.GetComponent(typeof(Collider2D)).GetComponent(typeof(EnemyScript))) {
-				EnemyScript TargetScript = null;
-				TargetScript = ((EnemyScript)other.GetComponent(typeof(Collider2D)).GetComponent(typeof(EnemyScript)));
+				EnemyScript TargetScript = ((EnemyScript)other.GetComponent(typeof(Collider2D)).GetComponent(typeof(EnemyScript)));
 				TargetScript.ChangeTarget(transform);
 			}
 			linkToBossScript.batTarget = other.transform;
@@ -232,8 +231,7 @@ public class BossHead : MonoBehaviour {
 	public virtual void OnTriggerStay2D (Collider2D other) {
 		if (other.tag == "Bat" && eating && !linkToBossScript.targetBat) {
 			if ((EnemyScript)other.GetComponent(typeof(Collider2D)).GetComponent(typeof(EnemyScript))) {
-				EnemyScript TargetScript = null;
-				TargetScript = ((EnemyScript)other.GetComponent(typeof(Collider2D)).GetComponent(typeof(EnemyScript)));
+				EnemyScript TargetScript = ((EnemyScript)other.GetComponent(typeof(Collider2D)).GetComponent(typeof(EnemyScript)));
 				TargetScript.ChangeTarget(transform);
 			}
 			linkToBossScript.batTarget = other.transform;

@@ -22,8 +22,7 @@ public class BossMouth : MonoBehaviour {
 			linkToBossHead.gnamPlayer();
 		}
 		if ((EnemyScript)collision.collider.GetComponent (typeof(EnemyScript)) && collision.gameObject.tag == "Bat" && linkToBossHead.eating) {
-			EnemyScript TargetScript = null;
-			TargetScript = ((EnemyScript)collision.collider.GetComponent(typeof(EnemyScript)));
+			EnemyScript TargetScript = ((EnemyScript)collision.collider.GetComponent(typeof(EnemyScript)));
 			TargetScript.DoDamage(10000, transform.position, false, 0, false, 0.0f, 1);
 			linkToBossScript.StopWaitingForFood();
 			linkToBossHead.gnamBat();

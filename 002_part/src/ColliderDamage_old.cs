@@ -42,8 +42,7 @@ public class ColliderDamage_old : MonoBehaviour
 		}
 		if ((EnemyScript)collision.gameObject.GetComponent(typeof(EnemyScript)) && this.damageEnemy)
 		{
-			EnemyScript enemyScript = null;
-			enemyScript = (EnemyScript)collision.collider.GetComponent(typeof(EnemyScript));
+			EnemyScript enemyScript = (EnemyScript)collision.collider.GetComponent(typeof(EnemyScript));
 			enemyScript.DoDamage(this.playerDamage, this.thisTransform.position, this.playerStun, this.playerStunTime, this.playerFling, this.playerFlingForce, this.damageType);
 		}
 	}

@@ -63,8 +63,7 @@ public class TriggerDamage : MonoBehaviour
 			
 			if(hit.GetComponent(typeof(Collider2D)).GetComponent(typeof(EnemyScript)) as EnemyScript )
 			{
-				EnemyScript enemy = null;
-				enemy = (EnemyScript)hit.GetComponent(typeof(Collider2D)).GetComponent(typeof(EnemyScript));
+				EnemyScript enemy = (EnemyScript)hit.GetComponent(typeof(Collider2D)).GetComponent(typeof(EnemyScript));
 				enemy.DoDamage(playerDamage, thisTransform.position, 
 				playerStun, playerStunTime, playerFling, playerFlingForce, 5);
 				
