@@ -48,8 +48,7 @@ public class DoorKeyScript : MonoBehaviour {
 	 * If opening then lerp to the end position, o.w. lerp to the start position stored
 	 * */
 	public virtual void Update () {
-		bool t=true;
-		if(opening==t){
+		if(opening){
 		trans.position=Vector3.Lerp(trans.position,end,Time.deltaTime*vel);
 		}
 		if(opening==false){
@@ -61,12 +60,10 @@ public class DoorKeyScript : MonoBehaviour {
 	 * Inverts the opening boolean (when using the switch boolean (inverts))
 	 * */
 	public virtual void ChangeDirection (){
-		bool a =true;
-		bool b =opening;
-		if(b==a){
+		if(opening){
 		opening=false;
 		
-		} else if(b==false)opening=true;
+		} else opening=true;
 	}
 	/*
 	 * Opens the door

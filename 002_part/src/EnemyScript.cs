@@ -340,7 +340,6 @@ public class EnemyScript : MonoBehaviour {
 	}
 	
 	public virtual void DoDamage (float damage, Vector3 position, bool stun, float stuntime, bool fling, float flingForce, int type) {
-		var tr = true;
 		if(!killed) {
 			if(noDamage) {
 				damage = 0;
@@ -408,12 +407,12 @@ public class EnemyScript : MonoBehaviour {
 			if(damage < 0) damage = 0;
 			healthCurrent-=damage;
 			
-			if(stun == tr) {
+			if(stun) {
 				stunned = true;
 				SendMessage("Stunned",SendMessageOptions.DontRequireReceiver);
 				StartCoroutine(EndStun(stuntime));
 			}
-			if(fling == tr) {
+			if(fling) {
 				if(thisRigidbody) {
 					thisRigidbody.AddForce(new Vector2(flingForce*stunDirectionNormalized.x,flingForce*stunDirectionNormalized.y));
 				}

@@ -118,9 +118,7 @@ public class EnemySpawnTrigger : MonoBehaviour {
 	
 	public void OnTriggerExit2D(Collider2D trigger) {
 		
-			bool testAlso = true;
-		
-			if(triggerActivation && alsodeactivate == testAlso) { // se attivativa e se exit deve disattivare
+			if(triggerActivation && alsodeactivate) { // se attivativa e se exit deve disattivare
 			
 				for(int i=0; i<objCollection.Length; i++) {
 					GameObject temp = objCollection[i] ? objCollection[i].gameObject : null;

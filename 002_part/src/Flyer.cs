@@ -66,10 +66,9 @@ public class Flyer : MonoBehaviour
 
     public void Update()
     {
-		var boolTest = true;
         thisTransform.LookAt(new Vector3(targetTrans.position.x, targetTrans.position.y, -10f));
 
-		if (isactive == boolTest)
+		if (isactive)
         {
 			timeFly +=1;
 

@@ -49,9 +49,7 @@ public class Follower : MonoBehaviour
 
     public void FixedUpdate()
     {
-        var boolTest = true;
-
-        if (isactive == boolTest)
+        if (isactive)
             {
                 SmoothRotation(targetTrans.position, rotSpeed);
 
