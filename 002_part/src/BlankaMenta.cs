@@ -207,7 +207,7 @@ public class BlankaMenta : MonoBehaviour
 	public virtual IEnumerator WalkSpeed ()
 	{
 		timer = 0;
-		var dirSpeed = default(int);
+		var dirSpeed = 0;
 		if (faceLeft) {
 			dirSpeed = -1;
 		} else {

@@ -261,7 +261,7 @@ public class LastForma : MonoBehaviour {
 	
 	public virtual IEnumerator changeEyeColor (Color startColor, Color endColor, float timer, bool curStart) {
 		float	rate = 1f/timer;
-		float	i = default(float);
+		float	i = 0f;
 		if (curStart) startColor = this.formaEyeLeftRenderer.material.GetColor("_TintColor");
 		while (!(i >= 1f))
 		{

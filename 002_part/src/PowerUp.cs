@@ -113,7 +113,7 @@ public class PowerUp : MonoBehaviour
 	
 	public virtual void UnlockTrophy()
 	{
-		int trophyNum = default(int);
+		int trophyNum = 0;
 		switch(powerName)
 		{
 		case "Shield":

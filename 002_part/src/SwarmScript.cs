@@ -107,10 +107,9 @@ public class SwarmScript : MonoBehaviour
     {
         thisRigidbody.isKinematic = true;
         isFollowing = false;
-        float i = default(float);
+        float i = 0f;
         float rate = 1f;
-        Vector3 startPos = default(Vector3);
-        startPos = thisTransform.position;
+        Vector3 startPos = thisTransform.position;
         while (i < 1f)
         {
             i += Time.deltaTime * rate;
@@ -205,13 +204,10 @@ public class SwarmScript : MonoBehaviour
     public virtual System.Collections.IEnumerator ChangeTargetPos(float timing, Transform trans)
     {
         timing /= 300;
-        Vector3 tempPos = default(Vector3);
-        Vector3 dir = default(Vector3);
-        int i = default(int);
-        for (i = 0; i < 300; i++)
+        for (int i = 0; i < 300; i++)
         {
-            tempPos = FindPointOnCircle();
-            dir = tempPos - thisTransform.position;
+            Vector3 tempPos = FindPointOnCircle();
+            Vector3 dir = tempPos - thisTransform.position;
             dir = dir.normalized;
             hits[0] = new RaycastHit2D();
             Physics2D.RaycastNonAlloc(thisTransform.position, dir.normalized, hits, dist, layerToTest);
@@ -222,10 +218,8 @@ public class SwarmScript : MonoBehaviour
 
     public virtual void ChangeTargetPosTrans(Transform trans)
     {
-        Vector3 tempPos = default(Vector3);
-        Vector3 dir = default(Vector3);
-        tempPos = FindPointOnCircle();
-        dir = tempPos - thisTransform.position;
+        Vector3 tempPos = FindPointOnCircle();
+        Vector3 dir = tempPos - thisTransform.position;
         dir = dir.normalized;
         hits[0] = new RaycastHit2D();
         Physics2D.RaycastNonAlloc(thisTransform.position, dir.normalized, hits, dist, layerToTest);
@@ -235,8 +229,7 @@ public class SwarmScript : MonoBehaviour
     public virtual System.Collections.IEnumerator ChangeTargetPos(float timing)
     {
         timing /= 300;
-        int i = default(int);
-        for (i = 0; i < 300; i++)
+        for (int i = 0; i < 300; i++)
         {
             lightningTargetOne.position = FindPointOnCircle();
             lightningTargetTwo.position = FindPointOnCircle();
@@ -254,10 +247,8 @@ public class SwarmScript : MonoBehaviour
 
     public virtual void ChangeTargetPosTransOne()
     {
-        Vector3 tempPos = default(Vector3);
-        Vector3 dir = default(Vector3);
-        tempPos = FindPointOnCircle();
-        dir = tempPos - thisTransform.position;
+        Vector3 tempPos = FindPointOnCircle();
+        Vector3 dir = tempPos - thisTransform.position;
         dir = dir.normalized;
         hits[0] = new RaycastHit2D();
         Physics2D.RaycastNonAlloc(thisTransform.position, dir.normalized, hits, dist, layerToTest);
@@ -266,10 +257,8 @@ public class SwarmScript : MonoBehaviour
 
     public virtual void ChangeTargetPosTransTwo()
     {
-        Vector3 tempPos = default(Vector3);
-        Vector3 dir = default(Vector3);
-        tempPos = FindPointOnCircle();
-        dir = tempPos - thisTransform.position;
+        Vector3 tempPos = FindPointOnCircle();
+        Vector3 dir = tempPos - thisTransform.position;
         dir = dir.normalized;
         hits[0] = new RaycastHit2D();
         Physics2D.RaycastNonAlloc(thisTransform.position, dir.normalized, hits, dist, layerToTest);
@@ -278,10 +267,8 @@ public class SwarmScript : MonoBehaviour
 
     public virtual void ChangeTargetPosTransThree()
     {
-        Vector3 tempPos = default(Vector3);
-        Vector3 dir = default(Vector3);
-        tempPos = FindPointOnCircle();
-        dir = tempPos - thisTransform.position;
+        Vector3 tempPos = FindPointOnCircle();
+        Vector3 dir = tempPos - thisTransform.position;
         dir = dir.normalized;
         hits[0] = new RaycastHit2D();
         Physics2D.RaycastNonAlloc(thisTransform.position, dir.normalized, hits, dist, layerToTest);
@@ -290,10 +277,8 @@ public class SwarmScript : MonoBehaviour
 
     public virtual void ChangeTargetPosTransFour()
     {
-        Vector3 tempPos = default(Vector3);
-        Vector3 dir = default(Vector3);
-        tempPos = FindPointOnCircle();
-        dir = tempPos - thisTransform.position;
+        Vector3 tempPos = FindPointOnCircle();
+        Vector3 dir = tempPos - thisTransform.position;
         dir = dir.normalized;
         hits[0] = new RaycastHit2D();
         Physics2D.RaycastNonAlloc(thisTransform.position, dir.normalized, hits, dist, layerToTest);
@@ -302,10 +287,8 @@ public class SwarmScript : MonoBehaviour
 
     public virtual void ChangeTargetPosTransFive()
     {
-        Vector3 tempPos = default(Vector3);
-        Vector3 dir = default(Vector3);
-        tempPos = FindPointOnCircle();
-        dir = tempPos - thisTransform.position;
+        Vector3 tempPos = FindPointOnCircle();
+        Vector3 dir = tempPos - thisTransform.position;
         dir = dir.normalized;
         hits[0] = new RaycastHit2D();
         Physics2D.RaycastNonAlloc(thisTransform.position, dir.normalized, hits, dist, layerToTest);

@@ -27,7 +27,7 @@ public class Switch : MonoBehaviour
     public virtual void Start()
     {
         objCollection = new GameObject[transform.childCount];
-        int childNumber = default(int);
+        int childNumber = 0;
         foreach (Transform child in transform)
         {
             objCollection[childNumber++] = child.gameObject;
@@ -35,8 +35,7 @@ public class Switch : MonoBehaviour
         if (deactivateAtStart)
         {
             isActivated = false;
-            int i = default(int);
-            for (i = 0; i < objCollection.Length; i++)
+            for (int i = 0; i < objCollection.Length; i++)
             {
                 GameObject targetObj = objCollection[i];
                 if (targetObj)
@@ -53,8 +52,7 @@ public class Switch : MonoBehaviour
     {
         if (triggerActivation)
         {
-            int i = default(int);
-            for (i = 0; i < objCollection.Length; i++)
+            for (int i = 0; i < objCollection.Length; i++)
             {
                 GameObject targetObj = objCollection[i];
                 if (targetObj)
@@ -70,8 +68,7 @@ public class Switch : MonoBehaviour
     {
         if (triggerActivation && alsodeactivate)
         {
-            int i = default(int);
-            for (i = 0; i < objCollection.Length; i++)
+            for (int i = 0; i < objCollection.Length; i++)
             {
                 GameObject targetObj = objCollection[i];
                 if (targetObj)
@@ -86,16 +83,14 @@ public class Switch : MonoBehaviour
     public virtual void CheckForEmpty()
     {
         int numCount = 0;
-        int i = default(int);
-        for (i = 0; i < objCollection.Length; i++)
+        for (int i = 0; i < objCollection.Length; i++)
         {
             if (objCollection[i] == null)
             {
                 numCount++;
                 if (numCount == objCollection.Length && sendActivationMessage)
                 {
-                    int j = default(int);
-                    for (j = 0; j < objTarget.Length; j++)
+                    for (int j = 0; j < objTarget.Length; j++)
                     {
                         GameObject targetObj = objTarget[j];
                         if (targetObj)
@@ -111,8 +106,7 @@ public class Switch : MonoBehaviour
 
     public virtual void Activate()
     {
-        int i = default(int);
-        for (i = 0; i < objCollection.Length; i++)
+        for (int i = 0; i < objCollection.Length; i++)
         {
             GameObject targetObj = objCollection[i];
             if (targetObj)
@@ -125,8 +119,7 @@ public class Switch : MonoBehaviour
 
     public virtual void Deactivate()
     {
-        int i = default(int);
-        for (i = 0; i < objCollection.Length; i++)
+        for (int i = 0; i < objCollection.Length; i++)
         {
             GameObject targetObj = objCollection[i];
             if (targetObj)

@@ -11,13 +11,12 @@ public class SwitchParticles : MonoBehaviour
     public virtual void Start()
     {
         objCollection = new ParticleSystem[transform.childCount];
-        int childNumber = default(int);
+        int childNumber = 0;
         foreach (Transform child in transform)
         {
             objCollection[childNumber++] = (ParticleSystem) child.gameObject.GetComponentInChildren(typeof(ParticleSystem));
         }
-        int j = default(int);
-        for (j = 0; j < objCollection.Length; j++)
+        for (int j = 0; j < objCollection.Length; j++)
         {
             ParticleSystem part = objCollection[j];
             if (part) part.Stop(true);
@@ -26,8 +25,7 @@ public class SwitchParticles : MonoBehaviour
 
     public virtual void OnTriggerEnter2D(Collider2D trigger)
     {
-        int j = default(int);
-        for (j = 0; j < objCollection.Length; j++)
+        for (int j = 0; j < objCollection.Length; j++)
         {
             ParticleSystem part = objCollection[j];
             if (part) part.Play(true);
@@ -38,8 +36,7 @@ public class SwitchParticles : MonoBehaviour
     {
         if (alsodeactivate)
         {
-            int j = default(int);
-            for (j = 0; j < objCollection.Length; j++)
+            for (int j = 0; j < objCollection.Length; j++)
             {
                 ParticleSystem part = objCollection[j];
                 if (part)

@@ -10,8 +10,7 @@ public class SwitchSoundEffects : MonoBehaviour
 
     public virtual void OnTriggerEnter(Collider trigger)
     {
-        int j = default(int);
-        for (j = 0; j < audioEffects.Length; j++)
+        for (int j = 0; j < audioEffects.Length; j++)
         {
             AudioSource sfx = audioEffects[j];
             if (sfx) sfx.Play();
@@ -22,8 +21,7 @@ public class SwitchSoundEffects : MonoBehaviour
     {
         if (alsodeactivate)
         {
-            int j = default(int);
-            for (j = 0; j < audioEffects.Length; j++)
+            for (int j = 0; j < audioEffects.Length; j++)
             {
                 AudioSource sfx = audioEffects[j];
                 if (sfx) sfx.Stop();

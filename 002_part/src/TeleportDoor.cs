@@ -46,7 +46,7 @@ public class TeleportDoor : MonoBehaviour
 	public virtual IEnumerator ColorChange(Color startColor, Color endColor, float timer)
 	{
 		float rateOfChange = 1f / timer;
-		float t = default(float);
+		float t = 0f;
 		while (t < 1f) {
 			t += Time.deltaTime * rateOfChange;
 			for (int i = 0; i < energyColor.Length; i++)
