@@ -51,7 +51,7 @@ public class DoorScript : MonoBehaviour
 	public virtual void Start()
 	{
 		ColorSet(colorOff);
-		if ((bool)glowRed && (bool)glowGreen)
+		if (glowRed && glowGreen)
 		{
 			glowRed.SetActive(value: true);
 			glowGreen.SetActive(value: false);
@@ -83,7 +83,7 @@ public class DoorScript : MonoBehaviour
 			linkToStateSaver = (StateSaver)this.transform.GetComponent(typeof(StateSaver));
 			if (linkToStateSaver.state == 1)
 			{
-				if ((bool)glowRed && (bool)glowGreen)
+				if (glowRed && glowGreen)
 				{
 					glowRed.SetActive(value: false);
 					glowGreen.SetActive(value: true);
@@ -102,7 +102,7 @@ public class DoorScript : MonoBehaviour
 
 	public virtual void DoorClosed()
 	{
-		if ((bool)glowRed && (bool)glowGreen)
+		if (glowRed && glowGreen)
 		{
 			glowRed.SetActive(value: false);
 			glowGreen.SetActive(value: true);
@@ -126,7 +126,7 @@ public class DoorScript : MonoBehaviour
 			}
 			opening = false;
 			StartCoroutine_Auto(DoorLerp(trans.position, start, vel));
-			if ((bool)glowRed && (bool)glowGreen)
+			if (glowRed && glowGreen)
 			{
 				glowRed.SetActive(value: true);
 				glowGreen.SetActive(value: false);
@@ -138,14 +138,14 @@ public class DoorScript : MonoBehaviour
 			{
 				((AudioSource)GetComponent(typeof(AudioSource))).Play();
 			}
-			if ((bool)openParticle)
+			if (openParticle)
 			{
 				openParticle.Play(withChildren: true);
 			}
 			StartCoroutine_Auto(ColorChange(colorOff, colorOn, colorTime));
 			opening = true;
 			StartCoroutine_Auto(DoorLerp(trans.position, end, vel));
-			if ((bool)glowRed && (bool)glowGreen)
+			if (glowRed && glowGreen)
 			{
 				glowRed.SetActive(value: false);
 				glowGreen.SetActive(value: true);
@@ -176,13 +176,13 @@ public class DoorScript : MonoBehaviour
 		{
 			((AudioSource)GetComponent(typeof(AudioSource))).Play();
 		}
-		if ((bool)openParticle)
+		if (openParticle)
 		{
 			openParticle.Play(withChildren: true);
 		}
 		StartCoroutine_Auto(ColorChange(colorOff, colorOn, colorTime));
 		opening = true;
-		if ((bool)glowRed && (bool)glowGreen)
+		if (glowRed && glowGreen)
 		{
 			glowRed.SetActive(value: false);
 			glowGreen.SetActive(value: true);
@@ -196,7 +196,7 @@ public class DoorScript : MonoBehaviour
 		{
 			((AudioSource)GetComponent(typeof(AudioSource))).Play();
 		}
-		if ((bool)glowRed && (bool)glowGreen)
+		if (glowRed && glowGreen)
 		{
 			glowRed.SetActive(value: true);
 			glowGreen.SetActive(value: false);

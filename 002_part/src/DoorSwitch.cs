@@ -70,14 +70,14 @@ public class DoorSwitch : MonoBehaviour
 			{
 				((AudioSource)GetComponent(typeof(AudioSource))).Play();
 			}
-			if ((bool)turnParticle)
+			if (turnParticle)
 			{
 				turnParticle.Play();
 			}
 			StartCoroutine_Auto(ColorChange(colorOff, colorOn, colorTime));
 			for (int i = 0; i < doorCollection.Length; i++)
 			{
-				if ((bool)doorCollection[i])
+				if (doorCollection[i])
 				{
 					doorCollection[i].SendMessage("ChangeDirection");
 				}
@@ -86,7 +86,7 @@ public class DoorSwitch : MonoBehaviour
 			{
 				changed = true;
 			}
-			if ((bool)linkToStateSaver)
+			if (linkToStateSaver)
 			{
 				linkToStateSaver.SaveState(1);
 			}
@@ -103,7 +103,7 @@ public class DoorSwitch : MonoBehaviour
 		for (int i = 0; i < doorCollection.Length; i++)
 		{
 			Transform door = doorCollection[i];
-			if ((bool)door)
+			if (door)
 			{
 				door.SendMessage("ChangeDirection");
 			}

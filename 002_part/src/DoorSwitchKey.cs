@@ -86,13 +86,13 @@ public class DoorSwitchKey : MonoBehaviour
 		for (int i = 0; i < doorCollection.Length; i++)
 		{
 			Transform door = doorCollection[i];
-			if ((bool)door)
+			if (door)
 			{
 				door.SendMessage("OpenDoor");
 			}
 		}
 		changed = true;
-		if ((bool)linkToStateSaver)
+		if (linkToStateSaver)
 		{
 			linkToStateSaver.SaveState(1);
 		}

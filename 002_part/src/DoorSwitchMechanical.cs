@@ -98,7 +98,7 @@ public class DoorSwitchMechanical : MonoBehaviour
 					}
 					break;
 			}
-			if ((bool)linkToStateSaver)
+			if (linkToStateSaver)
 			{
 				linkToStateSaver.SaveState(wheelPosition);
 			}
@@ -157,7 +157,7 @@ public class DoorSwitchMechanical : MonoBehaviour
 		for (int i = 0; i < doorCollection.Length; i++)
 		{
 			var newDoor = doorCollection[i];
-			if ((bool)newDoor)
+			if (newDoor)
 			{
 				newDoor.SendMessage("ChangeDirection");
 			}

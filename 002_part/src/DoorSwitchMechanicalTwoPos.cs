@@ -65,7 +65,7 @@ public class DoorSwitchMechanicalTwoPos : MonoBehaviour
 			{
 				changed = true;
 			}
-			if ((bool)linkToStateSaver)
+			if (linkToStateSaver)
 			{
 				linkToStateSaver.SaveState(1);
 			}
@@ -99,7 +99,7 @@ public class DoorSwitchMechanicalTwoPos : MonoBehaviour
 		for (int i = 0; i < doorCollection.Length; i++)
 		{
 			var newDoor = doorCollection[i];
-			if ((bool)newDoor)
+			if (newDoor)
 			{
 				newDoor.SendMessage("ChangeDirection");
 			}

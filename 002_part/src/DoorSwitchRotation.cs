@@ -44,7 +44,7 @@ public class DoorSwitchRotation : MonoBehaviour
 			for (int i = 0; i < doorCollection.Length; i++)
 			{
 				var newDoor = doorCollection[i];
-				if ((bool)newDoor)
+				if (newDoor)
 				{
 					newDoor.SendMessage("ChangeDirection");
 				}

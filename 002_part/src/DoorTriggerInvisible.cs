@@ -16,7 +16,7 @@ public class DoorTriggerInvisible : MonoBehaviour
 
 	public virtual void Start()
 	{
-		if ((bool)linkToStateSaver && linkToStateSaver.state == 1)
+		if (linkToStateSaver && linkToStateSaver.state == 1)
 		{
 			changed = true;
 		}
@@ -41,7 +41,7 @@ public class DoorTriggerInvisible : MonoBehaviour
 	{
 		for (int i = 0; i < doorCollection.Length; i++)
 		{
-			if ((bool)doorCollection[i])
+			if (doorCollection[i])
 			{
 				doorCollection[i].SendMessage("ChangeDirection");
 			}
