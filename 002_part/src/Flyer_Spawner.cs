@@ -53,8 +53,6 @@ public class Flyer_Spawner : MonoBehaviour
         {
             Vector3 tempPos = thisTransform.TransformPoint(0, 0, 0);
 
-            Quaternion temprot = thisTransform.rotation;
-
             PoolManager.Pools[pool].Spawn(flyerPrefab, tempPos, Quaternion.identity);
 		    spawnNumber -=1;
 		}

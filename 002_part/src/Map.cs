@@ -87,7 +87,7 @@ public class Map : MonoBehaviour
 		public virtual void ShowMap () {
 				for (int i = 0; i < zones.Length; i++) {
 						for (int j = 0; j < linktoSceneManager.allLevels.Length; j++) {
-								if (zones[i].name.ToString() == linktoSceneManager.allLevels [j]) {
+								if (zones[i].name == linktoSceneManager.allLevels [j]) {
 
 										if (linktoSceneManager.levelVisited [j] == 1) {							
 												zones [i].gameObject.SetActive (true);
@@ -104,7 +104,7 @@ public class Map : MonoBehaviour
 														}
 												}
 
-										if (zones [i].name.ToString () == linktoSceneManager.currentLevel.Replace("night", string.Empty)) {
+										if (zones [i].name == linktoSceneManager.currentLevel.Replace("night", string.Empty)) {
 												(zones [i].GetComponent (typeof(Renderer)) as Renderer).enabled = true;
 												(zones [i].GetComponent (typeof(Renderer)) as Renderer).material.color = inZoneColor;
 												if (GameClass.subQuestObj == 6) {

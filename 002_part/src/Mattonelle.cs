@@ -14,7 +14,7 @@ public class Mattonelle : MonoBehaviour
 	
 	public virtual void Start()
 	{
-		LanleLia.Utility.OnScreenLog.Add((SaveClass.GetInt("SignOne")+" "+SaveClass.GetInt("SignTwo")+" "+SaveClass.GetInt("SignThree")+" "+SaveClass.GetInt("SignFour")+" "+SaveClass.GetInt("SignFive")+" "+SaveClass.GetInt("SignSix")).ToString());
+		LanleLia.Utility.OnScreenLog.Add(SaveClass.GetInt("SignOne")+" "+SaveClass.GetInt("SignTwo")+" "+SaveClass.GetInt("SignThree")+" "+SaveClass.GetInt("SignFour")+" "+SaveClass.GetInt("SignFive")+" "+SaveClass.GetInt("SignSix"));
 		
 		if (SaveClass.GetInt("subQuestTriggerOpened") >= 5)
 		{

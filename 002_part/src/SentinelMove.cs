@@ -226,12 +226,6 @@ public class SentinelMove : MonoBehaviour
 
         if (hits[0] && hits[0].collider.CompareTag("Player"))
         {
-            
-
-            Vector3 diff = linktoEnemyScript.thisTransform.TransformPoint(0,0,0);
-            Quaternion rot = Quaternion.LookRotation(linktoEnemyScript.CheckDirection());
-            
-            
             if (attackSequence <= 1)
             {
                 if (shootWhat == 0)

@@ -47,8 +47,6 @@ public class dualpad : MonoBehaviour
 	// Awake is called when the script instance is being loaded.
 	public virtual void Awake ()
 	{
-		GameObject manager = GameObject.Find("LanleLiaManager"); // LANLELIAMANAGEMANAGER
-		
 		linkToControllerManager = LanleLiaManager.controllerManagerInstance;
 		linktoSaveManager = LanleLiaManager.saveManagerInstance;
 	}
