@@ -8,7 +8,6 @@ public class ActivateTrigger : UnityEngine.MonoBehaviour
 	public float checkInterval = .0f;
 	public bool checkVisibility = false;
 	public bool isActive = false;
-	public ActivateTrigger() {}
 	public virtual void OnTriggerEnter()
 	{
 		if (sentinel && !(isActive))

@@ -3,6 +3,5 @@ using System;
 [Serializable]
 public class AddGamePercent : UnityEngine.MonoBehaviour
 {
-	public AddGamePercent() {}
 	public virtual void AddGamePercentage() => GameClass.AddGamePercentage(3f);
 }

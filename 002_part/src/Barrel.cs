@@ -19,7 +19,6 @@ public class Barrel : UnityEngine.MonoBehaviour
 	public UnityEngine.AudioSource shootSound = null;
 	public UnityEngine.AudioSource enterSound = null;
 	UnityEngine.Quaternion newRotation;
-	public Barrel() {}
 	public virtual void Awake()
 	{
 		newRotation = UnityEngine.Quaternion.LookRotation(thisTransform.position - aimTo[0].position,UnityEngine.Vector3.forward);

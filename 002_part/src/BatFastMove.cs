@@ -22,7 +22,6 @@ public class BatFastMove : UnityEngine.MonoBehaviour
 	public UnityEngine.Animator animator = null;
 	public UnityEngine.CircleCollider2D col = null;
 	public bool firstSpawn = false;
-	public BatFastMove() {}
 	public virtual void OnSpawned() => StartCoroutine_Auto(Enter());
 	public virtual void OnDespawned()
 	{

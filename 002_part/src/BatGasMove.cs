@@ -3,5 +3,4 @@ using System;
 [Serializable]
 public class BatGasMove : UnityEngine.MonoBehaviour
 {
-	public BatGasMove() {}
 }

@@ -18,7 +18,6 @@ public class BoostBoss : UnityEngine.MonoBehaviour
 	public float timeDestroy = 0f;
 	public bool inactive = false;
 	public StateSaver linkToStateSaver = null;
-	public BoostBoss() {}
 	public virtual void Start()
 	{
 		wheelVector = new UnityEngine.Vector3(0.0f,0.0f,wheelVelocityRotation);

@@ -27,9 +27,6 @@ public class DoorSwitchMechanicalTwoPos : MonoBehaviour
 	public Animation actor;
 
 	public StateSaver linkToStateSaver;
-	public DoorSwitchMechanicalTwoPos()
-	{
-	}
 
 	public virtual void Start()
 	{

@@ -10,9 +10,6 @@ public class DoorTriggerInvisible : MonoBehaviour
 	public bool changed;
 
 	public StateSaver linkToStateSaver;
-	public DoorTriggerInvisible()
-	{
-	}
 
 	public virtual void Start()
 	{

@@ -5,7 +5,6 @@ public class Stormo : UnityEngine.MonoBehaviour
 {
 	public bool played = false;
 	public UnityEngine.Animation anim = null;
-	public Stormo() {}
 	public virtual void Start() => anim = (UnityEngine.Animation)this.GetComponent(typeof(UnityEngine.Animation));
 	public virtual void OnTriggerEnter2D()
 	{

@@ -49,7 +49,7 @@ public class WallEnemyScript : MonoBehaviour {
 	
 	public void Awake () 
 	{
-		curScale = eye.localScale;;
+		curScale = eye.localScale;
 	}
 	
 	public void Activate()

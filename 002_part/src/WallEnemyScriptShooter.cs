@@ -57,7 +57,7 @@ public class WallEnemyScriptShooter : MonoBehaviour {
 	
 	public void Awake () 
 	{
-		curScale = eye.localScale;;
+		curScale = eye.localScale;
 	}
 	
 	public void Activate()
