@@ -34,7 +34,6 @@ public class FireExplosion : UnityEngine.MonoBehaviour
 		explosionDamage.SetActive(false);
 		explosionParticle.Stop();
 		PoolManager.Pools["LavaPool"].Despawn(transform);
-		return;
 	}
 	
 	public virtual void  Main()

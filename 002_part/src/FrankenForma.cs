@@ -237,7 +237,6 @@ public class FrankenForma : UnityEngine.MonoBehaviour
 	{
 		linktoEnemyScript.targetSpawnPoint = true;
 		CancelInvoke();
-		return;
 	}
 	
 	public virtual void  Stunned()
@@ -269,7 +268,6 @@ public class FrankenForma : UnityEngine.MonoBehaviour
 			linktoEnemyScript.targetSpawnPoint = false;
 			CancelInvoke("CheckIfNear");
 		}
-		return;
 	}
 	
 	public virtual void  Rotation()
@@ -486,7 +484,6 @@ public class FrankenForma : UnityEngine.MonoBehaviour
 			bossAnim.Play();
 			isDeath = true;
 		}
-		return;
 	}
 	
 	public virtual void  FrankenFormaExplode()
@@ -559,7 +556,6 @@ public class FrankenForma : UnityEngine.MonoBehaviour
 		PoolManager.Pools["EssentialParticlePool"].Spawn(flower, new UnityEngine.Vector3(core.position.x + UnityEngine.Random.Range(-2f, 2f), core.position.y + UnityEngine.Random.Range(-2f, 2f), 0f), UnityEngine.Quaternion.identity);
 		PoolManager.Pools["EssentialParticlePool"].Spawn(flower, new UnityEngine.Vector3(core.position.x + UnityEngine.Random.Range(-2f, 2f), core.position.y + UnityEngine.Random.Range(-2f, 2f), 0f), UnityEngine.Quaternion.identity);
 		PoolManager.Pools["EssentialParticlePool"].Spawn(flower, new UnityEngine.Vector3(core.position.x + UnityEngine.Random.Range(-2f, 2f), core.position.y + UnityEngine.Random.Range(-2f, 2f), 0f), UnityEngine.Quaternion.identity);
-		return;
 	}
 	
 	public virtual void  Main()
