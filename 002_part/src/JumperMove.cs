@@ -101,7 +101,7 @@ public void Killed(){
 	  	float rate = 1.0f / time;
 		while (i < 1.0f) {
 			i += Time.deltaTime * rate;
-			linktoEnemyScript.thisTransform.eulerAngles = new Vector3(0, Mathfxa.Berp(startRot, endRot, i) , 0);
+			linktoEnemyScript.thisTransform.eulerAngles = new Vector3(0, Mathfx.Berp(startRot, endRot, i) , 0);
 			
 			if (i >= 1.0f)
 				break;
@@ -129,7 +129,7 @@ public void Killed(){
 	  	float rate = 1.0f / time;
 		while (i < 1.0f) {
 			i += Time.deltaTime * rate;
-			jumperMesh.localEulerAngles = new Vector3(0, 0.0f , Mathfxa.Coserp(startRot, 0, i));
+			jumperMesh.localEulerAngles = new Vector3(0, 0.0f , Mathfx.Coserp(startRot, 0, i));
 			
 			if (i >= 1.0f)
 				break;

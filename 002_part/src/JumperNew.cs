@@ -142,7 +142,7 @@ public class JumperNew : MonoBehaviour {
 		float rate = 1/time;
 		while (i < 1.0f) {
 			        i += Time.deltaTime * rate;
-			        linktoEnemyScript.thisTransform.eulerAngles = new Vector3(0, Mathfxa.Berp(startRot, endRot, i),0);
+			        linktoEnemyScript.thisTransform.eulerAngles = new Vector3(0, Mathfx.Berp(startRot, endRot, i),0);
 			        if (i < 1.0f){
 			        	yield return null;
 			        }

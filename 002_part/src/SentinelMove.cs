@@ -457,8 +457,8 @@ public class SentinelMove : MonoBehaviour
             ropeOne.SetPosition(0, startRopeOne.position);
             ropeTwo.SetPosition(0, startRopeTwo.position);
 
-            ropeOne.SetPosition(1, new Vector3(Mathfxa.Sinerp(startRopeOne.position.x, endRopeOne.x, i), Mathfxa.Sinerp(startRopeOne.position.y, endRopeOne.y, i), endRopeOne.z));
-            ropeTwo.SetPosition(1, new Vector3(Mathfxa.Sinerp(startRopeTwo.position.x, endRopeTwo.x, i), Mathfxa.Sinerp(startRopeTwo.position.y, endRopeTwo.y, i), endRopeTwo.z));
+            ropeOne.SetPosition(1, new Vector3(Mathfx.Sinerp(startRopeOne.position.x, endRopeOne.x, i), Mathfx.Sinerp(startRopeOne.position.y, endRopeOne.y, i), endRopeOne.z));
+            ropeTwo.SetPosition(1, new Vector3(Mathfx.Sinerp(startRopeTwo.position.x, endRopeTwo.x, i), Mathfx.Sinerp(startRopeTwo.position.y, endRopeTwo.y, i), endRopeTwo.z));
 
             if (i < 1)
                 yield return null;
@@ -485,8 +485,8 @@ public class SentinelMove : MonoBehaviour
             ropeOne.SetPosition(0, startRopeOne.position);
             ropeTwo.SetPosition(0, startRopeTwo.position);
 
-            ropeOne.SetPosition(1, new Vector3(Mathfxa.Sinerp(endRopeOne.x, startRopeOne.position.x, i), Mathfxa.Sinerp(endRopeOne.y, startRopeOne.position.y, i), endRopeOne.z));
-            ropeTwo.SetPosition(1, new Vector3(Mathfxa.Sinerp(endRopeTwo.x, startRopeTwo.position.x, i), Mathfxa.Sinerp(endRopeTwo.y, startRopeTwo.position.y, i), endRopeTwo.z));
+            ropeOne.SetPosition(1, new Vector3(Mathfx.Sinerp(endRopeOne.x, startRopeOne.position.x, i), Mathfx.Sinerp(endRopeOne.y, startRopeOne.position.y, i), endRopeOne.z));
+            ropeTwo.SetPosition(1, new Vector3(Mathfx.Sinerp(endRopeTwo.x, startRopeTwo.position.x, i), Mathfx.Sinerp(endRopeTwo.y, startRopeTwo.position.y, i), endRopeTwo.z));
             if (i < 1)
                 yield return null;
         }
@@ -540,7 +540,7 @@ public class SentinelMove : MonoBehaviour
         while (i < 1)
         {
             i += Time.deltaTime * rate;
-            sentinelMesh.eulerAngles = new Vector3(0, Mathfxa.Sinerp(startRot, endRot, i), 0);
+            sentinelMesh.eulerAngles = new Vector3(0, Mathfx.Sinerp(startRot, endRot, i), 0);
             if (i < 1f)
                 yield return null;
         }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
-// Interpolations of the classic Mathfx: from start to end as value goes from 0 to 1.
-public static class Mathfxa {
+// The interpolations of Mathfx: from start to end as value goes from 0 to 1.
+public static class Mathfx {
 	
 	// Boing: overshoots the end and settles back on it.
 	public static float Berp(float start, float end, float value) {
