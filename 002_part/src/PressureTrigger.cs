@@ -90,11 +90,11 @@ public class PressureTrigger : MonoBehaviour
 		}
 	}
 	
-	public virtual void ColorSet(object setColor)
+	public virtual void ColorSet(Color setColor)
 	{
 		for(int i = 0; i < energyColor.Length; i++)
 		{
-			energyColor[i].material.SetColor("_Color", (Color)setColor);
+			energyColor[i].material.SetColor("_Color", setColor);
 		}
 	}
 	

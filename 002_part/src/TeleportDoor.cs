@@ -37,10 +37,10 @@ public class TeleportDoor : MonoBehaviour
 		doorCollider.SetActive(false);
 	}
 
-	public virtual void ColorSet(object setColor)
+	public virtual void ColorSet(Color setColor)
 	{
 		for (int i = 0; i < energyColor.Length; i++)
-			energyColor[i].material.SetColor("_Color", (Color)setColor);
+			energyColor[i].material.SetColor("_Color", setColor);
 	}
 
 	public virtual IEnumerator ColorChange(Color startColor, Color endColor, float timer)
