@@ -39,7 +39,7 @@ namespace LanleLia.Text
 			if (File.Exists(shipped)) return shipped;
 			for (DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
 			{
-				string source = Path.Combine(dir.FullName, "002_part", "src", "LanleLia", "Text", "texts.txt");
+				string source = Path.Combine(dir.FullName, "game", "LanleLia", "Text", "texts.txt");
 				if (File.Exists(source)) return source;
 			}
 			throw new FileNotFoundException("LanleLia texts not found", shipped);
