@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [System.Serializable]
-public class lu : MonoBehaviour {
+public class LaserShooterRotating : MonoBehaviour {
 	
 	
 	public RaycastHit hit;
