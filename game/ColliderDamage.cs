@@ -63,8 +63,7 @@ public class ColliderDamage : MonoBehaviour
 		}
 		ContactPoint2D[] contacts = collision.contacts;
 		int i = 0;
-		int length = contacts.Length;
-		while (i < length)
+		while (i < contacts.Length)
 		{
 			ContactPoint2D contactPoint = contacts[i];
 			this.SpawnParticle(contactPoint.point);

@@ -112,8 +112,7 @@ public class CrystalBeast : MonoBehaviour
 	{
 		this.shotSound.Play();
 		int i = 0;
-		int length = this.shootPoint.Length;
-		while (i < length)
+		while (i < this.shootPoint.Length)
 		{
 			if (this.shootPoint[i])
 			{
